@@ -1,0 +1,6 @@
+/// <summary>
+/// Plain callback shapes of zero, one or two arguments, used instead of System.Action.
+/// </summary>
+public delegate void Callback();
+public delegate void Callback<T>( T arg1 );
+public delegate void Callback<T, U>( T arg1, U arg2 );

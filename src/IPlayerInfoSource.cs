@@ -1,0 +1,7 @@
+/// <summary>
+/// Lets a caller register the handler invoked when a player is picked.
+/// </summary>
+internal interface IPlayerInfoSource
+{
+	void SetPlayerSelectedCallback( PlayerSelectedDelegate playerSelectedDelegate );
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// None is the only member and the default value.
+/// </summary>
+public enum NotificationAggregation
+{
+	None,
+}

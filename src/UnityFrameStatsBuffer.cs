@@ -1,0 +1,19 @@
+/// <summary>
+/// Per-frame render counts and timings; a new struct starts with every field at zero.
+/// </summary>
+public struct UnityFrameStatsBuffer
+{
+	public int drawCallCount;
+	public int triCount;
+	public int vertCount;
+
+	public int batchedDrawCallCount;
+	public int batchedTris;
+	public int batchedVerts;
+
+	public float drawCallTime;
+	public float batchDt;
+	public float frametimeMax;
+	public float frametimeMin;
+	public float frametimeAvg;
+}
