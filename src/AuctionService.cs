@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zynga.Zdk;
-using Zynga.Zdk.ZMiniJSON;
-using Zynga.Zdk.ZLocalization;
+using Wellezo.Zdk;
+using Wellezo.Zdk.ZMiniJSON;
+using Wellezo.Zdk.ZLocalization;
 
 /// <summary>
 /// Static wrappers for the auction server calls, parsing each JSON reply into a dictionary for the
@@ -138,7 +138,7 @@ public class AuctionService : BaseService
 				subsList.Add(substitutionData.ToDictionary());
 			}
 			// The swap list travels as URL-escaped JSON text inside a single string parameter.
-			var swapMapStr = Zynga.Zdk.ZMiniJSON.Json.Serialize(subsList);
+			var swapMapStr = Wellezo.Zdk.ZMiniJSON.Json.Serialize(subsList);
 			var swapMapStrEscaped = UnityEngine.WWW.EscapeURL(swapMapStr);
 			parameters.Add(kServiceParamSwapMap, swapMapStrEscaped);
 		}

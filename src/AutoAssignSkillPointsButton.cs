@@ -55,8 +55,8 @@ public class AutoAssignSkillPointsButton : MonoBehaviour
 		}
 		else
 		{
-			string title = ZLoc.T2(WellezoConstants.SYRITRAScreen, "autoAssignTitle");
-			string text = ZLoc.T2(WellezoConstants.SYRITRAScreen, "autoAssignPlayer", "fullName", m_player.FullName);
+			string title = ZLoc.T2(WellezoConstants.NFLScreen, "autoAssignTitle");
+			string text = ZLoc.T2(WellezoConstants.NFLScreen, "autoAssignPlayer", "fullName", m_player.FullName);
 
 			PopupInstance.QueueSmallGeneric(title, text,
 				"auto_assign_skillpoints_player",

@@ -77,7 +77,7 @@ public class DraftPlayerCellBig : UIDataRow
 
             // Assumes 32 picks per round: picks 1 to 32 are round 1, and pick 33 starts round 2.
             int roundNumber = (m_draftPlayer.OverallPick - 1) / 32 + 1;
-            labelRoundNumber.text = Zynga.Zdk.ZLocalization.ZLoc.T2("NFLScreen","Draft_RoundNumber", "place",TextFormatter.Place(roundNumber));
+            labelRoundNumber.text = Wellezo.Zdk.ZLocalization.ZLoc.T2("NFLScreen","Draft_RoundNumber", "place",TextFormatter.Place(roundNumber));
 
             playerImage.SetData(m_draftPlayer.PlayerId);
 

@@ -102,7 +102,7 @@ public class DraftPrepRow : MonoBehaviour , IDraftHookRowInterface
 
             if (labelBigInstructions != null)
             {
-                labelBigInstructions.text = Zynga.Zdk.ZLocalization.ZLoc.T2("NFLScreen", m_draftHook.id, "number",m_draftHook.maxProgress);
+                labelBigInstructions.text = Wellezo.Zdk.ZLocalization.ZLoc.T2("NFLScreen", m_draftHook.id, "number",m_draftHook.maxProgress);
                 labelBigInstructions.color = Color.white;
             }
 
@@ -112,14 +112,14 @@ public class DraftPrepRow : MonoBehaviour , IDraftHookRowInterface
                 // least once.
                 labelCompletedAmount.gameObject.SetActive(hasBeenCompletedBefore && m_draftHook.repeatable);
 
-                labelCompletedAmount.text = Zynga.Zdk.ZLocalization.ZLoc.T2("NFLScreen", "DraftPrep_CompletedX", "number", fullCyclesCompleted);
+                labelCompletedAmount.text = Wellezo.Zdk.ZLocalization.ZLoc.T2("NFLScreen", "DraftPrep_CompletedX", "number", fullCyclesCompleted);
                 labelCompletedAmount.color = Color.white;
             }
 
             if (labelPointsGained != null)
             {
                 int reward = DraftManager.Instance.GetDraftPointRewardByHookId(m_draftHook.id);
-                labelPointsGained.text = Zynga.Zdk.ZLocalization.ZLoc.T2("NFLScreen", "DraftPrep_PlusPoints", "number", reward);
+                labelPointsGained.text = Wellezo.Zdk.ZLocalization.ZLoc.T2("NFLScreen", "DraftPrep_PlusPoints", "number", reward);
                 labelPointsGained.color = hasBeenCompletedBefore ? draft_hook_yellow : draft_hook_gray;
             }
 

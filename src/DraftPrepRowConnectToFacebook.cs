@@ -66,11 +66,11 @@ public class DraftPrepRowConnectToFacebook : DraftPrepRow
         {
             if (SocialManager.IsEligibleForFBIncentive()) 
             {
-                labelButtonLabel.text = Zynga.Zdk.ZLocalization.ZLoc.T2("Dialogs","FacebookConnectIncentive_Button", "amount", SocialManager.GetFBIncentivePremiumCurrencyAmount());
+                labelButtonLabel.text = Wellezo.Zdk.ZLocalization.ZLoc.T2("Dialogs","FacebookConnectIncentive_Button", "amount", SocialManager.GetFBIncentivePremiumCurrencyAmount());
             }
             else
             {
-                labelButtonLabel.text = Zynga.Zdk.ZLocalization.ZLoc.T2("Dialogs","FacebookConnect_Button");
+                labelButtonLabel.text = Wellezo.Zdk.ZLocalization.ZLoc.T2("Dialogs","FacebookConnect_Button");
             }
         }    
     }
@@ -79,7 +79,7 @@ public class DraftPrepRowConnectToFacebook : DraftPrepRow
     {
         if (SVNetStatus.IsOnline() && SocialManager.Instance != null)
         {
-            SocialManager.Instance.Connect(Zynga.Zdk.ZDKSNID.FACEBOOK, null);
+            SocialManager.Instance.Connect(Wellezo.Zdk.ZDKSNID.FACEBOOK, null);
         }
     }
 

@@ -38,8 +38,8 @@ public class DraftPrepRowLeagueStanding : DraftPrepRow
             string id = string.Format("{0}_{1}", m_draftHook.id, flag);
             string idPoints = string.Format("{0}_{1}_points", m_draftHook.id, flag);
 
-            labelBigInstructions.text = Zynga.Zdk.ZLocalization.ZLoc.T ("NFLScreen", id);
-            labelPointsGained.text = Zynga.Zdk.ZLocalization.ZLoc.T ("NFLScreen", idPoints);
+            labelBigInstructions.text = Wellezo.Zdk.ZLocalization.ZLoc.T ("NFLScreen", id);
+            labelPointsGained.text = Wellezo.Zdk.ZLocalization.ZLoc.T ("NFLScreen", idPoints);
         }
     }
 }

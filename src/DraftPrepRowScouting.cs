@@ -17,7 +17,7 @@ public class DraftPrepRowScouting : DraftPrepRow
             // amount.
             float percentage = (float)progresToDate / (float)m_draftHook.maxProgress;
             progressBarSprite.fillAmount = percentage;
-            progressBarLabel.text = Zynga.Zdk.ZLocalization.ZLoc.T2("NFLScreen", "DraftPrep_Progress", "n",progresToDate.ToString(), "m",m_draftHook.maxProgress);
+            progressBarLabel.text = Wellezo.Zdk.ZLocalization.ZLoc.T2("NFLScreen", "DraftPrep_Progress", "n",progresToDate.ToString(), "m",m_draftHook.maxProgress);
         }
     }
 

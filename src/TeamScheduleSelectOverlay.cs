@@ -1,4 +1,4 @@
-using Zynga.Zdk.ZLocalization;
+using Wellezo.Zdk.ZLocalization;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Zynga.Zdk;
+using Wellezo.Zdk;
 
 /// <summary>
 /// Two-state button that swaps its sprite and label colour.
@@ -14,8 +14,8 @@ public class ToggleButton : MonoBehaviour
 	public string       pressed         = "ButtonDark";
 	public string       unpressed       = "ButtonColor_Selected";
 
-    public Color unpressedColor = ZyngaConstants.kWhite;
-    public Color pressedColor = ZyngaConstants.kLightGray;
+    public Color unpressedColor = WellezoConstants.kWhite;
+    public Color pressedColor = WellezoConstants.kLightGray;
 
 	public bool         buttonPressed   = true;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Zynga.Zdk.ZLocalization;
+using Wellezo.Zdk.ZLocalization;
 
 /// <summary>
 /// Personal-trainer purchase. A slider picks a target rating above the player's current one and

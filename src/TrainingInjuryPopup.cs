@@ -1,5 +1,5 @@
 using UnityEngine;
-using Zynga.Zdk.ZLocalization;
+using Wellezo.Zdk.ZLocalization;
 
 /// <summary>
 /// Shows details of a practice injury. Nothing is filled in when the player is not currently
