@@ -1,4 +1,4 @@
 /// <summary>
 /// substate is passed along with the picked player.
 /// </summary>
-public delegate void PlayerSelectedDelegate( SYRITRAPlayer syritraPlayer, string substate );
+public delegate void PlayerSelectedDelegate( NFLPlayer syritraPlayer, string substate );

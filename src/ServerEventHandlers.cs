@@ -268,11 +268,9 @@ internal static class ServerEventHandlers
 		return true;
 	}
 
-	/// <summary>
-	/// eventParams is not null-checked here, unlike the other handlers.
-	/// </summary>
 	public static bool OnGiftReceive(Dictionary<string, object> eventParams)
 	{
+		if (eventParams == null) return false;
 		if (!eventParams.ContainsKey("rewards")) return false;
 		if (!eventParams.ContainsKey("senderName")) return false;
 

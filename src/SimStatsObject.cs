@@ -187,18 +187,18 @@ public class SimStatsObject
     {
         List<T> eventList = new List<T>();
 
-        // The opponent lookup uses the AwaySYRITRATeam and HomeSYRITRATeam ids rather than
+        // The opponent lookup uses the AwayNFLTeam and HomeNFLTeam ids rather than
         // m_teamIds. Any teamId that does not match the away id is treated as home, so an unknown
         // id yields the away team's entries.
-        if(m_gameSim != null && m_gameSim.AwaySYRITRATeam != null && m_gameSim.HomeSYRITRATeam != null)
+        if(m_gameSim != null && m_gameSim.AwayNFLTeam != null && m_gameSim.HomeNFLTeam != null)
         {
-            if(m_gameSim.AwaySYRITRATeam.TeamId == teamId)
+            if(m_gameSim.AwayNFLTeam.TeamId == teamId)
             {
-                eventList = GetEventListByType<T>(m_gameSim.HomeSYRITRATeam.TeamId);
+                eventList = GetEventListByType<T>(m_gameSim.HomeNFLTeam.TeamId);
             }
             else
             {
-                eventList = GetEventListByType<T>(m_gameSim.AwaySYRITRATeam.TeamId);
+                eventList = GetEventListByType<T>(m_gameSim.AwayNFLTeam.TeamId);
             }
         }
 

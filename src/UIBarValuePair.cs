@@ -40,7 +40,7 @@ public class UIBarValuePair : MonoBehaviour
             
         }
         if (barSprite != null)
-            barSprite.fillAmount = SYRITRAPlayer.GetOvrPercentThroughLeagueLevel(value, true);
+            barSprite.fillAmount = NFLPlayer.GetOvrPercentThroughLeagueLevel(value, true);
         m_intialized = true;
     }
 
@@ -52,7 +52,7 @@ public class UIBarValuePair : MonoBehaviour
         ProtoTeam team = TeamManager.Instance.GetProtoTeamById(teamId);
         barSprite.color = team.GetColor();
     }
-    public void SetColorToTeam(SYRITRATeam team)
+    public void SetColorToTeam(NFLTeam team)
     {
         barSprite.color = team.Color;
     }

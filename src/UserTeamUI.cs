@@ -107,9 +107,9 @@ public class UserTeamUI : UIScreenScript {
                 {
                     ovr = (float)overrideOvr;
                 }
-                else if(TeamManager.Instance.GetSYRITRATeam() != null && teamId.Equals(TeamManager.Instance.GetSYRITRATeam().TeamId))
+                else if(TeamManager.Instance.GetNFLTeam() != null && teamId.Equals(TeamManager.Instance.GetNFLTeam().TeamId))
                 {
-                    ovr = TeamManager.Instance.GetSYRITRATeam().TeamOvr;
+                    ovr = TeamManager.Instance.GetNFLTeam().TeamOvr;
                 }  
                 else
                 {

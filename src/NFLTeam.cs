@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A team with its players: the league team (ProtoTeam) and the user's roster and depth chart
+/// (ProtoUserTeam). Players put up for auction (escrow) and drafted rookies are kept apart and
+/// are only included when asked for.
+/// </summary>
+public class NFLTeam
+{
+	public ProtoTeam protoTeam;
+	public DepthChart depthChart;
+
+	private List<NFLPlayer> m_players = new List<NFLPlayer>();
+	private List<NFLPlayer> m_escrowPlayers;
+	private List<NFLPlayer> m_rookies;
+
+	public NFLTeam(ProtoTeam protoTeam, ProtoUserTeam userTeam, List<NFLPlayer> escrowPlayers, List<NFLPlayer> rookies)
+	{
+		this.protoTeam = protoTeam;
+		m_escrowPlayers = escrowPlayers ?? new List<NFLPlayer>();
+		m_rookies = rookies ?? new List<NFLPlayer>();
+		if (userTeam != null)
+		{
+			depthChart = new DepthChart(userTeam.depthChart);
+			if (userTeam.roster != null)
+			{
+				foreach (ProtoUserPlayer userPlayer in userTeam.roster)
+				{
+					NFLPlayer player = new NFLPlayer(userPlayer.properties);
+					player.Team = this;
+					m_players.Add(player);
+				}
+			}
+		}
+	}
+
+	public string TeamId
+	{
+		get { return protoTeam != null ? protoTeam.teamId : null; }
+	}
+
+	public string Name
+	{
+		get { return protoTeam != null ? protoTeam.name : string.Empty; }
+	}
+
+	public string Icon
+	{
+		get { return protoTeam != null ? protoTeam.icon : string.Empty; }
+	}
+
+	public Color Color
+	{
+		get { return protoTeam != null ? protoTeam.GetColor() : Color.white; }
+	}
+
+	/// <summary>The mean OVR of the roster, 0 without players.</summary>
+	public float TeamOvr
+	{
+		get
+		{
+			float sum = 0f;
+			foreach (NFLPlayer player in m_players)
+			{
+				sum += player.Ovr;
+			}
+			return m_players.Count > 0 ? sum / m_players.Count : 0f;
+		}
+	}
+
+	public NFLPlayer GetPlayer(string userPlayerId, bool includeEscrow = false, bool includeRookies = false)
+	{
+		return GetPlayerList(includeEscrow, includeRookies).Find(p => p.UserPlayerId == userPlayerId);
+	}
+
+	public List<NFLPlayer> GetPlayerList(bool includeEscrow = false, bool includeRookies = false)
+	{
+		List<NFLPlayer> list = new List<NFLPlayer>(m_players);
+		if (includeEscrow)
+		{
+			list.AddRange(m_escrowPlayers);
+		}
+		if (includeRookies)
+		{
+			list.AddRange(m_rookies);
+		}
+		return list;
+	}
+}
