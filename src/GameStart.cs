@@ -1,0 +1,58 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Wellezo.Zdk;
+
+/// <summary>
+/// The first scene's object: creates the managers, runs the startup initializers, logs the
+/// signed-in user in and hands out the user blob.
+/// </summary>
+public class GameStart : MonoBehaviour
+{
+	/// <summary>
+	/// The managers the first scene holds, created in this order.
+	/// </summary>
+	public static List<Type> Managers = new List<Type> { typeof(RequestManager), typeof(SVGameManager), typeof(SVZRuntime), typeof(ExperimentManager) };
+
+	/// <summary>
+	/// Set when log-in has ended: LoginResult holds the result, or stays null if it failed.
+	/// </summary>
+	public bool Done;
+	public Dictionary<string, object> LoginResult;
+
+	private void Start()
+	{
+		StartCoroutine(Run());
+	}
+
+	private IEnumerator Run()
+	{
+		// ServerEventHandlers.Init();  // JOIN: with ServerEventHandlers.cs (model); first, as it clears the event handler table.
+		foreach (Type manager in Managers)
+		{
+			gameObject.AddComponent(manager);
+		}
+		SVGameManager.PlayerID = DapiClientV2.Singleton.Zid.ToString();
+		yield return StartCoroutine(SVStartupManager.RunInitializers(this));
+		bool replied = false;
+		UserService.Login(SVGameManager.PlayerID, delegate (Dictionary<string, object> result)
+		{
+			LoginResult = result;
+			replied = true;
+		});
+		while (!replied)
+		{
+			yield return null;
+		}
+		if (LoginResult == null)
+		{
+			Debug.LogError("Log-in failed: no reply from the game server at " + RequestManager.ServerAddress);
+		}
+		else
+		{
+			SVGameManager.Instance.RestoreUserBlob(LoginResult);
+		}
+		Done = true;
+	}
+}
