@@ -3,6 +3,8 @@ using System;
 using System.Collections.Concurrent;
 using System.Net.Http;
 using System.Threading.Tasks;
+using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace HTTP
 {
@@ -16,6 +18,7 @@ namespace HTTP
 	{
 		private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		private static readonly ConcurrentQueue<Action> s_completed = new ConcurrentQueue<Action>();
+		private static Dispatcher s_dispatcher;
 
 		public string method;
 		public Uri uri;
@@ -34,6 +37,12 @@ namespace HTTP
 		/// <summary>Sends the request; callback gets it back (response null on failure) on the game's frame loop.</summary>
 		public void Send(Action<Request> callback = null)
 		{
+			if (s_dispatcher == null)
+			{
+				GameObject go = new GameObject("HTTP Response Dispatcher");
+				Object.DontDestroyOnLoad(go);
+				s_dispatcher = go.AddComponent<Dispatcher>();
+			}
 			Task.Run(async () =>
 			{
 				try
@@ -65,7 +74,16 @@ namespace HTTP
 			});
 		}
 
-		/// <summary>Runs the callbacks of the requests that have completed; the frame loop calls it once a frame.</summary>
+		// Runs the completed requests' callbacks once a frame, as the library's dispatcher object does.
+		private class Dispatcher : MonoBehaviour
+		{
+			private void Update()
+			{
+				DispatchCompleted();
+			}
+		}
+
+		/// <summary>Runs the callbacks of the requests that have completed.</summary>
 		public static void DispatchCompleted()
 		{
 			Action action;
