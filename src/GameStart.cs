@@ -13,7 +13,8 @@ public class GameStart : MonoBehaviour
 	/// <summary>
 	/// The managers the first scene holds, created in this order.
 	/// </summary>
-	public static List<Type> Managers = new List<Type> { typeof(RequestManager), typeof(SVGameManager), typeof(SVZRuntime), typeof(ExperimentManager) };
+	public static List<Type> Managers = new List<Type> { typeof(RequestManager), typeof(SVGameManager), typeof(SVZRuntime), typeof(ExperimentManager),
+		typeof(SVProtoDatabase), typeof(TeamManager), typeof(LeagueManager), typeof(UserManager), typeof(LegacyLevelManager), typeof(GiftingManager), typeof(NFLFTUEManager) };
 
 	/// <summary>
 	/// Set when log-in has ended: LoginResult holds the result, or stays null if it failed.
@@ -28,7 +29,8 @@ public class GameStart : MonoBehaviour
 
 	private IEnumerator Run()
 	{
-		// ServerEventHandlers.Init();  // JOIN: with ServerEventHandlers.cs (model); first, as it clears the event handler table.
+		// First, as it clears the event handler table.
+		ServerEventHandlers.Init();
 		foreach (Type manager in Managers)
 		{
 			gameObject.AddComponent(manager);
@@ -52,6 +54,7 @@ public class GameStart : MonoBehaviour
 		else
 		{
 			SVGameManager.Instance.RestoreUserBlob(LoginResult);
+			UserManager.UpdateFromResult(LoginResult);
 		}
 		Done = true;
 	}

@@ -3,13 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using ProtoBuf;
+using UnityEngine;
 
 /// <summary>
 /// The game's config records (teams, catalogue players, draft hooks, ...), read with protobuf-net
 /// from a ProtoData stream: src/Resources/ProtoData.bytes, packed from ProtoData.json (see
 /// README). DataFile may point it at another file. It loads in its start initializer, or on first use.
 /// </summary>
-public static class SVProtoDatabase
+public class SVProtoDatabase : MonoBehaviour
 {
 	private static string s_dataFile = Path.Combine(AppContext.BaseDirectory, "Resources", "ProtoData.bytes");
 	private static List<ProtoData> s_records;
@@ -19,6 +20,11 @@ public static class SVProtoDatabase
 	{
 		get { return s_dataFile; }
 		set { s_dataFile = value; s_records = null; s_cache.Clear(); }
+	}
+
+	private void Awake()
+	{
+		SVStartupManager.AddInitializer(StartupInitializer);
 	}
 
 	public static IEnumerator StartupInitializer()
