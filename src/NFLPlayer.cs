@@ -17,10 +17,8 @@ public class NFLPlayer : BasePlayer
 	public float Confidence { get; protected set; }
 	public NFLTeam Team { get; set; }
 
-	public NFLPlayer(Dictionary<string, object> properties) : base(PlayerManager.Instance.GetPlayerById(properties.GetOrDefault("playerId", string.Empty)))
+	public NFLPlayer(Dictionary<string, object> properties) : this(PlayerManager.Instance.GetPlayerById(properties.GetOrDefault("playerId", string.Empty)))
 	{
-		ProtoPlayer proto = PlayerManager.Instance.GetPlayerById(PlayerId ?? string.Empty);
-		m_teamId = proto != null ? proto.team : null;
 		UpdateData(properties);
 	}
 
