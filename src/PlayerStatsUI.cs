@@ -399,7 +399,14 @@ public class PlayerStatsUI : MonoBehaviour {
 			Coroutine t2 = StartCoroutine(SetPlayerStats(type, currSimStats, false));
 			yield return t2;
 		}
-		CreateRows(passingAway, rushingAway,receivingAway,kickingAway,puntingAway,kickReturnsAway,puntReturnsAway,defenseAway);
+		if (displayAway)
+		{
+			CreateRows(passingAway, rushingAway,receivingAway,kickingAway,puntingAway,kickReturnsAway,puntReturnsAway,defenseAway);
+		}
+		else
+		{
+			CreateRows(passingHome, rushingHome,receivingHome,kickingHome,puntingHome,kickReturnsHome,puntReturnsHome,defenseHome);
+		}
 	}
 	
     private void CreateRows(List<PlayerStatsHolder> passing, 

@@ -75,7 +75,7 @@ public class StatsTests
 		{
 			"160 [Passing]", "82 Ben Ward | 2/3 | 65 | 1 | 0 (row2)", "4 [Rushing]",
 			"-74 [Receiving]", "-152 Cal Ortiz | 2 | 65 | 1 | 32.5 (row1)", "-230 [Kicking]", "-308 [Punting]",
-			"-386 [KickReturns]", "-464 Ian Shaw | 1 | 30 | 0 | 30 (row1)", "-542 [PuntReturns]",
+			"-386 [KickReturns]", "-464 Ian Shaw | 1 | 30.0 | 0 | 30 (row1)", "-542 [PuntReturns]",
 			"-620 [Defense]", "-698 Ian Shaw | 3 | 1 | 0 | 0 (row2)", "-776 Cal Ortiz | 1 | 0 | 0 | 0 (row1)",
 		};
 		Assert.Equal(away, StatsJobs.Lines(screen));
@@ -86,9 +86,9 @@ public class StatsTests
 		ScreenBuilder.Click(screen.homeButton);
 		List<string> home = new List<string>
 		{
-			"160 [Passing]", "82 Sam Baker | 1/2 | 44 | 0 | 0 (row2)", "4 [Rushing]", "-74 Joe Mills | 1 | 6 | 0 | 6 (row2)",
-			"-152 [Receiving]", "-230 Ray Cole | 1 | 44 | 0 | 44 (row2)", "-308 [Kicking]", "-386 Max Hale | 1/1 | 46 | 0/0 | 0% (row2)",
-			"-464 [Punting]", "-542 [KickReturns]", "-620 Lee Ford | 1 | 28 | 0 | 28 (row1)", "-698 [PuntReturns]",
+			"160 [Passing]", "82 Sam Baker | 1/2 | 44 | 0 | 0 (row2)", "4 [Rushing]", "-74 Joe Mills | 1 | 6 | 0 | 6.0 (row2)",
+			"-152 [Receiving]", "-230 Ray Cole | 1 | 44 | 0 | 44.0 (row2)", "-308 [Kicking]", "-386 Max Hale | 1/1 | 46 | 0/0 | 0.0% (row2)",
+			"-464 [Punting]", "-542 [KickReturns]", "-620 Lee Ford | 1 | 28.0 | 0 | 28 (row1)", "-698 [PuntReturns]",
 			"-776 [Defense]", "-854 Tom Reed | 2 | 0 | 0 | 0 (row2)",
 		};
 		Assert.Equal(home, StatsJobs.Lines(screen));
