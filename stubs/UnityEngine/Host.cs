@@ -215,6 +215,11 @@ namespace UnityEngine
 				Debug.LogException(ex.InnerException);
 				return null;
 			}
+			catch (ArgumentException ex)
+			{
+				Debug.LogError("Message " + name + " on " + b.name + ": " + ex.Message);
+				return null;
+			}
 		}
 
 		// Sends a message; one returning IEnumerator (an IEnumerator Start) runs as a coroutine. False when nothing took it.

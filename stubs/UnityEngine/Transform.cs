@@ -79,31 +79,8 @@ namespace UnityEngine
 			if (p != null)
 				p.m_children.Add(this);
 		}
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.m_parent)
-				if (t == p)
-					return true;
-			return false;
-		}
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_children.ToArray())
-				child.SetParent(null);
-		}
-
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (m_parent == null)
-				return;
-			m_parent.m_children.Remove(this);
-			m_parent.m_children.Insert(Math.Max(0, Math.Min(index, m_parent.m_children.Count)), this);
-		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		// A child by name, or a descendant by a path of names ("a/b"); inactive ones too.
 		public Transform Find(string name)

@@ -91,51 +91,17 @@ namespace UnityEngine
 		public static string UnEscapeURL(string s, Encoding e) { return HttpUtility.UrlDecode(s, e); }
 	}
 
-	// Form fields, sent url-encoded, or as multipart once binary data is added.
+	// Form fields, sent url-encoded.
 	public class WWWForm
 	{
-		const string Boundary = "----EngineStandInBoundary";
-		readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
-		readonly List<(string name, byte[] data, string file, string mime)> m_files = new List<(string, byte[], string, string)>();
+		readonly List<string> m_fields = new List<string>();
 
-		public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+		public void AddField(string fieldName, string value) { m_fields.Add(WWW.EscapeURL(fieldName) + "=" + WWW.EscapeURL(value)); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
-		{
-			m_files.Add((fieldName, contents, fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream"));
-		}
-
 		public Dictionary<string, string> headers
 		{
-			get
-			{
-				string type = m_files.Count == 0 ? "application/x-www-form-urlencoded" : "multipart/form-data; boundary=" + Boundary;
-				return new Dictionary<string, string> { { "Content-Type", type } };
-			}
+			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
 		}
-
-		public byte[] data
-		{
-			get
-			{
-				if (m_files.Count == 0)
-				{
-					List<string> pairs = m_fields.ConvertAll(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value));
-					return Encoding.UTF8.GetBytes(string.Join("&", pairs));
-				}
-				List<byte> body = new List<byte>();
-				Action<string> write = s => body.AddRange(Encoding.UTF8.GetBytes(s));
-				foreach (KeyValuePair<string, string> f in m_fields)
-					write("--" + Boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
-				foreach ((string name, byte[] contents, string file, string mime) in m_files)
-				{
-					write("--" + Boundary + "\r\nContent-Disposition: form-data; name=\"" + name + "\"; filename=\"" + file + "\"\r\nContent-Type: " + mime + "\r\n\r\n");
-					body.AddRange(contents);
-					write("\r\n");
-				}
-				write("--" + Boundary + "--\r\n");
-				return body.ToArray();
-			}
-		}
+		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", m_fields)); } }
 	}
 }
