@@ -63,6 +63,23 @@ public static class ScreenBuilder
 		target.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
+	/// <summary>
+	/// The framework's own popups at the paths the game loads them from: the small generic popup
+	/// (with and without buttons), the wait spinner and the generic popup with its button prefab.
+	/// </summary>
+	public static void RegisterPopups()
+	{
+		Register<PopupInstance>(PopupInstance.SmallGenericPath);
+		Register<PopupInstance>(PopupInstance.SmallGenericNoButtonPath, p => p.okButton.gameObject.SetActive(false));
+		Register<PopupInstance>(PopupInstance.GenericSpinnerPath, p =>
+		{
+			p.okButton.gameObject.SetActive(false);
+			Child<SpinnerRotate>(p, "spinner");
+		});
+		SVButtonCallDelegate button = Prefab<SVButtonCallDelegate>("button", b => Child<UILabel>(b, "label"));
+		Register<PopUp_GenericScript>(PopUp_GenericScript.PrefabPath, p => p.buttonPrefab = button.gameObject);
+	}
+
 	public static void Fill(Component component)
 	{
 		Fill(component, 0);
