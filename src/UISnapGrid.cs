@@ -23,7 +23,13 @@ public class UISnapGrid : MonoBehaviour
 		{
 			return;
 		}
-		m_focusIndex = target.GetSiblingIndex();
+		for (int i = 0; i < transform.childCount; i++)
+		{
+			if (transform.GetChild(i) == target)
+			{
+				m_focusIndex = i;
+			}
+		}
 		Vector3 position = transform.localPosition;
 		transform.localPosition = new Vector3(-target.localPosition.x, position.y, position.z);
 		Messenger<int>.Broadcast(pairingTag + PANEL_FOCUS_CHANGED, m_focusIndex);

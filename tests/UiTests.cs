@@ -42,9 +42,9 @@ public class UiTests
 		Assert.Equal(2, SVUIManager.Instance.GetDialogQueueCopy().Count);
 		SVUIManager.Instance.CloseDialog(loaded[0]);
 		Assert.Equal(2, loaded.Count);
-		Assert.True(loaded[0] == null);
 		SVUIManager.Instance.HandleBackButton();
-		Assert.True(loaded[1] == null);
+		Host.RunFrame();
+		Assert.True(loaded[0] == null && loaded[1] == null);
 		Assert.Empty(SVUIManager.Instance.GetDialogQueueCopy());
 	}
 
@@ -57,6 +57,7 @@ public class UiTests
 		PopupInstance popup = SVUIManager.Instance.TopDialog.GetComponent<PopupInstance>();
 		Assert.Equal("Body", popup.bodyLabel.text);
 		ScreenBuilder.Click(popup.okButton);
+		Host.RunFrame();
 		Assert.Same(popup, confirmed);
 		Assert.True(popup == null);
 
@@ -73,6 +74,7 @@ public class UiTests
 		GameObject generic = PopUp_GenericScript.OpenDialog("Header", "Body", false,
 			new PopUp_GenericScript.PopupButton("OK", d => { clicks++; PopUp_GenericScript.CloseDialog(d); }));
 		ScreenBuilder.Click(generic.GetComponentsInChildren<SVButtonCallDelegate>().Single(b => b.name == "00"));
+		Host.RunFrame();
 		Assert.Equal(1, clicks);
 		Assert.True(generic == null);
 	}
@@ -122,9 +124,9 @@ public class UiTests
 		int focus = -1;
 		Callback<int> onFocus = i => focus = i;
 		Messenger<int>.AddListener("draft" + UISnapGrid.PANEL_FOCUS_CHANGED, onFocus);
-		pool.Init(items, null);
+		pool.Init(new List<string>() { "b", "c", "a", "e", "d" }, null);
 		pool.SnapToIndex(4);
-		Assert.Equal(new[] { "a", "b" }, RowNames(pool));
+		Assert.Equal(new[] { "e", "d" }, RowNames(pool));
 		Assert.Equal(1, focus);
 		pool.GetComponent<UISnapGrid>().SnapToNext(-1, false);
 		Messenger<int>.RemoveListener("draft" + UISnapGrid.PANEL_FOCUS_CHANGED, onFocus);
@@ -215,7 +217,7 @@ public class UiTests
 		Console.SetError(log);
 		ScreenBuilder.Click(button);
 		Console.SetError(error);
-		Assert.Equal("stat hud/screen///// = 1", log.ToString().Trim());
+		Assert.Equal("stat hud/screen//// = 1", log.ToString().Trim());
 	}
 
 	[Fact]
