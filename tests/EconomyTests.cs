@@ -1,6 +1,8 @@
 using Economy;
+using Snuid;
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 public class EconomyTests
@@ -77,5 +79,42 @@ public class EconomyTests
 		store.Startup();
 		store.Purchase(new Item { Code = "c", Sku = "coins.100" }, null, "t");
 		Assert.Equal(new[] { "cancel:coins.100" }, m_listener.Calls);
+	}
+
+	private RealMoneyPurchase StartPoll()
+	{
+		Host.Reset();
+		RealMoneyPurchase purchase = new RealMoneyPurchase("coins.100", null, "s", "u", "q", null);
+		LocalStorageFactory.GetInstance().AddRealTransactionRecord(new TransactionRecord(purchase.TransactionIdentifier, DateTime.Now,
+			TransactionStatus.Pending, purchase, "Purchase", -1, -1, Snid.None, null, false, null), false);
+		new GameObject("economy").AddComponent<TransactionProcessor>().Process(purchase, purchase.TransactionIdentifier);
+		return purchase;
+	}
+
+	private static void RunSeconds(float seconds)
+	{
+		Host.RunFrames((int)Math.Ceiling(seconds / Host.FrameStep));
+	}
+
+	[Fact]
+	public void PollFindsTheTransactionOnceItShowsInTheHistory()
+	{
+		RealMoneyPurchase purchase = StartPoll();
+		RunSeconds(20);
+		Assert.Empty(m_listener.Calls);
+		EconomyManager.GetInstance().AddCompletedPurchase(purchase);
+		RunSeconds(100);
+		Assert.Equal(new[] { "handle:coins.100" }, m_listener.Calls);
+		Assert.Equal(TransactionStatus.Processed, LocalStorageFactory.GetInstance().GetRealTransactionRecord(purchase.TransactionIdentifier).Status);
+	}
+
+	[Fact]
+	public void PollWarnsAfterTwelveMisses()
+	{
+		StartPoll();
+		RunSeconds(57);
+		Assert.Empty(m_listener.Calls);
+		RunSeconds(6);
+		Assert.Equal(new[] { "warning:coins.100" }, m_listener.Calls);
 	}
 }
