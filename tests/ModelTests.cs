@@ -91,6 +91,7 @@ public class ModelTests
 		List<SVDialog> dialogs = SVUIManager.Instance.GetDialogQueueCopy();
 		Assert.Single(dialogs);
 		Assert.Equal("up1", dialogs[0].GetComponent<PlayerUpgradePopup>().GetPlayer().UserPlayerId);
+		SVUIManager.Instance.CloseDialog(dialogs[0].gameObject);
 	}
 
 	[Fact]
