@@ -46,11 +46,12 @@ public static class Game
 	}
 
 	/// <summary>
-	/// Loads the start scene (against whatever RequestManager.ServerAddress names) and runs frames until log-in has ended.
+	/// Registers the framework popups, loads the start scene (against whatever RequestManager.ServerAddress names) and runs frames until log-in has ended.
 	/// </summary>
 	public static Dictionary<string, object> StartScene()
 	{
 		Host.Reset();
+		ScreenBuilder.RegisterPopups();
 		Scene = new GameObject("GameStart").AddComponent<GameStart>();
 		Host.RunUntil(() => Scene.Done, 20);
 		return Scene.LoginResult;
