@@ -130,7 +130,9 @@ namespace Holoville.HOTween
 	{
 		private readonly object m_target;
 		private readonly EaseType m_ease;
-		private readonly List<KeyValuePair<MemberInfo, object>> m_ends = new List<KeyValuePair<MemberInfo, object>>();
+		private readonly List<Func<object>> m_getters = new List<Func<object>>();
+		private readonly List<Action<object>> m_setters = new List<Action<object>>();
+		private readonly List<object> m_ends = new List<object>();
 		private object[] m_starts;
 
 		internal Tweener(object target, float duration, TweenParms parms)
@@ -141,12 +143,15 @@ namespace Holoville.HOTween
 			m_autoKill = parms.m_autoKill;
 			foreach (KeyValuePair<string, object> prop in parms.m_props)
 			{
-				MemberInfo member = (MemberInfo)target.GetType().GetProperty(prop.Key) ?? target.GetType().GetField(prop.Key);
-				if (member == null)
+				PropertyInfo p = target.GetType().GetProperty(prop.Key);
+				FieldInfo f = p == null ? target.GetType().GetField(prop.Key) : null;
+				if (p == null && f == null)
 				{
 					throw new ArgumentException("HOTween: " + target.GetType().Name + " has no " + prop.Key);
 				}
-				m_ends.Add(new KeyValuePair<MemberInfo, object>(member, prop.Value));
+				m_getters.Add(() => p != null ? p.GetValue(target) : f.GetValue(target));
+				m_setters.Add(v => { if (p != null) p.SetValue(target, v); else f.SetValue(target, v); });
+				m_ends.Add(prop.Value);
 			}
 		}
 
@@ -166,33 +171,14 @@ namespace Holoville.HOTween
 			}
 			if (m_starts == null)
 			{
-				m_starts = m_ends.ConvertAll(e => Get(e.Key)).ToArray();
+				m_starts = m_getters.ConvertAll(get => get()).ToArray();
 			}
 			float r = duration > 0f ? Mathf.Clamp01(time / duration) : 1f;
 			float f = r >= 1f ? 1f : m_ease == EaseType.Linear ? r : m_ease == EaseType.EaseOutQuad ? r * (2f - r)
 				: r < 0.5f ? 4f * r * r * r : 1f - Mathf.Pow(2f - 2f * r, 3f) / 2f;
 			for (int i = 0; i < m_ends.Count; i++)
 			{
-				Set(m_ends[i].Key, Lerp(m_starts[i], m_ends[i].Value, f));
-			}
-		}
-
-		private object Get(MemberInfo member)
-		{
-			PropertyInfo p = member as PropertyInfo;
-			return p != null ? p.GetValue(m_target) : ((FieldInfo)member).GetValue(m_target);
-		}
-
-		private void Set(MemberInfo member, object value)
-		{
-			PropertyInfo p = member as PropertyInfo;
-			if (p != null)
-			{
-				p.SetValue(m_target, value);
-			}
-			else
-			{
-				((FieldInfo)member).SetValue(m_target, value);
+				m_setters[i](Lerp(m_starts[i], m_ends[i], f));
 			}
 		}
 
@@ -204,21 +190,9 @@ namespace Holoville.HOTween
 				float from = (float)a, to = Convert.ToSingle(b);
 				return f >= 1f ? to : from + (to - from) * f;
 			}
-			if (f >= 1f)
-			{
-				return b;
-			}
 			if (a is Vector3)
 			{
-				return (Vector3)a + ((Vector3)b - (Vector3)a) * f;
-			}
-			if (a is Vector2)
-			{
-				return (Vector2)a + ((Vector2)b - (Vector2)a) * f;
-			}
-			if (a is Color)
-			{
-				return Color.Lerp((Color)a, (Color)b, f);
+				return f >= 1f ? b : (Vector3)a + ((Vector3)b - (Vector3)a) * f;
 			}
 			throw new NotSupportedException("HOTween: cannot tween a " + a.GetType().Name);
 		}

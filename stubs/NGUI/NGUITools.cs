@@ -45,12 +45,4 @@ public static class NGUITools
 			t.localScale = Vector3.one;
 		}
 	}
-
-	public static void SetActive(GameObject go, bool state)
-	{
-		if (go != null)
-		{
-			go.SetActive(state);
-		}
-	}
 }

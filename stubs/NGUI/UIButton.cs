@@ -71,8 +71,6 @@ public class UIToggle : MonoBehaviour
 
 	/// <summary>Toggles sharing a non-zero group keep at most one on.</summary>
 	public int group;
-	/// <summary>Whether a click may turn off the one toggle on in its group.</summary>
-	public bool optionCanBeNone;
 	public Action onChange;
 	private bool m_value;
 
@@ -108,9 +106,10 @@ public class UIToggle : MonoBehaviour
 		}
 	}
 
+	/// <summary>A click flips it, but does not turn off the one toggle on in a group.</summary>
 	void OnClick()
 	{
-		if (enabled && !(m_value && group != 0 && !optionCanBeNone))
+		if (enabled && !(m_value && group != 0))
 		{
 			value = !m_value;
 		}

@@ -135,11 +135,6 @@ public static class ZTween
 			Custom(go, to, duration, InitScale, UpdateScale, ease, delay, onComplete, param);
 		}
 
-		public void LocalMoveTo(GameObject go, Vector3 to, float duration, Ease ease, float delay = 0f, Action<object> onComplete = null, object param = null)
-		{
-			Custom(go, to, duration, InitPosition, UpdatePosition, ease, delay, onComplete, param);
-		}
-
 		/// <summary>(Re)starts from the beginning; each item reads its start value when it begins.</summary>
 		public void Start()
 		{
