@@ -26,6 +26,17 @@ public class UiTests
 		}
 	}
 
+	// A screen told of the transition that opened it.
+	public class MetadataScreen : MonoBehaviour, IScreenInterface
+	{
+		public object metadata;
+
+		public void TransitionUpdate(GUIFlowManager.TransitionMetadataType metadataType, object metadata, string substate)
+		{
+			this.metadata = metadataType + ":" + metadata + ":" + substate;
+		}
+	}
+
 	private static List<string> RowNames(Component grid)
 	{
 		return grid.GetComponentsInChildren<NameRow>().Where(r => r.gameObject.activeSelf).Select(r => r.name).ToList();
@@ -83,17 +94,20 @@ public class UiTests
 	public void TransitionsStackScreensAndRaiseStateChanged()
 	{
 		ScreenBuilder.Register<UIWidget>(GUIFlowManager.Transitions["DraftPrepButton"]);
-		ScreenBuilder.Register<UIWidget>(GUIFlowManager.Transitions["DraftButton"]);
+		ScreenBuilder.Register<MetadataScreen>(GUIFlowManager.Transitions["DraftButton"]);
+		ScreenBuilder.Register<MetadataScreen>(GUIFlowManager.Transitions["PLAYER_INFO"]);
 		List<string> states = new List<string>();
 		Action<string, string> onChanged = (from, to) => states.Add(from + ">" + to);
 		GUIFlowManager.StateChanged += onChanged;
 		GUIFlowManager flow = GUIFlowManager.Instance;
 		flow.ActivateStateTransition("DraftPrepButton");
 		GameObject prep = flow.CurrentScreen;
-		flow.ActivateStateTransition("DraftButton");
+		flow.ActivateStateTransition("DraftButton", GUIFlowManager.TransitionMetadataType.NFLPlayer, "p1");
+		Assert.Equal("NFLPlayer:p1:", flow.CurrentScreen.GetComponent<MetadataScreen>().metadata);
 		Assert.False(prep.activeSelf);
 		flow.ActivateStateTransition(GUIFlowManager.BackTransition);
-		flow.ShowInfoScreen("PLAYER_INFO", GUIFlowManager.TransitionMetadataType.NoMetadata, null, "skills");
+		flow.ShowInfoScreen("PLAYER_INFO", GUIFlowManager.TransitionMetadataType.NFLPlayerList, "list", "skills");
+		Assert.Equal("NFLPlayerList:list:skills", flow.CurrentScreen.GetComponent<MetadataScreen>().metadata);
 		flow.HideInfoScreen();
 		flow.ActivateStateTransition("DraftButton");
 		flow.ClearStackUntilOneItemLeft();
