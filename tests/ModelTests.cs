@@ -80,10 +80,7 @@ public class ModelTests
 	public void RankUpQueuesOneUpgradePopupPerPlayerAndNoneOnTheTutorialRails()
 	{
 		TestGame.Start(Sample);
-		GameObject prefab = Host.CreatePrefab("PlayerUpgradePopup");
-		prefab.AddComponent<PlayerUpgradePopup>();
-		prefab.AddComponent<PopupInstance>();
-		Host.RegisterResource(SVUIManager.CustomDialogFolder + "PlayerUpgradePopup", prefab);
+		ScreenBuilder.RegisterPopups();
 		string rankUp = @"{""eventType"": ""LeagueFeature"", ""eventName"": ""rankUp"", ""eventParams"": {""newRank"": ""gold"", ""xp"": 50, ""playerId"": ""up1""}}";
 		ReplyWithEvents("[" + rankUp + "," + rankUp + "]");
 		NFLFTUEManager.Instance.SetComplete(false);

@@ -65,7 +65,7 @@ public static class ScreenBuilder
 
 	/// <summary>
 	/// The framework's own popups at the paths the game loads them from: the small generic popup
-	/// (with and without buttons), the wait spinner and the generic popup with its button prefab.
+	/// (with and without buttons), the wait spinner, the generic popup with its button prefab and the rank-up dialog.
 	/// </summary>
 	public static void RegisterPopups()
 	{
@@ -78,6 +78,7 @@ public static class ScreenBuilder
 		});
 		SVButtonCallDelegate button = Prefab<SVButtonCallDelegate>("button", b => Child<UILabel>(b, "label"));
 		Register<PopUp_GenericScript>(PopUp_GenericScript.PrefabPath, p => p.buttonPrefab = button.gameObject);
+		Register<PlayerUpgradePopup>(SVUIManager.CustomDialogFolder + "PlayerUpgradePopup", p => Fill(p.gameObject.AddComponent<PopupInstance>()));
 	}
 
 	public static void Fill(Component component)
