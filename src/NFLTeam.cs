@@ -87,4 +87,10 @@ public class NFLTeam
 		}
 		return list;
 	}
+
+	/// <summary>The team name in title case, as a story names it.</summary>
+	public string NameAsTitle
+	{
+		get { return System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(Name.ToLowerInvariant()); }
+	}
 }
