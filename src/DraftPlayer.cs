@@ -103,4 +103,50 @@ public class DraftPlayer : NFLPlayer
 		NextWorkoutTime = time;
 		m_waitingForWorkout = !MiniCampCompleted && time > SVTime.CurrentUnix();
 	}
+
+	// Minicamp screen: the skill bars, the mentor and auto-assign
+	public event Action OnDataChanged;
+
+	/// <summary>The rookie's skills, each with its bar slot (the order the server lists them in).</summary>
+	public Dictionary<string, int> PositionSkills
+	{
+		get
+		{
+			Dictionary<string, int> slots = new Dictionary<string, int>();
+			foreach (string skill in m_skillsData.skills.Keys)
+			{
+				slots[skill] = slots.Count;
+			}
+			return slots;
+		}
+	}
+
+	public void SetMentor(string mentorId)
+	{
+		MentorId = mentorId;
+		DraftClientService.AssignMentor(RookieId, mentorId);
+		RaiseDataChanged();
+	}
+
+	/// <summary>The server spends the rookie's points; its reply holds his data under his rookie id.</summary>
+	public override void AutoAssignSkills(string trackingSource)
+	{
+		DraftClientService.AutoAssignRookieSkillPoints(RookieId, delegate(Dictionary<string, object> result)
+		{
+			Dictionary<string, object> rookieData = result != null ? result.GetDictionary(RookieId) : null;
+			if (rookieData != null)
+			{
+				SetSkillsData(rookieData);
+				RaiseDataChanged();
+			}
+		});
+	}
+
+	private void RaiseDataChanged()
+	{
+		if (OnDataChanged != null)
+		{
+			OnDataChanged();
+		}
+	}
 }

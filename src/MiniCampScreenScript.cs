@@ -260,7 +260,7 @@ public class MiniCampScreenScript : UIScreenScript, LayerScript.IContentCallback
         SVUIManager.Instance.QueueDialog(SVAssetManager.Load<SVDialog>("UIPrefabFolder/Popups/SelectMentorPopup"),
             delegate(GameObject obj)
             {
-                obj.GetComponent<SelectMentorPopup>().SetData(m_draftPlayer as NFLPlayer);
+                obj.GetComponent<SelectMentorPopup>().SetData(m_draftPlayer);
             }
         );
     }

@@ -93,4 +93,9 @@ public class NFLTeam
 	{
 		get { return System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(Name.ToLowerInvariant()); }
 	}
+
+	public List<NFLPlayer> GetPlayersByPosition(string position, bool includeEscrow, bool includeRookies)
+	{
+		return GetPlayerList(includeEscrow, includeRookies).FindAll(p => p.Position == position);
+	}
 }
