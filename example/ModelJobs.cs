@@ -20,7 +20,7 @@ public static class ModelJobs
 		foreach (NFLPlayer player in team.GetPlayerList())
 		{
 			Console.WriteLine("  " + player.UserPlayerId.PadRight(6) + player.Position.PadRight(4) + player.FullName.PadRight(14) + " OVR " + player.Ovr.ToString("0.00")
-				+ " " + NFLPlayer.GetOvrColorString(player.Ovr).PadRight(7) + " intensity " + player.trainingIntensity);
+				+ " " + NFLPlayer.GetOvrColorString(player.Ovr).PadRight(7) + " intensity " + (TrainingIntensity)player.trainingIntensity);
 		}
 		Console.WriteLine("League teams:");
 		foreach (ProtoTeam proto in TeamManager.Instance.GetAllTeams())

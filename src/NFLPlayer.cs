@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using UnityEngine;
+using Wellezo.Zdk.ZLocalization;
 
 /// <summary>
 /// A player on a user's team: his catalogue bio plus what the server keeps for the user (the user
@@ -7,7 +9,7 @@ using System.Collections.Generic;
 /// </summary>
 public class NFLPlayer : BasePlayer
 {
-	public TrainingIntensity trainingIntensity = TrainingIntensity.medium;
+	public int trainingIntensity = (int)TrainingIntensity.medium;
 
 	private string m_teamId;
 
@@ -39,7 +41,8 @@ public class NFLPlayer : BasePlayer
 		Ovr = properties.GetOrDefault("ovr", Ovr);
 		Energy = properties.GetOrDefault("energy", Energy);
 		Confidence = properties.GetOrDefault("confidence", Confidence);
-		trainingIntensity = properties.GetOrDefault("intensity", trainingIntensity);
+		trainingIntensity = (int)properties.GetOrDefault("intensity", (TrainingIntensity)trainingIntensity);
+		UpdatePracticeData(properties);
 		if (properties.ContainsKey("skills") || properties.ContainsKey("upgradePoints"))
 		{
 			m_skillsData = new SkillsData(properties);
@@ -61,11 +64,12 @@ public class NFLPlayer : BasePlayer
 	/// </summary>
 	public void SetIntensity(TrainingIntensity intensity)
 	{
-		trainingIntensity = intensity;
+		trainingIntensity = (int)intensity;
 		if (TeamManager.Instance != null && TeamManager.Instance.IsLocalUserPlayer(this))
 		{
 			TrainingService.SetTrainingIntensity(SVGameManager.PlayerID, UserPlayerId, intensity.ToString(), UserManager.UpdateFromResult);
 		}
+		SVGameNotifications.RaiseNFLPlayerModified(this, new List<string> { "intensity" });
 	}
 
 	public override void AutoAssignSkills(string trackingSource)
@@ -83,5 +87,115 @@ public class NFLPlayer : BasePlayer
 	public override string ToString()
 	{
 		return UserPlayerId;
+	}
+
+	// Practice: intensity, injury and progress to the next upgrade point, from the player's data.
+	public int InjuryDaysRemaining { get; protected set; }
+	public string InjuryType { get; protected set; }
+	public float SkillPoints { get; protected set; }
+
+	public int UpgradePoints
+	{
+		get { return m_skillsData.upgradePoints; }
+	}
+
+	public string UpgradePointsDisplay
+	{
+		get { return UpgradePoints.ToString(); }
+	}
+
+	public string InjuryDaysRemainingDisplay
+	{
+		get { return InjuryDaysRemaining.ToString(); }
+	}
+
+	public void UpdatePracticeData(Dictionary<string, object> properties)
+	{
+		InjuryDaysRemaining = properties.GetOrDefault(TrainingService.kResponseInjuryDaysRemaining, InjuryDaysRemaining);
+		InjuryType = properties.GetOrDefault(TrainingService.kResponseInjuryType, InjuryType);
+		SkillPoints = properties.GetOrDefault("skillPoints", SkillPoints);
+	}
+
+	public bool IsInjured()
+	{
+		return InjuryDaysRemaining > 0;
+	}
+
+	public string GetInjuryDaysString()
+	{
+		return ZLoc.T2(TextFormatter.screenStringPackage, InjuryDaysRemaining == 1 ? "InjuryDaySingular" : "InjuryDays", "amount", InjuryDaysRemaining);
+	}
+
+	/// <summary>The next intensity, rest after high.</summary>
+	public void ChangeIntensity()
+	{
+		SetIntensity((TrainingIntensity)((trainingIntensity + 1) % 4));
+	}
+
+	public int GetSkillValue(string skill)
+	{
+		return m_skillsData.skills.GetOrDefault(skill, 0);
+	}
+
+	// Sort orders: rating and skills highest first, name and age ascending, starters first.
+	public static int SortByName(NFLPlayer a, NFLPlayer b)
+	{
+		int byLast = string.CompareOrdinal(a.LastName, b.LastName);
+		return byLast != 0 ? byLast : string.CompareOrdinal(a.FirstName, b.FirstName);
+	}
+
+	public static int SortByOverallRating(NFLPlayer a, NFLPlayer b)
+	{
+		return b.Ovr.CompareTo(a.Ovr);
+	}
+
+	public static int SortByAge(NFLPlayer a, NFLPlayer b)
+	{
+		return a.Age.CompareTo(b.Age);
+	}
+
+	public static int SortByStarterBackup(NFLPlayer a, NFLPlayer b)
+	{
+		return IsStarterOnTeam(b).CompareTo(IsStarterOnTeam(a));
+	}
+
+	private static bool IsStarterOnTeam(NFLPlayer player)
+	{
+		return player.Team != null && player.Team.IsStarter(player);
+	}
+
+	public static System.Comparison<NFLPlayer> CreateSortByStat(string skill)
+	{
+		return (a, b) => b.GetSkillValue(skill).CompareTo(a.GetSkillValue(skill));
+	}
+
+	private static readonly Dictionary<string, Color32> s_ovrColors = new Dictionary<string, Color32>
+	{
+		{ "bronze", new Color32(205, 127, 50, 255) },
+		{ "silver", new Color32(192, 192, 192, 255) },
+		{ "gold", new Color32(255, 215, 0, 255) },
+		{ "elite", new Color32(138, 43, 226, 255) },
+	};
+
+	/// <summary>The colour of the OVR rank the ovr reaches, with the given alpha (0..1).</summary>
+	public static Color32 GetOvrColor(float ovr, float alpha)
+	{
+		Color32 color = s_ovrColors.GetOrDefault(GetOvrColorString(ovr), new Color32(255, 255, 255, 255));
+		color.a = (byte)Mathf.RoundToInt(Mathf.Clamp01(alpha) * 255f);
+		return color;
+	}
+
+	/// <summary>How far (0..1) the ovr has come from its rank's minimum to the next rank's; 1 at the top rank.</summary>
+	public static float GetOvrPercentThroughColorLevel(float ovr)
+	{
+		List<ProtoOvrData> ranks = ProtoOvrData.GetOvrList();
+		for (int i = ranks.Count - 1; i >= 0; i--)
+		{
+			if (ranks[i].minOvr <= ovr || i == 0)
+			{
+				return i == ranks.Count - 1 ? 1f : Mathf.Clamp01((ovr - ranks[i].minOvr) / (ranks[i + 1].minOvr - ranks[i].minOvr));
+			}
+		}
+		return 1f;
 	}
 }

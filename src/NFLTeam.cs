@@ -87,4 +87,14 @@ public class NFLTeam
 		}
 		return list;
 	}
+
+	/// <summary>
+	/// True when the player heads the depth chart (the team's, unless another is given) at his position.
+	/// </summary>
+	public bool IsStarter(NFLPlayer player, DepthChart chart = null)
+	{
+		chart = chart ?? depthChart;
+		List<string> ids = chart != null && player != null ? chart.GetPlayerIds(player.Position) : null;
+		return ids != null && ids.Count > 0 && ids[0] == player.UserPlayerId;
+	}
 }

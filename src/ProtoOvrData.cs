@@ -18,6 +18,14 @@ public class ProtoOvrData : ProtoData
 	[ProtoMember(4)]
 	public float minOvr;
 
+	/// <summary>The personal trainer's slider: where this rank's stretch starts (0..1), and the rating
+	/// above the league minimum it stands for there.</summary>
+	[ProtoMember(5)]
+	public float trainerSliderMin;
+
+	[ProtoMember(6)]
+	public int valueAboveLeagueMin;
+
 	public static Dictionary<string, ProtoOvrData> GetOvrDict()
 	{
 		return SVProtoDatabase.GetDataByType<ProtoOvrData>(true);

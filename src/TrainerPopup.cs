@@ -70,9 +70,9 @@ public class TrainerPopup : MonoBehaviour
 	private void SetupSlider()
 	{
 		m_min = LeagueManager.Instance.SkillMin;
-		// The lowest target is one above the current rating floored. Example: Ovr 71.6 gives 72,
-		// but never less than SkillMin.
-		m_playerMin = Mathf.Max(m_min, Mathf.FloorToInt(m_player.Ovr)+1); // round down and add one
+		// The lowest target is one above the current rating (Ovr 0..1 as 0..100) floored. Example:
+		// Ovr 0.716 gives 72, but never less than SkillMin.
+		m_playerMin = Mathf.Max(m_min, Mathf.FloorToInt(m_player.Ovr * 100f)+1); // round down and add one
 		
 		m_playerMinSlider = CalculateSliderPositionFromOvr(m_playerMin);
 	}
@@ -82,11 +82,11 @@ public class TrainerPopup : MonoBehaviour
 		int sliderValue = CalculateOvrFromSliderPosition();
 			
 		_upgradeLabel.text = TextFormatter.Ovr(sliderValue);
-		_upgradeLabelBG.color = (Color) NFLPlayer.GetOvrColor(sliderValue, 1f);
-		largeCardOvr.SetOvrData(sliderValue);
+		_upgradeLabelBG.color = (Color) NFLPlayer.GetOvrColor(sliderValue / 100f, 1f);
+		largeCardOvr.SetOvrData(sliderValue / 100f);
 		
 		// The cost is computed from the player's fractional Ovr, not the floored value.
-		m_cost = TrainingManager.ComputePersonalTrainerCost(m_player.Ovr, sliderValue, m_player.Position);
+		m_cost = TrainingManager.ComputePersonalTrainerCost(m_player.Ovr * 100f, sliderValue, m_player.Position);
 		
 		if (_costLabel != null) 
 			_costLabel.text = m_cost.ToString();

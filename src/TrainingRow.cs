@@ -158,6 +158,7 @@ public class TrainingRow : MonoBehaviour, IPlayerInfoSource
     public void Update()
     {
         if (this._isDirty) {
+            this._isDirty = false;
             this.Refresh();
         }
     }
@@ -182,8 +183,7 @@ public class TrainingRow : MonoBehaviour, IPlayerInfoSource
     }
 
     /// <summary>
-    /// _isDirty is never cleared after a refresh, so once set, the row refreshes every frame in
-    /// Update.
+    /// Update runs this once after each change that set _isDirty.
     /// </summary>
     public void Refresh() {
         this.RefreshSkillPoints();
