@@ -80,10 +80,7 @@ public class ModelTests
 	public void RankUpQueuesOneUpgradePopupPerPlayerAndNoneOnTheTutorialRails()
 	{
 		TestGame.Start(Sample);
-		GameObject prefab = Host.CreatePrefab("PlayerUpgradePopup");
-		prefab.AddComponent<PlayerUpgradePopup>();
-		prefab.AddComponent<PopupInstance>();
-		Host.RegisterResource(SVUIManager.CustomDialogFolder + "PlayerUpgradePopup", prefab);
+		ScreenBuilder.RegisterPopups();
 		string rankUp = @"{""eventType"": ""LeagueFeature"", ""eventName"": ""rankUp"", ""eventParams"": {""newRank"": ""gold"", ""xp"": 50, ""playerId"": ""up1""}}";
 		ReplyWithEvents("[" + rankUp + "," + rankUp + "]");
 		NFLFTUEManager.Instance.SetComplete(false);
@@ -91,6 +88,7 @@ public class ModelTests
 		List<SVDialog> dialogs = SVUIManager.Instance.GetDialogQueueCopy();
 		Assert.Single(dialogs);
 		Assert.Equal("up1", dialogs[0].GetComponent<PlayerUpgradePopup>().GetPlayer().UserPlayerId);
+		SVUIManager.Instance.CloseDialog(dialogs[0].gameObject);
 	}
 
 	[Fact]
