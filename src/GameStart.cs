@@ -14,12 +14,8 @@ public class GameStart : MonoBehaviour
 	/// The managers the first scene holds, created in this order.
 	/// </summary>
 	public static List<Type> Managers = new List<Type> { typeof(RequestManager), typeof(SVGameManager), typeof(SVZRuntime), typeof(ExperimentManager),
-<<<<<<< HEAD
 		typeof(SVProtoDatabase), typeof(TeamManager), typeof(LeagueManager), typeof(UserManager), typeof(LegacyLevelManager), typeof(GiftingManager), typeof(NFLFTUEManager),
-		typeof(DraftManager) };
-=======
-		typeof(SVProtoDatabase), typeof(TeamManager), typeof(LeagueManager), typeof(UserManager), typeof(LegacyLevelManager), typeof(GiftingManager), typeof(NFLFTUEManager), typeof(TrainingManager) };
->>>>>>> practice
+		typeof(DraftManager), typeof(TrainingManager) };
 
 	/// <summary>
 	/// Set when log-in has ended: LoginResult holds the result, or stays null if it failed.
