@@ -96,6 +96,7 @@ public class DraftPlayer : NFLPlayer
 		WorkoutsComplete++;
 		m_skillsData.upgradePoints += result.TotalPoints;
 		SetNextWorkoutTime(result.NextWorkoutTime);
+		RaiseDataChanged();
 	}
 
 	private void SetNextWorkoutTime(long time)

@@ -38,6 +38,7 @@ public class NFLPlayer : BasePlayer
 	public void UpdateData(Dictionary<string, object> properties)
 	{
 		UserPlayerId = properties.GetOrDefault("userPlayerId", UserPlayerId);
+		YearsPro = properties.GetOrDefault("yearsPro", YearsPro);
 		Ovr = properties.GetOrDefault("ovr", Ovr);
 		Energy = properties.GetOrDefault("energy", Energy);
 		Confidence = properties.GetOrDefault("confidence", Confidence);
@@ -198,4 +199,7 @@ public class NFLPlayer : BasePlayer
 		}
 		return 1f;
 	}
+
+	// Minicamp: a mentor's seasons in the league
+	public int YearsPro { get; protected set; }
 }

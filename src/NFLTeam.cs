@@ -69,9 +69,10 @@ public class NFLTeam
 		}
 	}
 
+	/// <summary>The player by his user player id, or by his catalogue player id (as a rookie's mentor is kept).</summary>
 	public NFLPlayer GetPlayer(string userPlayerId, bool includeEscrow = false, bool includeRookies = false)
 	{
-		return GetPlayerList(includeEscrow, includeRookies).Find(p => p.UserPlayerId == userPlayerId);
+		return GetPlayerList(includeEscrow, includeRookies).Find(p => p.UserPlayerId == userPlayerId || p.PlayerId == userPlayerId);
 	}
 
 	public List<NFLPlayer> GetPlayerList(bool includeEscrow = false, bool includeRookies = false)

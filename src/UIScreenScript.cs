@@ -98,4 +98,12 @@ public class UIScreenScript : MonoBehaviour
 		}
 		return Color.Lerp(colors[index], colors[index + 1], scaled - index);
 	}
+
+	protected void SetPlayerInformation(PlayerInformation info, NFLPlayer player)
+	{
+		if (info != null)
+		{
+			info.SetData(player, string.Empty);
+		}
+	}
 }

@@ -103,7 +103,7 @@ public class ModelTests
 		Assert.Equal(new List<string> { "draft_hook_scouting", "draft_hook_connect_fb" }, hooks.ConvertAll(h => h.id));
 		var slides = new List<ProtoMiniCampWorkoutSlide>(SVProtoDatabase.GetDataByType<ProtoMiniCampWorkoutSlide>(true).Values);
 		slides.Sort(ProtoMiniCampWorkoutSlide.SortByOrder);
-		Assert.Equal(new List<string> { "physical", "playbook" }, slides.ConvertAll(s => s.id));
+		Assert.Equal(new List<string> { "physical", "playbook", "mentor", "combine", "grade" }, slides.ConvertAll(s => s.id));
 		Assert.Equal(3, (int)SVProtoDatabase.GetSetting("contractYearsDefault"));
 
 		string shipped = SVProtoDatabase.DataFile;
