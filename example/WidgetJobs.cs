@@ -81,18 +81,19 @@ public static class WidgetJobs
 			foreground.SetDimensions(640, 60);
 			s.GetComponent<UISlider>().foregroundWidget = foreground;
 		});
+		// The prefab's slider calls back on each move (an editor hook in the prefab).
+		slider.GetComponent<UISlider>().onChange += slider.OnSliderChanged;
 		slider.SetButtons();
 		return slider;
 	}
 
-	[Job("subnav", "Sub-nav tab slider: three tabs laid out; HighLightButton(1); moving the slider to the end picks tab 2")]
+	[Job("subnav", "Sub-nav tab slider: three tabs laid out; HighLightButton(1); moving the slider to the start picks tab 0")]
 	public static void SubNavJob()
 	{
 		SubNavSlider slider = SubNav("J. Smith", "A. Jones", "B. Brown");
 		slider.OnSubNavChanged += i => Console.WriteLine("sub-nav changed to " + i);
 		slider.HighLightButton(1);
-		slider.GetComponent<UISlider>().value = 1f;
-		slider.OnSliderChanged();
+		slider.GetComponent<UISlider>().value = 0f;
 		Console.Write(Printer.Print(slider.gameObject));
 		foreach (SwitchButton button in slider.Buttons)
 		{

@@ -197,10 +197,11 @@ public class UiTests
 		Assert.Equal(200, slider.Buttons[0].GetComponent<UIWidget>().width);
 		slider.HighLightButton(1);
 		Assert.Equal(1, slider.GetValue());
+		slider.GetComponent<UISlider>().value = 0f;
+		Assert.Equal(0, slider.GetValue());
 		slider.GetComponent<UISlider>().value = 1f;
-		slider.OnSliderChanged();
 		Assert.Equal(2, slider.GetValue());
-		Assert.Equal(new[] { 1, 2 }, changes);
+		Assert.Equal(new[] { 1, 0, 2 }, changes);
 	}
 
 	[Fact]
