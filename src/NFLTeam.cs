@@ -88,6 +88,12 @@ public class NFLTeam
 		return list;
 	}
 
+	/// <summary>The team name in title case, as a story names it.</summary>
+	public string NameAsTitle
+	{
+		get { return System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(Name.ToLowerInvariant()); }
+	}
+
 	/// <summary>
 	/// True when the player heads the depth chart (the team's, unless another is given) at his position.
 	/// </summary>
