@@ -148,6 +148,21 @@ public class UiTests
 	}
 
 	[Fact]
+	public void TextureLoaderFillsItsTextureFromTheUrlOrCallsBackNull()
+	{
+		TestGame.Start();
+		TestGame.Reply("GET /portrait.png", "\"image\"");
+		TextureLoader loader = ScreenBuilder.Build<TextureLoader>();
+		List<Texture> loaded = new List<Texture>();
+		loader.Load(RequestManager.ServerAddress + "missing.png", loaded.Add);
+		Assert.True(Host.RunUntil(() => loaded.Count == 1));
+		loader.Load(RequestManager.ServerAddress + "portrait.png", loaded.Add);
+		Assert.True(Host.RunUntil(() => loaded.Count == 2));
+		Assert.Null(loaded[0]);
+		Assert.Same(loaded[1], loader.GetComponent<UITexture>().mainTexture);
+	}
+
+	[Fact]
 	public void CountdownShowsTheTwoLargestUnitsAndExpiresOnce()
 	{
 		CountdownDisplayComponent clock = WidgetJobs.Countdown();
