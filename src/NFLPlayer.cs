@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// A player on a user's team: his catalogue bio plus what the server keeps for the user (the user
@@ -40,6 +41,7 @@ public class NFLPlayer : BasePlayer
 		Energy = properties.GetOrDefault("energy", Energy);
 		Confidence = properties.GetOrDefault("confidence", Confidence);
 		trainingIntensity = properties.GetOrDefault("intensity", trainingIntensity);
+		UpdateContractData(properties);
 		if (properties.ContainsKey("skills") || properties.ContainsKey("upgradePoints"))
 		{
 			m_skillsData = new SkillsData(properties);
@@ -83,5 +85,93 @@ public class NFLPlayer : BasePlayer
 	public override string ToString()
 	{
 		return UserPlayerId;
+	}
+
+	// Contract and value (auctions): from the player's data, or set when a contract changes.
+	public int MarketValue { get; protected set; }
+	public int AnnualSalary { get; protected set; }
+	public int SeasonsRemaining { get; protected set; }
+	public bool CanRenew { get; protected set; }
+
+	public string MarketValueDisplay
+	{
+		get { return TextFormatter.Cash(MarketValue, false); }
+	}
+
+	public string SeasonsRemainingDisplay
+	{
+		get { return SeasonsRemaining.ToString(); }
+	}
+
+	public string OvrDisplay
+	{
+		get { return TextFormatter.Ovr(Ovr * 100f); }
+	}
+
+	public string TeamIcon
+	{
+		get
+		{
+			ProtoTeam team = TeamManager.Instance != null ? TeamManager.Instance.GetProtoTeamById(TeamId) : null;
+			return team != null ? team.icon : string.Empty;
+		}
+	}
+
+	private void UpdateContractData(Dictionary<string, object> properties)
+	{
+		MarketValue = properties.GetOrDefault("marketValue", MarketValue);
+		AnnualSalary = properties.GetOrDefault("salary", AnnualSalary);
+		SeasonsRemaining = properties.GetOrDefault("seasonsRemaining", SeasonsRemaining);
+		CanRenew = properties.GetOrDefault("canRenew", CanRenew);
+	}
+
+	/// <summary>
+	/// A new contract: salary and seasons left (the bonus and length are the server's to keep).
+	/// </summary>
+	public void ModifyContractData(int salary, int signingBonus, int contractLength, int seasonsRemaining, bool canRenew)
+	{
+		AnnualSalary = salary;
+		SeasonsRemaining = seasonsRemaining;
+		CanRenew = canRenew;
+	}
+
+	/// <summary>
+	/// The position with the player's place on his team's depth chart, e.g. "QB1"; the position alone
+	/// when he is not on it.
+	/// </summary>
+	public string GetDisplayDepthPosition()
+	{
+		int place = Team != null && Team.depthChart != null ? Team.depthChart.GetPlayerIds(positionId).IndexOf(UserPlayerId) : -1;
+		return place >= 0 ? positionId + (place + 1) : positionId;
+	}
+
+	private static readonly Dictionary<string, Color32> s_ovrColors = new Dictionary<string, Color32>
+	{
+		{ "bronze", new Color32(205, 127, 50, 255) },
+		{ "silver", new Color32(192, 192, 192, 255) },
+		{ "gold", new Color32(255, 215, 0, 255) },
+		{ "elite", new Color32(138, 43, 226, 255) },
+	};
+
+	/// <summary>The colour of the OVR rank the ovr reaches, with the given alpha (0..1).</summary>
+	public static Color32 GetOvrColor(float ovr, float alpha)
+	{
+		Color32 color = s_ovrColors.GetOrDefault(GetOvrColorString(ovr), new Color32(255, 255, 255, 255));
+		color.a = (byte)Mathf.RoundToInt(Mathf.Clamp01(alpha) * 255f);
+		return color;
+	}
+
+	/// <summary>How far (0..1) the ovr has come from its rank's minimum to the next rank's; 1 at the top rank.</summary>
+	public static float GetOvrPercentThroughColorLevel(float ovr)
+	{
+		List<ProtoOvrData> ranks = ProtoOvrData.GetOvrList();
+		for (int i = ranks.Count - 1; i >= 0; i--)
+		{
+			if (ranks[i].minOvr <= ovr || i == 0)
+			{
+				return i == ranks.Count - 1 ? 1f : Mathf.Clamp01((ovr - ranks[i].minOvr) / (ranks[i + 1].minOvr - ranks[i].minOvr));
+			}
+		}
+		return 1f;
 	}
 }

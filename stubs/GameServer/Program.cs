@@ -9,6 +9,7 @@
 //   {"User.login": {"success": true, "result": {...}, "events": [...]}, "GET /fantasy/12.json": {...}}
 // A service call with no entry gets {"success":true,"result":{}}. "GET <path>" (with its query string, or without it)
 // -> the reply body: a JSON string value is sent as it is, any other value as JSON text; a GET with no entry gets 404.
+// A body object with a "//status" member (e.g. {"//status": 504}) is sent with that HTTP status.
 // Keys starting with "//" are comments. Every request prints one line: endpoint, class.method and parameters (or GET path).
 using System;
 using System.Collections.Generic;
@@ -173,6 +174,10 @@ namespace GameServer
 				{
 					status = 404;
 					reply = string.Empty;
+				}
+				else if (reply.Contains("\"//status\""))
+				{
+					status = JsonDocument.Parse(reply).RootElement.GetProperty("//status").GetInt32();
 				}
 			}
 			lock (Requests)
