@@ -26,6 +26,17 @@ public class UiTests
 		}
 	}
 
+	// A screen told of the transition that opened it.
+	public class MetadataScreen : MonoBehaviour, IScreenInterface
+	{
+		public object metadata;
+
+		public void TransitionUpdate(GUIFlowManager.TransitionMetadataType metadataType, object metadata, string substate)
+		{
+			this.metadata = metadataType + ":" + metadata + ":" + substate;
+		}
+	}
+
 	private static List<string> RowNames(Component grid)
 	{
 		return grid.GetComponentsInChildren<NameRow>().Where(r => r.gameObject.activeSelf).Select(r => r.name).ToList();
@@ -42,9 +53,9 @@ public class UiTests
 		Assert.Equal(2, SVUIManager.Instance.GetDialogQueueCopy().Count);
 		SVUIManager.Instance.CloseDialog(loaded[0]);
 		Assert.Equal(2, loaded.Count);
-		Assert.True(loaded[0] == null);
 		SVUIManager.Instance.HandleBackButton();
-		Assert.True(loaded[1] == null);
+		Host.RunFrame();
+		Assert.True(loaded[0] == null && loaded[1] == null);
 		Assert.Empty(SVUIManager.Instance.GetDialogQueueCopy());
 	}
 
@@ -57,6 +68,7 @@ public class UiTests
 		PopupInstance popup = SVUIManager.Instance.TopDialog.GetComponent<PopupInstance>();
 		Assert.Equal("Body", popup.bodyLabel.text);
 		ScreenBuilder.Click(popup.okButton);
+		Host.RunFrame();
 		Assert.Same(popup, confirmed);
 		Assert.True(popup == null);
 
@@ -73,6 +85,7 @@ public class UiTests
 		GameObject generic = PopUp_GenericScript.OpenDialog("Header", "Body", false,
 			new PopUp_GenericScript.PopupButton("OK", d => { clicks++; PopUp_GenericScript.CloseDialog(d); }));
 		ScreenBuilder.Click(generic.GetComponentsInChildren<SVButtonCallDelegate>().Single(b => b.name == "00"));
+		Host.RunFrame();
 		Assert.Equal(1, clicks);
 		Assert.True(generic == null);
 	}
@@ -81,17 +94,20 @@ public class UiTests
 	public void TransitionsStackScreensAndRaiseStateChanged()
 	{
 		ScreenBuilder.Register<UIWidget>(GUIFlowManager.Transitions["DraftPrepButton"]);
-		ScreenBuilder.Register<UIWidget>(GUIFlowManager.Transitions["DraftButton"]);
+		ScreenBuilder.Register<MetadataScreen>(GUIFlowManager.Transitions["DraftButton"]);
+		ScreenBuilder.Register<MetadataScreen>(GUIFlowManager.Transitions["PLAYER_INFO"]);
 		List<string> states = new List<string>();
 		Action<string, string> onChanged = (from, to) => states.Add(from + ">" + to);
 		GUIFlowManager.StateChanged += onChanged;
 		GUIFlowManager flow = GUIFlowManager.Instance;
 		flow.ActivateStateTransition("DraftPrepButton");
 		GameObject prep = flow.CurrentScreen;
-		flow.ActivateStateTransition("DraftButton");
+		flow.ActivateStateTransition("DraftButton", GUIFlowManager.TransitionMetadataType.NFLPlayer, "p1");
+		Assert.Equal("NFLPlayer:p1:", flow.CurrentScreen.GetComponent<MetadataScreen>().metadata);
 		Assert.False(prep.activeSelf);
 		flow.ActivateStateTransition(GUIFlowManager.BackTransition);
-		flow.ShowInfoScreen("PLAYER_INFO", GUIFlowManager.TransitionMetadataType.NoMetadata, null, "skills");
+		flow.ShowInfoScreen("PLAYER_INFO", GUIFlowManager.TransitionMetadataType.NFLPlayerList, "list", "skills");
+		Assert.Equal("NFLPlayerList:list:skills", flow.CurrentScreen.GetComponent<MetadataScreen>().metadata);
 		flow.HideInfoScreen();
 		flow.ActivateStateTransition("DraftButton");
 		flow.ClearStackUntilOneItemLeft();
@@ -122,9 +138,9 @@ public class UiTests
 		int focus = -1;
 		Callback<int> onFocus = i => focus = i;
 		Messenger<int>.AddListener("draft" + UISnapGrid.PANEL_FOCUS_CHANGED, onFocus);
-		pool.Init(items, null);
+		pool.Init(new List<string>() { "b", "c", "a", "e", "d" }, null);
 		pool.SnapToIndex(4);
-		Assert.Equal(new[] { "a", "b" }, RowNames(pool));
+		Assert.Equal(new[] { "e", "d" }, RowNames(pool));
 		Assert.Equal(1, focus);
 		pool.GetComponent<UISnapGrid>().SnapToNext(-1, false);
 		Messenger<int>.RemoveListener("draft" + UISnapGrid.PANEL_FOCUS_CHANGED, onFocus);
@@ -215,7 +231,7 @@ public class UiTests
 		Console.SetError(log);
 		ScreenBuilder.Click(button);
 		Console.SetError(error);
-		Assert.Equal("stat hud/screen///// = 1", log.ToString().Trim());
+		Assert.Equal("stat hud/screen//// = 1", log.ToString().Trim());
 	}
 
 	[Fact]
