@@ -81,7 +81,6 @@ namespace UnityEngine
 		}
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
 
 		// A child by name, or a descendant by a path of names ("a/b"); inactive ones too.
 		public Transform Find(string name)
