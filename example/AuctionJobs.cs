@@ -63,7 +63,6 @@ public static class AuctionJobs
 		Console.WriteLine("watched -> " + Json.Serialize(Call(AuctionService.FetchWatchedAuctions)));
 
 		Console.WriteLine("The auction backend stops answering; status of bid-on auction a1:");
-		ScreenBuilder.RegisterPopups();
 		SVAuctionServiceManager.ServerAddress = "http://127.0.0.1:9/";
 		Dictionary<string, object> status = Call(cb => manager.CheckAuctionStatus(manager.GetMyBids()["a1"], cb));
 		SVAuctionServiceManager.ServerAddress = null;
@@ -129,7 +128,6 @@ public static class AuctionJobs
 	/// </summary>
 	public static AuctionSellScreenScript OpenSellScreen(NFLPlayer player)
 	{
-		ScreenBuilder.RegisterPopups();
 		ScreenBuilder.Register<AuctionSellScreenScript>(SellScreenPath);
 		GUIFlowManager.Transitions["AuctionSellScreen"] = SellScreenPath;
 		GUIFlowManager.Instance.ActivateStateTransition("AuctionSellScreen", GUIFlowManager.TransitionMetadataType.NFLPlayer, player, true);
@@ -186,7 +184,6 @@ public static class AuctionJobs
 	/// </summary>
 	public static void RegisterWonPopup()
 	{
-		ScreenBuilder.RegisterPopups();
 		ScreenBuilder.Register<PlayerAcquired>(SVUIManager.CustomDialogFolder + "AuctionWon", p =>
 		{
 			p.gameObject.AddComponent<SVDialog>();

@@ -65,7 +65,6 @@ public class AuctionTests
 		TestGame.Reply("GET /auctions/posted", "{\"//status\": 504}");
 		Assert.Contains("stat ops/auction/posted/search/timeout/ = 504", Logged(() => AuctionJobs.Call(AuctionService.FetchPostedAuctions)));
 
-		ScreenBuilder.RegisterPopups();
 		SVAuctionServiceManager.ServerAddress = "http://127.0.0.1:9/";
 		try
 		{
@@ -218,7 +217,7 @@ public class AuctionTests
 	{
 		AuctionJobs.SoldJob();
 		AuctionSoldPopup popup = GUIFlowManager.Instance.CurrentScreen.GetComponent<AuctionSoldPopup>();
-		Assert.Equal("Sam Baker $250,000 82", popup.playerInformation.labelName.text + " " + popup.utPlayer.salaryLabel.text + " " + popup.ovrGroup.ovrLabel.text);
+		Assert.Equal("Sam Baker p1 82", popup.playerInformation.labelName.text + " " + popup.playerImage.PlayerId + " " + popup.ovrGroup.ovrLabel.text);
 	}
 
 	[Fact]
