@@ -43,6 +43,7 @@ public class NFLPlayer : BasePlayer
 		Confidence = properties.GetOrDefault("confidence", Confidence);
 		trainingIntensity = (int)properties.GetOrDefault("intensity", (TrainingIntensity)trainingIntensity);
 		UpdatePracticeData(properties);
+		UpdateContractData(properties);
 		if (properties.ContainsKey("skills") || properties.ContainsKey("upgradePoints"))
 		{
 			m_skillsData = new SkillsData(properties);
@@ -87,6 +88,64 @@ public class NFLPlayer : BasePlayer
 	public override string ToString()
 	{
 		return UserPlayerId;
+	}
+
+	// Contract and value (auctions): from the player's data, or set when a contract changes.
+	public int MarketValue { get; protected set; }
+	public int AnnualSalary { get; protected set; }
+	public int SeasonsRemaining { get; protected set; }
+	public bool CanRenew { get; protected set; }
+
+	public string MarketValueDisplay
+	{
+		get { return TextFormatter.Cash(MarketValue, false); }
+	}
+
+	public string SeasonsRemainingDisplay
+	{
+		get { return SeasonsRemaining.ToString(); }
+	}
+
+	public string OvrDisplay
+	{
+		get { return TextFormatter.Ovr(Ovr * 100f); }
+	}
+
+	public string TeamIcon
+	{
+		get
+		{
+			ProtoTeam team = TeamManager.Instance != null ? TeamManager.Instance.GetProtoTeamById(TeamId) : null;
+			return team != null ? team.icon : string.Empty;
+		}
+	}
+
+	private void UpdateContractData(Dictionary<string, object> properties)
+	{
+		MarketValue = properties.GetOrDefault("marketValue", MarketValue);
+		AnnualSalary = properties.GetOrDefault("salary", AnnualSalary);
+		SeasonsRemaining = properties.GetOrDefault("seasonsRemaining", SeasonsRemaining);
+		CanRenew = properties.GetOrDefault("canRenew", CanRenew);
+	}
+
+	/// <summary>
+	/// A new contract: salary and seasons left (the bonus and length are the server's to keep).
+	/// </summary>
+	public void ModifyContractData(int salary, int signingBonus, int contractLength, int seasonsRemaining, bool canRenew)
+	{
+		AnnualSalary = salary;
+		SeasonsRemaining = seasonsRemaining;
+		CanRenew = canRenew;
+	}
+
+	/// <summary>
+	/// The position with the player's place on his team's depth chart, e.g. "QB1"; the position alone
+	/// when he is not on it.
+	/// </summary>
+	public string GetDisplayDepthPosition()
+	{
+		int place = Team != null && Team.depthChart != null ? Team.depthChart.GetPlayerIds(positionId).IndexOf(UserPlayerId) : -1;
+		return place >= 0 ? positionId + (place + 1) : positionId;
 	}
 
 	// Practice: intensity, injury and progress to the next upgrade point, from the player's data.
