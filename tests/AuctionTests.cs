@@ -142,7 +142,7 @@ public class AuctionTests
 		Assert.Equal(4000, item.bidIncrement);
 		Assert.Equal(900000f, item.price);
 		NFLPlayer player = item.GetNFLPlayer();
-		Assert.Equal("Ian Shaw PIT 100 " + TrainingIntensity.high, player.FullName + " " + player.TeamId + " " + player.Energy + " " + player.trainingIntensity);
+		Assert.Equal("Ian Shaw PIT 100 " + TrainingIntensity.high, player.FullName + " " + player.TeamId + " " + player.Energy + " " + (TrainingIntensity)player.trainingIntensity);
 		Assert.Equal(3, player.SeasonsRemaining);
 		Assert.False(item.IsInvalid());
 		item.SetFields(new Dictionary<string, object> { { "state", 4L } });
