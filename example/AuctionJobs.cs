@@ -90,6 +90,7 @@ public static class AuctionJobs
 	public static void ListingJob()
 	{
 		AuctionManager manager = LoadedManager();
+		RegisterWonPopup();
 		AuctionBidItem item = manager.GetMyBids()["a1"];
 		PrintListing("loaded", item);
 		item.SetFields(new Dictionary<string, object> { { "auctionId", "a1" }, { "playerId", "p7" }, { "currentPrice", 525000L }, { "bidAmount", 510000L }, { "round", 1L }, { "endTime", 1767229200L } });
@@ -121,6 +122,8 @@ public static class AuctionJobs
 		Host.RunUntil(() => item.IsOver());
 		SVGameNotifications.GameEvent -= onEvent;
 		PrintListing("after the poll", item);
+		Host.RunFrame();
+		Console.WriteLine("won, so out of my bids (" + manager.GetMyBids().Count + " left) and the popup shows: " + SVUIManager.Instance.TopDialog.name);
 	}
 
 	/// <summary>
@@ -193,14 +196,22 @@ public static class AuctionJobs
 		});
 	}
 
-	[Job("auction-won", "Auction won popup: the won player (name, OVR, price); Close raises AuctionWonPopupClosed, then the rate-the-game prompt")]
+	/// <summary>
+	/// Polls the status of bid-on auction a1, which the backend says the user won; returns the won popup it opens.
+	/// </summary>
+	public static PlayerAcquired OpenWonPopup()
+	{
+		AuctionManager manager = LoadedManager();
+		RegisterWonPopup();
+		Call(cb => manager.CheckAuctionStatus(manager.GetMyBids()["a1"], cb));
+		Host.RunFrame();
+		return SVUIManager.Instance.TopDialog.GetComponent<PlayerAcquired>();
+	}
+
+	[Job("auction-won", "Auction won popup: a status poll finds bid-on a1 won; the popup shows the player (name, OVR, price); Close raises AuctionWonPopupClosed, then the rate-the-game prompt")]
 	public static void WonJob()
 	{
-		AuctionBidItem item = LoadedManager().GetMyBids()["a1"];
-		RegisterWonPopup();
-		SVUIManager.Instance.QueueDialog(SVUIManager.Instance.GetCustomDialogPrefab<AuctionWon>(), go => go.GetComponent<AuctionWon>().SetData(item));
-		Host.RunFrame();
-		PlayerAcquired popup = SVUIManager.Instance.TopDialog.GetComponent<PlayerAcquired>();
+		PlayerAcquired popup = OpenWonPopup();
 		Console.Write(Printer.Print(popup.gameObject));
 		Action<string, object> onEvent = (name, data) => Console.WriteLine("game event " + name);
 		SVGameNotifications.GameEvent += onEvent;

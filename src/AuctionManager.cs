@@ -94,8 +94,8 @@ public class AuctionManager : MonoBehaviour
 
 	/// <summary>
 	/// Polls the auction's status and takes the listing the backend gives; a poll that finds a new
-	/// round starts the round's poll count again. The handler gets the backend's reply (null when
-	/// none came).
+	/// round starts the round's poll count again, one that finds a bid of the user's won shows the
+	/// won popup once. The handler gets the backend's reply (null when none came).
 	/// </summary>
 	public void CheckAuctionStatus(AuctionItem item, BaseService.ServiceResultHandler handler)
 	{
@@ -110,6 +110,11 @@ public class AuctionManager : MonoBehaviour
 				if (item.roundNum != round)
 				{
 					item.ResetNumPollRequestsMade();
+				}
+				AuctionBidItem bid = item as AuctionBidItem;
+				if (bid != null && bid.IsOver() && bid.isWinner && m_myBids.Remove(bid.auctionId))
+				{
+					SVUIManager.Instance.QueueDialog(SVUIManager.Instance.GetCustomDialogPrefab<AuctionWon>(), go => go.GetComponent<AuctionWon>().SetData(bid));
 				}
 			}
 			if (handler != null)

@@ -221,14 +221,11 @@ public class AuctionTests
 	}
 
 	[Fact]
-	public void TheWonPopupShowsThePlayerAndCloseRaisesAuctionWonPopupClosedThenAsksForARating()
+	public void AWonAuctionShowsTheWonPopupAndCloseRaisesAuctionWonPopupClosedThenAsksForARating()
 	{
-		AuctionBidItem item = AuctionJobs.LoadedManager().GetMyBids()["a1"];
-		AuctionJobs.RegisterWonPopup();
-		SVUIManager.Instance.QueueDialog(SVUIManager.Instance.GetCustomDialogPrefab<AuctionWon>(), go => go.GetComponent<AuctionWon>().SetData(item));
-		Host.RunFrame();
-		PlayerAcquired popup = SVUIManager.Instance.TopDialog.GetComponent<PlayerAcquired>();
-		Assert.Equal("Ian Shaw 78 $500,000", popup.playerInformation.labelName.text + " " + popup.ovrBadge.ovrLabel.text + " " + popup.priceLabel.text);
+		PlayerAcquired popup = AuctionJobs.OpenWonPopup();
+		Assert.False(AuctionManager.Instance.GetMyBids().ContainsKey("a1"));
+		Assert.Equal("Ian Shaw 78 $540,000", popup.playerInformation.labelName.text + " " + popup.ovrBadge.ovrLabel.text + " " + popup.priceLabel.text);
 		List<string> events = new List<string>();
 		Action<string, object> onEvent = (name, data) => events.Add(name);
 		SVGameNotifications.GameEvent += onEvent;
