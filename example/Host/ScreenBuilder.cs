@@ -65,7 +65,7 @@ public static class ScreenBuilder
 
 	/// <summary>
 	/// The framework's own popups at the paths the game loads them from: the small generic popup
-	/// (with and without buttons), the wait spinner and the generic popup with its button prefab.
+	/// (with and without buttons), the wait spinner, the generic popup with its button prefab and the two-button dialog.
 	/// </summary>
 	public static void RegisterPopups()
 	{
@@ -78,6 +78,11 @@ public static class ScreenBuilder
 		});
 		SVButtonCallDelegate button = Prefab<SVButtonCallDelegate>("button", b => Child<UILabel>(b, "label"));
 		Register<PopUp_GenericScript>(PopUp_GenericScript.PrefabPath, p => p.buttonPrefab = button.gameObject);
+		Register<SVGenericMultifunctionDialog>(SVUIManager.CustomDialogFolder + "SVGenericMultifunctionDialog", d =>
+		{
+			d.button0Label.transform.SetParent(d.button0.transform, false);
+			d.button1Label.transform.SetParent(d.button1.transform, false);
+		});
 	}
 
 	public static void Fill(Component component)

@@ -17,8 +17,8 @@ namespace UnityEngine
 		public override int GetHashCode() { return m_id; }
 		public override bool Equals(object other)
 		{
-			Object o = other as Object;
-			return (o != null || other == null) && this == o;
+			// A destroyed object still equals itself, so lists can remove it.
+			return ReferenceEquals(this, other) || (other == null && m_destroyed);
 		}
 
 		// As in Unity, a destroyed object compares equal to null and tests false.

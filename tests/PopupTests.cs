@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class PopupTests
+{
+	public PopupTests()
+	{
+		Assert.NotNull(TestGame.Start(Path.Combine(AppContext.BaseDirectory, "sample.json")));
+		PopupJobs.RegisterPrefabs();
+	}
+
+	[Fact]
+	public void RecapShowsTheScoresTheLogosAndTheOutcome()
+	{
+		FTUERecapPopupScript popup = PopupJobs.Recap(7, 14);
+		Assert.Equal("14 7 VICTORY STRIPES", popup.homeScore.text + " " + popup.awayScore.text + " " + popup.outcomeLabel.text + " " + popup.homeName.text);
+		Assert.Equal("pit cin", popup.awayIcon.mainTexture.name + " " + popup.homeIcon.mainTexture.name);
+		Assert.Equal(-1f, popup.arrow.transform.localScale.x);
+		Assert.Equal(TeamManager.Instance.GetProtoTeamById("CIN").GetColor(), popup.arrow.color);
+		popup.RemovePopup();
+		popup = PopupJobs.Recap(10, 10);
+		Host.RunFrame();
+		Assert.Equal("TIE", popup.outcomeLabel.text);
+		Assert.True(popup.arrow == null);
+	}
+
+	[Fact]
+	public void WhatsNewPagesThroughItsSlidesAndClosesOnTheLast()
+	{
+		WhatsNewPopup popup = PopupJobs.WhatsNew();
+		Host.RunFrames(30);
+		Assert.Equal("Auctions Next 3 0", popup.headerLabel.text + " " + popup.buttonLabel.text + " " + popup.dotGrid.transform.childCount + " " + PopupJobs.ActiveDot(popup));
+		ScreenBuilder.Click(popup.continueButton);
+		Host.RunFrames(30);
+		Assert.Equal("Minicamp Next 1", popup.headerLabel.text + " " + popup.buttonLabel.text + " " + PopupJobs.ActiveDot(popup));
+		ScreenBuilder.Click(popup.continueButton);
+		Host.RunFrames(30);
+		Assert.Equal("Draft Continue", popup.headerLabel.text + " " + popup.buttonLabel.text);
+		ScreenBuilder.Click(popup.continueButton);
+		Host.RunFrame();
+		Assert.True(popup == null);
+	}
+
+	// Opens the conflict between this device's user and 2002, clicks the button, answers Yes and
+	// waits for the new log-in; returns the user id it sent.
+	private static string Choose(bool reset, Func<BlobConflictPopup, SVButtonCallDelegate> button)
+	{
+		BlobConflictPopup.OpenDialog(PopupJobs.Blob(SVGameManager.PlayerID, "Coach Lee", "Stripes", 4), PopupJobs.Blob("2002", "Coach Ray", "Steelmen", 9), reset);
+		BlobConflictPopup popup = SVUIManager.Instance.TopDialog.GetComponent<BlobConflictPopup>();
+		Assert.Equal("Coach Ray, Steelmen, level 9", popup.m_blobInCloud.detailsLabel.text);
+		Assert.Equal(reset, popup.m_buttonStartNewGame.gameObject.activeSelf);
+		bool loaded = false;
+		Action onLoaded = () => loaded = true;
+		UserManager.UserManagerUpdated += onLoaded;
+		ScreenBuilder.Click(button(popup));
+		ScreenBuilder.Click(SVUIManager.Instance.TopDialog.GetComponent<SVGenericMultifunctionDialog>().button0);
+		Assert.True(TestGame.RunUntil(() => loaded));
+		UserManager.UserManagerUpdated -= onLoaded;
+		Assert.True(SVUIManager.Instance.TopDialog == null);
+		return TestGame.Request("User", "login").Params["uid"];
+	}
+
+	[Fact]
+	public void BlobConflictLogsInAsTheChosenUser()
+	{
+		Assert.Equal("1001", Choose(false, p => p.m_blobOnDevice.UseButton));
+		Assert.Equal("2002", Choose(false, p => p.m_blobInCloud.UseButton));
+		Assert.Equal("2002", SVGameManager.PlayerID);
+		TestGame.Reply("User.login", TestGame.Server.Replies["User.login"].Replace("\"uid\": \"1001\"", "\"uid\": \"3003\""));
+		Assert.Equal("", Choose(true, p => p.m_buttonStartNewGame));
+		Assert.Equal("3003", SVGameManager.PlayerID);
+	}
+
+	[Fact]
+	public void ToasterGoesAfterItsTimeOnATapAndOnAStateChange()
+	{
+		ToasterContent toast = PopupJobs.Toast("a", null, false);
+		Assert.True(TestGame.RunUntil(() => toast == null, 5));
+		bool tapped = false;
+		toast = PopupJobs.Toast("b", () => tapped = true, false);
+		Host.RunFrame();
+		ScreenBuilder.Click(toast._button);
+		Host.RunFrame();
+		Assert.True(tapped && toast == null);
+		toast = PopupJobs.Toast("c", null, true);
+		Host.RunFrame();
+		GUIFlowManager.RaiseStateChanged("Home", "Roster");
+		Host.RunFrame();
+		Assert.True(toast == null);
+	}
+}
