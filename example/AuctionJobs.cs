@@ -172,7 +172,7 @@ public static class AuctionJobs
 			+ ", my auctions " + string.Join(",", AuctionManager.Instance.GetMyAuctionedPlayers().Keys));
 	}
 
-	[Job("auction-sold", "Auction sold popup: the sold player's card, contract and OVR")]
+	[Job("auction-sold", "Auction sold popup: the sold player's card, portrait and OVR")]
 	public static void SoldJob()
 	{
 		ScreenBuilder.Register<AuctionSoldPopup>(SoldPopupPath);
