@@ -35,6 +35,7 @@ public class NFLPlayer : BasePlayer
 	/// <summary>Takes the fields a server reply gives for this player; missing ones stay.</summary>
 	public void UpdateData(Dictionary<string, object> properties)
 	{
+		UpdateBannerData(properties);
 		UserPlayerId = properties.GetOrDefault("userPlayerId", UserPlayerId);
 		Ovr = properties.GetOrDefault("ovr", Ovr);
 		Energy = properties.GetOrDefault("energy", Energy);
@@ -83,5 +84,39 @@ public class NFLPlayer : BasePlayer
 	public override string ToString()
 	{
 		return UserPlayerId;
+	}
+
+	// Banner: the return rating, the age shown and the special attributes (pro bono), from the player's data.
+	public const string SPECIAL_PRO_BONO = "proBono";
+
+	private List<string> m_specialAttributes = new List<string>();
+
+	public float OvrReturn { get; protected set; }
+
+	public string AgeDisplay
+	{
+		get { return Age.ToString(); }
+	}
+
+	private void UpdateBannerData(Dictionary<string, object> properties)
+	{
+		OvrReturn = properties.GetOrDefault("ovrReturn", OvrReturn);
+		m_specialAttributes = properties.GetList<string>("specialAttributes") ?? m_specialAttributes;
+	}
+
+	public bool IsSpecialAttributeActive(string attribute)
+	{
+		return m_specialAttributes.Contains(attribute);
+	}
+
+	/// <summary>
+	/// How far a rating (0-100) stands from the league level's lowest (LeagueManager.SkillMin) to 100;
+	/// clamp keeps it within 0..1.
+	/// </summary>
+	public static float GetOvrPercentThroughLeagueLevel(float ovr, bool clamp)
+	{
+		int min = LeagueManager.Instance != null ? LeagueManager.Instance.SkillMin : 0;
+		float percent = (ovr - min) / (100f - min);
+		return clamp ? UnityEngine.Mathf.Clamp01(percent) : percent;
 	}
 }

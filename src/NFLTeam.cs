@@ -55,7 +55,7 @@ public class NFLTeam
 		get { return protoTeam != null ? protoTeam.GetColor() : Color.white; }
 	}
 
-	/// <summary>The mean OVR of the roster, 0 without players.</summary>
+	/// <summary>The mean OVR of the roster on the 0-100 scale, 0 without players.</summary>
 	public float TeamOvr
 	{
 		get
@@ -65,7 +65,7 @@ public class NFLTeam
 			{
 				sum += player.Ovr;
 			}
-			return m_players.Count > 0 ? sum / m_players.Count : 0f;
+			return m_players.Count > 0 ? sum * 100f / m_players.Count : 0f;
 		}
 	}
 

@@ -56,7 +56,7 @@ public class TeamSelectRow : MonoBehaviour
         this.Button.Clicked += new SVButtonCallDelegate.OnActivate( this.OnRowSelected );
 		// Every row hears each selection and turns its own highlight on or off, so at most one
 		// matching row is highlighted.
-		FTUETeamSelectScreenScript.RowSelectedEvent += this.RowSelectedHandler;
+		TeamSelectorDialog.RowSelectedEvent += this.RowSelectedHandler;
         Selected.SetActive(false);
     }
 
@@ -80,7 +80,7 @@ public class TeamSelectRow : MonoBehaviour
     void OnDestroy() 
     {
         this.Button.Clicked -= new SVButtonCallDelegate.OnActivate( this.OnRowSelected );
-		FTUETeamSelectScreenScript.RowSelectedEvent -= this.RowSelectedHandler;
+		TeamSelectorDialog.RowSelectedEvent -= this.RowSelectedHandler;
     }
 
     /**

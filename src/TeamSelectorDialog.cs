@@ -15,7 +15,7 @@ public class TeamSelectorDialog : MonoBehaviour
 
 	public event Action OnDialogClosed;
 
-	public event Action<ProtoTeam>   RowSelectedEvent;
+	public static event Action<ProtoTeam>   RowSelectedEvent;
 	
 	public GameObject	ReferenceRow;
 	public UIButton		ContinueButton;

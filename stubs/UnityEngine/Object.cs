@@ -18,7 +18,7 @@ namespace UnityEngine
 		public override bool Equals(object other)
 		{
 			Object o = other as Object;
-			return (o != null || other == null) && this == o;
+			return ((object)o != null || other == null) && this == o;
 		}
 
 		// As in Unity, a destroyed object compares equal to null and tests false.
