@@ -137,17 +137,17 @@ public static class TeamsJobs
 		return ScreenBuilder.Build<UIPlayerBanner>();
 	}
 
-	[Job("player-banner", "Player banner: SetData shows name, OVR, contract, age, position and logo; a new contract refreshes it on the next frame")]
+	[Job("player-banner", "Player banner: SetData shows name, OVR, salary, age, position and logo; a contract run out refreshes it to no contract on the next frame")]
 	public static void PlayerBannerJob()
 	{
 		UIPlayerBanner banner = Banner();
 		NFLPlayer player = TeamManager.Instance.GetNFLTeam().GetPlayerList()[0];
 		banner.SetData(player);
 		Console.Write(Printer.Print(banner.gameObject));
-		player.UpdateData(new Dictionary<string, object> { { "salary", 1250000L }, { "seasonsRemaining", 2L }, { "ovr", 0.86 } });
+		player.UpdateData(new Dictionary<string, object> { { "seasonsRemaining", 0L }, { "ovr", 0.86 } });
 		SVGameNotifications.RaiseNFLPlayerModified(player, new List<string> { "contract", "ovr" });
 		Host.RunFrame();
-		Console.WriteLine("after a new contract:");
+		Console.WriteLine("after the contract ran out and a rating rise:");
 		Console.Write(Printer.Print(banner.gameObject));
 	}
 
@@ -169,8 +169,9 @@ public static class TeamsJobs
 		Host.RunFrames(30);
 		Console.Write(Printer.Print(widget.gameObject));
 		Console.WriteLine("check mark scale after the tween " + widget.checkMark.transform.localScale);
+		widget = TeamHealth();
 		widget.SetInjuries(2, 2, 5);
-		Console.WriteLine("2 injuries, both head injuries:");
+		Console.WriteLine("another widget, 2 injuries, both head injuries:");
 		Console.Write(Printer.Print(widget.gameObject));
 	}
 
