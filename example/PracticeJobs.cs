@@ -131,12 +131,12 @@ public static class PracticeJobs
 	[Job("trainer", "Personal trainer popup: the slider starts at the lowest target above the player's OVR; moving it updates target and cost; Confirm sends trainPlayer and closes")]
 	public static void TrainerJob()
 	{
-		NFLPlayer player = TeamManager.Instance.GetNFLTeam().GetPlayer("up3");
+		NFLPlayer player = TeamManager.Instance.GetNFLTeam().GetPlayer("up4");
 		TrainerPopup popup = Trainer(player);
 		Console.WriteLine(player.FullName + ", OVR " + TextFormatter.Ovr(player.Ovr * 100f) + ", league minimum " + LeagueManager.Instance.SkillMin);
 		popup._upgradeSlider.value = 0f;
 		Console.WriteLine("Slider at " + popup._upgradeSlider.value.ToString("0.00") + ": target " + popup._upgradeLabel.text + ", cost " + popup._costLabel.text);
-		popup._upgradeSlider.value = 0.8f;
+		popup._upgradeSlider.value = 0.95f;
 		Console.Write(Printer.Print(popup.gameObject));
 		ScreenBuilder.Click(popup.ConfirmButton);
 		Host.RunFrames(30);

@@ -91,14 +91,14 @@ public class PracticeTests
 	public void TrainerStartsAboveTheRatingPricesTheTargetAndConfirmSendsItAndCloses()
 	{
 		TestGame.Start(Sample);
-		TrainerPopup popup = PracticeJobs.Trainer(TeamManager.Instance.GetNFLTeam().GetPlayer("up3"));
+		TrainerPopup popup = PracticeJobs.Trainer(TeamManager.Instance.GetNFLTeam().GetPlayer("up4"));
 		popup._upgradeSlider.value = 0f;
-		Assert.Equal("67 25", popup._upgradeLabel.text + " " + popup._costLabel.text);
-		popup._upgradeSlider.value = 0.8f;
-		Assert.Equal("83 425", popup._upgradeLabel.text + " " + popup._costLabel.text);
+		Assert.Equal("59 25", popup._upgradeLabel.text + " " + popup._costLabel.text);
+		popup._upgradeSlider.value = 0.95f;
+		Assert.Equal("67 225", popup._upgradeLabel.text + " " + popup._costLabel.text);
 		ScreenBuilder.Click(popup.ConfirmButton);
 		Assert.True(TestGame.RunUntil(() => TestGame.Request("PersonalTrainer", "trainPlayer") != null && popup == null));
-		Assert.Equal("up3 83", TestGame.Request("PersonalTrainer", "trainPlayer").Params["playerId"] + " " + TestGame.Request("PersonalTrainer", "trainPlayer").Params["targetOvr"]);
+		Assert.Equal("up4 67", TestGame.Request("PersonalTrainer", "trainPlayer").Params["playerId"] + " " + TestGame.Request("PersonalTrainer", "trainPlayer").Params["targetOvr"]);
 	}
 
 	[Fact]
