@@ -37,6 +37,7 @@ public class NFLPlayer : BasePlayer
 	/// <summary>Takes the fields a server reply gives for this player; missing ones stay.</summary>
 	public void UpdateData(Dictionary<string, object> properties)
 	{
+		UpdateBannerData(properties);
 		UserPlayerId = properties.GetOrDefault("userPlayerId", UserPlayerId);
 		YearsPro = properties.GetOrDefault("yearsPro", YearsPro);
 		Ovr = properties.GetOrDefault("ovr", Ovr);
@@ -44,6 +45,7 @@ public class NFLPlayer : BasePlayer
 		Confidence = properties.GetOrDefault("confidence", Confidence);
 		trainingIntensity = (int)properties.GetOrDefault("intensity", (TrainingIntensity)trainingIntensity);
 		UpdatePracticeData(properties);
+		UpdateContractData(properties);
 		if (properties.ContainsKey("skills") || properties.ContainsKey("upgradePoints"))
 		{
 			m_skillsData = new SkillsData(properties);
@@ -88,6 +90,98 @@ public class NFLPlayer : BasePlayer
 	public override string ToString()
 	{
 		return UserPlayerId;
+	}
+
+	// Banner: the return rating, the age shown and the special attributes (pro bono), from the player's data.
+	public const string SPECIAL_PRO_BONO = "proBono";
+
+	private List<string> m_specialAttributes = new List<string>();
+
+	public float OvrReturn { get; protected set; }
+
+	public string AgeDisplay
+	{
+		get { return Age.ToString(); }
+	}
+
+	private void UpdateBannerData(Dictionary<string, object> properties)
+	{
+		OvrReturn = properties.GetOrDefault("ovrReturn", OvrReturn);
+		m_specialAttributes = properties.GetList<string>("specialAttributes") ?? m_specialAttributes;
+	}
+
+	public bool IsSpecialAttributeActive(string attribute)
+	{
+		return m_specialAttributes.Contains(attribute);
+	}
+
+	/// <summary>
+	/// How far a rating (0-100) stands from the league level's lowest (LeagueManager.SkillMin) to 100;
+	/// clamp keeps it within 0..1.
+	/// </summary>
+	public static float GetOvrPercentThroughLeagueLevel(float ovr, bool clamp)
+	{
+		int min = LeagueManager.Instance != null ? LeagueManager.Instance.SkillMin : 0;
+		float percent = (ovr - min) / (100f - min);
+		return clamp ? Mathf.Clamp01(percent) : percent;
+	}
+
+	// Contract and value (auctions): from the player's data, or set when a contract changes.
+	public int MarketValue { get; protected set; }
+	public int AnnualSalary { get; protected set; }
+	public int SeasonsRemaining { get; protected set; }
+	public bool CanRenew { get; protected set; }
+
+	public string MarketValueDisplay
+	{
+		get { return TextFormatter.Cash(MarketValue, false); }
+	}
+
+	public string SeasonsRemainingDisplay
+	{
+		get { return SeasonsRemaining.ToString(); }
+	}
+
+	public string OvrDisplay
+	{
+		get { return TextFormatter.Ovr(Ovr * 100f); }
+	}
+
+	public string TeamIcon
+	{
+		get
+		{
+			ProtoTeam team = TeamManager.Instance != null ? TeamManager.Instance.GetProtoTeamById(TeamId) : null;
+			return team != null ? team.icon : string.Empty;
+		}
+	}
+
+	private void UpdateContractData(Dictionary<string, object> properties)
+	{
+		MarketValue = properties.GetOrDefault("marketValue", MarketValue);
+		AnnualSalary = properties.GetOrDefault("salary", AnnualSalary);
+		SeasonsRemaining = properties.GetOrDefault("seasonsRemaining", SeasonsRemaining);
+		CanRenew = properties.GetOrDefault("canRenew", CanRenew);
+	}
+
+	/// <summary>
+	/// A new contract: salary and seasons left (the bonus and length are the server's to keep).
+	/// </summary>
+	public void ModifyContractData(int salary, int signingBonus, int contractLength, int seasonsRemaining, bool canRenew)
+	{
+		AnnualSalary = salary;
+		SeasonsRemaining = seasonsRemaining;
+		CanRenew = canRenew;
+	}
+
+	/// <summary>
+	/// The position with the player's place on his team's depth chart, e.g. "QB1"; the position alone
+	/// when he is not on it.
+	/// </summary>
+	public string GetDisplayDepthPosition()
+	{
+		int place = Team != null && Team.depthChart != null ? Team.depthChart.GetPlayerIds(positionId).IndexOf(UserPlayerId) : -1;
+		return place >= 0 ? positionId + (place + 1) : positionId;
 	}
 
 	// Practice: intensity, injury and progress to the next upgrade point, from the player's data.
