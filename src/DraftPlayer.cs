@@ -18,11 +18,6 @@ public class DraftPlayer : NFLPlayer
 		OverallPick = protoDraftPlayer.overallPick;
 	}
 
-	public string FullNameAbbrev
-	{
-		get { return string.IsNullOrEmpty(FirstName) ? LastName : FirstName.Substring(0, 1) + ". " + LastName; }
-	}
-
 	public static int SortByPickOrder(DraftPlayer a, DraftPlayer b)
 	{
 		return a.OverallPick.CompareTo(b.OverallPick);

@@ -174,4 +174,10 @@ public class NFLPlayer : BasePlayer
 		}
 		return 1f;
 	}
+
+	/// <summary>"F. Last", or the last name alone without a first name.</summary>
+	public string FullNameAbbrev
+	{
+		get { return string.IsNullOrEmpty(FirstName) ? LastName : FirstName.Substring(0, 1) + ". " + LastName; }
+	}
 }

@@ -93,4 +93,26 @@ public class NFLTeam
 	{
 		get { return System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(Name.ToLowerInvariant()); }
 	}
+
+	/// <summary>
+	/// The team's player at the position with the highest attribute ("energy", "confidence", else
+	/// OVR); null when none plays there.
+	/// </summary>
+	public NFLPlayer GetTopPlayerByPositionAndAttribute(string position, string attribute)
+	{
+		NFLPlayer top = null;
+		foreach (NFLPlayer player in m_players)
+		{
+			if (player.Position == position && (top == null || Attribute(player, attribute) > Attribute(top, attribute)))
+			{
+				top = player;
+			}
+		}
+		return top;
+	}
+
+	private static float Attribute(NFLPlayer player, string attribute)
+	{
+		return attribute == "energy" ? player.Energy : attribute == "confidence" ? player.Confidence : player.Ovr;
+	}
 }
