@@ -15,7 +15,7 @@ public class GameStart : MonoBehaviour
 	/// </summary>
 	public static List<Type> Managers = new List<Type> { typeof(RequestManager), typeof(SVGameManager), typeof(SVZRuntime), typeof(ExperimentManager),
 		typeof(SVProtoDatabase), typeof(TeamManager), typeof(LeagueManager), typeof(UserManager), typeof(LegacyLevelManager), typeof(GiftingManager), typeof(NFLFTUEManager),
-		typeof(DraftManager) };
+		typeof(DraftManager), typeof(TrainingManager) };
 
 	/// <summary>
 	/// Set when log-in has ended: LoginResult holds the result, or stays null if it failed.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Wellezo.Zdk.ZLocalization;
 
 /// <summary>
 /// A player on a user's team: his catalogue bio plus what the server keeps for the user (the user
@@ -8,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class NFLPlayer : BasePlayer
 {
-	public TrainingIntensity trainingIntensity = TrainingIntensity.medium;
+	public int trainingIntensity = (int)TrainingIntensity.medium;
 
 	private string m_teamId;
 
@@ -40,7 +41,8 @@ public class NFLPlayer : BasePlayer
 		Ovr = properties.GetOrDefault("ovr", Ovr);
 		Energy = properties.GetOrDefault("energy", Energy);
 		Confidence = properties.GetOrDefault("confidence", Confidence);
-		trainingIntensity = properties.GetOrDefault("intensity", trainingIntensity);
+		trainingIntensity = (int)properties.GetOrDefault("intensity", (TrainingIntensity)trainingIntensity);
+		UpdatePracticeData(properties);
 		UpdateContractData(properties);
 		if (properties.ContainsKey("skills") || properties.ContainsKey("upgradePoints"))
 		{
@@ -63,11 +65,12 @@ public class NFLPlayer : BasePlayer
 	/// </summary>
 	public void SetIntensity(TrainingIntensity intensity)
 	{
-		trainingIntensity = intensity;
+		trainingIntensity = (int)intensity;
 		if (TeamManager.Instance != null && TeamManager.Instance.IsLocalUserPlayer(this))
 		{
 			TrainingService.SetTrainingIntensity(SVGameManager.PlayerID, UserPlayerId, intensity.ToString(), UserManager.UpdateFromResult);
 		}
+		SVGameNotifications.RaiseNFLPlayerModified(this, new List<string> { "intensity" });
 	}
 
 	public override void AutoAssignSkills(string trackingSource)
@@ -143,6 +146,86 @@ public class NFLPlayer : BasePlayer
 	{
 		int place = Team != null && Team.depthChart != null ? Team.depthChart.GetPlayerIds(positionId).IndexOf(UserPlayerId) : -1;
 		return place >= 0 ? positionId + (place + 1) : positionId;
+	}
+
+	// Practice: intensity, injury and progress to the next upgrade point, from the player's data.
+	public int InjuryDaysRemaining { get; protected set; }
+	public string InjuryType { get; protected set; }
+	public float SkillPoints { get; protected set; }
+
+	public int UpgradePoints
+	{
+		get { return m_skillsData.upgradePoints; }
+	}
+
+	public string UpgradePointsDisplay
+	{
+		get { return UpgradePoints.ToString(); }
+	}
+
+	public string InjuryDaysRemainingDisplay
+	{
+		get { return InjuryDaysRemaining.ToString(); }
+	}
+
+	public void UpdatePracticeData(Dictionary<string, object> properties)
+	{
+		InjuryDaysRemaining = properties.GetOrDefault(TrainingService.kResponseInjuryDaysRemaining, InjuryDaysRemaining);
+		InjuryType = properties.GetOrDefault(TrainingService.kResponseInjuryType, InjuryType);
+		SkillPoints = properties.GetOrDefault("skillPoints", SkillPoints);
+	}
+
+	public bool IsInjured()
+	{
+		return InjuryDaysRemaining > 0;
+	}
+
+	public string GetInjuryDaysString()
+	{
+		return ZLoc.T2(TextFormatter.screenStringPackage, InjuryDaysRemaining == 1 ? "InjuryDaySingular" : "InjuryDays", "amount", InjuryDaysRemaining);
+	}
+
+	/// <summary>The next intensity, rest after high.</summary>
+	public void ChangeIntensity()
+	{
+		SetIntensity((TrainingIntensity)((trainingIntensity + 1) % 4));
+	}
+
+	public int GetSkillValue(string skill)
+	{
+		return m_skillsData.skills.GetOrDefault(skill, 0);
+	}
+
+	// Sort orders: rating and skills highest first, name and age ascending, starters first.
+	public static int SortByName(NFLPlayer a, NFLPlayer b)
+	{
+		int byLast = string.CompareOrdinal(a.LastName, b.LastName);
+		return byLast != 0 ? byLast : string.CompareOrdinal(a.FirstName, b.FirstName);
+	}
+
+	public static int SortByOverallRating(NFLPlayer a, NFLPlayer b)
+	{
+		return b.Ovr.CompareTo(a.Ovr);
+	}
+
+	public static int SortByAge(NFLPlayer a, NFLPlayer b)
+	{
+		return a.Age.CompareTo(b.Age);
+	}
+
+	public static int SortByStarterBackup(NFLPlayer a, NFLPlayer b)
+	{
+		return IsStarterOnTeam(b).CompareTo(IsStarterOnTeam(a));
+	}
+
+	private static bool IsStarterOnTeam(NFLPlayer player)
+	{
+		return player.Team != null && player.Team.IsStarter(player);
+	}
+
+	public static System.Comparison<NFLPlayer> CreateSortByStat(string skill)
+	{
+		return (a, b) => b.GetSkillValue(skill).CompareTo(a.GetSkillValue(skill));
 	}
 
 	private static readonly Dictionary<string, Color32> s_ovrColors = new Dictionary<string, Color32>
