@@ -15,7 +15,7 @@ public class GameStart : MonoBehaviour
 	/// </summary>
 	public static List<Type> Managers = new List<Type> { typeof(RequestManager), typeof(SVGameManager), typeof(SVZRuntime), typeof(ExperimentManager),
 		typeof(SVProtoDatabase), typeof(TeamManager), typeof(LeagueManager), typeof(UserManager), typeof(LegacyLevelManager), typeof(GiftingManager), typeof(NFLFTUEManager),
-		typeof(DraftManager), typeof(TrainingManager) };
+		typeof(DraftManager), typeof(TrainingManager), typeof(ScoutingManager), typeof(PremiumFreeAgentManager), typeof(NotificationManager) };
 
 	/// <summary>
 	/// Set when log-in has ended: LoginResult holds the result, or stays null if it failed.
@@ -26,6 +26,23 @@ public class GameStart : MonoBehaviour
 	private void Start()
 	{
 		StartCoroutine(Run());
+	}
+
+	/// <summary>
+	/// Going to the background, the game schedules its reminders from its state; coming back, it
+	/// drops them.
+	/// </summary>
+	private void OnApplicationPause(bool paused)
+	{
+		if (LoginResult == null)
+		{
+			return;
+		}
+		NotificationManager.Instance.CancelAll();
+		if (paused)
+		{
+			LocalNotifications.Generate(SVTime.CurrentUnix(), 0);
+		}
 	}
 
 	private IEnumerator Run()

@@ -51,9 +51,9 @@ public class LeagueManager : MonoBehaviour
 		LeagueLevel = league.GetOrDefault("leagueLevel", LeagueLevel);
 		SkillMin = league.GetOrDefault("skillMin", SkillMin);
 		WeekLength = league.GetOrDefault("weekLength", WeekLength);
-		CurrentSeasonStartTimestamp = league.GetOrDefault("seasonStart", CurrentSeasonStartTimestamp);
-		NextSeasonStartTimestamp = league.GetOrDefault("nextSeasonStart", NextSeasonStartTimestamp);
-		PostSeasonStartTimestamp = league.GetOrDefault("postSeasonStart", PostSeasonStartTimestamp);
+		CurrentSeasonStartTimestamp = ClientTime(league, "seasonStart", CurrentSeasonStartTimestamp);
+		NextSeasonStartTimestamp = ClientTime(league, "nextSeasonStart", NextSeasonStartTimestamp);
+		PostSeasonStartTimestamp = ClientTime(league, "postSeasonStart", PostSeasonStartTimestamp);
 		UpdateStandings(league.GetDictionary("standings"));
 		List<Dictionary<string, object>> schedule = league.GetList<Dictionary<string, object>>("schedule");
 		if (schedule != null)
@@ -118,13 +118,22 @@ public class LeagueManager : MonoBehaviour
 		return team != null && team.teamId == teamId;
 	}
 
+	/// <summary>
+	/// A server time of the reply on this device's clock (as the game compares it with SVTime), or
+	/// the default when the reply has none.
+	/// </summary>
+	private static long ClientTime(Dictionary<string, object> data, string key, long defaultValue)
+	{
+		return data.ContainsKey(key) ? SVTime.ConvertServerTimeToClientTime(data.GetOrDefault(key, 0L)) : defaultValue;
+	}
+
 	private static ScheduleEntry ToScheduleEntry(Dictionary<string, object> data)
 	{
 		ScheduleEntry entry = new ScheduleEntry();
 		entry.weekNumber = data.GetOrDefault("week", 0);
 		entry.isByeWeek = data.GetOrDefault("bye", false);
 		entry.isTBDWeek = data.GetOrDefault("tbd", false);
-		entry.timestamp = data.GetOrDefault("time", 0L);
+		entry.timestamp = ClientTime(data, "time", 0L);
 		entry.homeTeam = FindTeam(data.GetOrDefault("home", string.Empty));
 		entry.awayTeam = FindTeam(data.GetOrDefault("away", string.Empty));
 		return entry;

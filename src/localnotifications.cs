@@ -271,9 +271,8 @@ static internal class LocalNotifications
                 if (variantNow <= STANDARD_EXPERIMENT_OFF && match.timestamp > currentTime) {
                     // The warning time is clamped into [currentTime + 1, match.timestamp], so a
                     // warning already in the past fires one second from now instead of being
-                    // dropped. The cast to int truncates the long, so the result depends on
-                    // timestamps staying within int range.
-                    long matchTime = (int)UnityEngine.Mathf.Clamp(match.timestamp - gameNowProto.warningSeconds, currentTime + 1, match.timestamp);
+                    // dropped.
+                    long matchTime = Math.Clamp(match.timestamp - gameNowProto.warningSeconds, currentTime + 1, match.timestamp);
                     string message = ZLoc.T2(LOC_PACKAGE, "Notifications_GameNow_Title", "opponent", opponentName) + " " + ZLoc.T2(LOC_PACKAGE, "Notifications_GameNow");
                     NotificationManager.Instance.AddLocalNotification (NotificationSubtype.GameNow,
                                                                        gameNowProto.tier - 1,

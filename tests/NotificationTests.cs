@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class NotificationTests
+{
+	public NotificationTests()
+	{
+		Assert.NotNull(TestGame.Start(Path.Combine(AppContext.BaseDirectory, "sample.json")));
+	}
+
+	private static Dictionary<NotificationSubtype, NotificationManager.LocalNotification> Paused()
+	{
+		Host.Pause(true);
+		Dictionary<NotificationSubtype, NotificationManager.LocalNotification> first = new Dictionary<NotificationSubtype, NotificationManager.LocalNotification>();
+		foreach (NotificationManager.LocalNotification n in NotificationManager.Instance.Scheduled)
+		{
+			first.TryAdd(n.subtype, n);
+		}
+		return first;
+	}
+
+	[Fact]
+	public void PausingSchedulesAReminderForEachThingUnderWayAtItsTime()
+	{
+		NotificationJobs.StartWithReminders();
+		Dictionary<NotificationSubtype, NotificationManager.LocalNotification> n = Paused();
+		long now = SVTime.CurrentUnix();
+		Assert.Equal(LeagueManager.Instance.GetMatchForWeek("CIN", 3).timestamp, n[NotificationSubtype.GameNow].fireTime);
+		Assert.Equal("Kickoff against the Steelmen! Your game is starting now.", n[NotificationSubtype.GameNow].message);
+		Assert.InRange(n[NotificationSubtype.Practice].fireTime - now - TrainingManager.Instance.ServerPracticeDurationRemaining, -1, 0);
+		Assert.Equal("Your scrimmage is done. Come see how your players improved!", n[NotificationSubtype.Practice].message);
+		Assert.InRange(n[NotificationSubtype.MiniCamp].fireTime - now - DraftManager.Instance.MiniCampPlayers[0].TimeUntilNextWorkout, -1, 0);
+		AuctionBidItem auction = AuctionManager.Instance.GetMyWatchedAuctions()["a2"];
+		Assert.InRange(n[NotificationSubtype.AuctionBid].fireTime - now - auction.UpdateAndGetTimeLeft() + 300, -1, 0);
+		Assert.Equal("The auction for Ben Ward ends in 300 seconds.", n[NotificationSubtype.AuctionBid].message);
+		Host.Pause(false);
+		Assert.Empty(NotificationManager.Instance.Scheduled);
+	}
+
+	[Fact]
+	public void AFeatureItsExperimentTurnsOffSchedulesNone()
+	{
+		NotificationJobs.StartWithReminders("{\"nfl_notif_practice\": 2, \"nfl_notif_minicamp\": 1, \"nfl_notif_gamenow\": 2}");
+		Dictionary<NotificationSubtype, NotificationManager.LocalNotification> n = Paused();
+		Assert.False(n.ContainsKey(NotificationSubtype.Practice) || n.ContainsKey(NotificationSubtype.MiniCamp) || n.ContainsKey(NotificationSubtype.GameNow));
+		Assert.True(n.ContainsKey(NotificationSubtype.GameSoon) && n.ContainsKey(NotificationSubtype.AuctionBid));
+	}
+}
