@@ -142,7 +142,7 @@ public class AuctionTests
 		Assert.Equal(4000, item.bidIncrement);
 		Assert.Equal(900000f, item.price);
 		NFLPlayer player = item.GetNFLPlayer();
-		Assert.Equal("Ian Shaw PIT 100 " + TrainingIntensity.high, player.FullName + " " + player.TeamId + " " + player.Energy + " " + player.trainingIntensity);
+		Assert.Equal("Ian Shaw PIT 100 " + TrainingIntensity.high, player.FullName + " " + player.TeamId + " " + player.Energy + " " + (TrainingIntensity)player.trainingIntensity);
 		Assert.Equal(3, player.SeasonsRemaining);
 		Assert.False(item.IsInvalid());
 		item.SetFields(new Dictionary<string, object> { { "state", 4L } });
@@ -221,14 +221,11 @@ public class AuctionTests
 	}
 
 	[Fact]
-	public void TheWonPopupShowsThePlayerAndCloseRaisesAuctionWonPopupClosedThenAsksForARating()
+	public void AWonAuctionShowsTheWonPopupAndCloseRaisesAuctionWonPopupClosedThenAsksForARating()
 	{
-		AuctionBidItem item = AuctionJobs.LoadedManager().GetMyBids()["a1"];
-		AuctionJobs.RegisterWonPopup();
-		SVUIManager.Instance.QueueDialog(SVUIManager.Instance.GetCustomDialogPrefab<AuctionWon>(), go => go.GetComponent<AuctionWon>().SetData(item));
-		Host.RunFrame();
-		PlayerAcquired popup = SVUIManager.Instance.TopDialog.GetComponent<PlayerAcquired>();
-		Assert.Equal("Ian Shaw 78 $500,000", popup.playerInformation.labelName.text + " " + popup.ovrBadge.ovrLabel.text + " " + popup.priceLabel.text);
+		PlayerAcquired popup = AuctionJobs.OpenWonPopup();
+		Assert.False(AuctionManager.Instance.GetMyBids().ContainsKey("a1"));
+		Assert.Equal("Ian Shaw 78 $540,000", popup.playerInformation.labelName.text + " " + popup.ovrBadge.ovrLabel.text + " " + popup.priceLabel.text);
 		List<string> events = new List<string>();
 		Action<string, object> onEvent = (name, data) => events.Add(name);
 		SVGameNotifications.GameEvent += onEvent;
