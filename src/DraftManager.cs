@@ -609,17 +609,16 @@ public class DraftManager : MonoBehaviour, IUserBlobCallbacks2
             m_draftedPlayersThisSeason.Add(draftPlayer);
             // m_draftedPlayersAllTime is null until a blob has been restored.
             m_draftedPlayersAllTime.Add(rookieId);
-            RaiseOnMinicampNotifsChanged();
-            RaiseOnDraftManagerResync();
             // The server's result replaces local points and the pool, and spendable points drop to
-            // zero after a pick. The state is set directly here, so OnDraftStateChanged is not
-            // raised.
+            // zero after a pick; the events follow, so their listeners see the new state.
             m_draftPoints = resultPack.GetOrDefault(KEY_DRAFT_POINTS, 0);
             string draftablePlayerIds = resultPack.GetOrDefault(KEY_DRAFT_POOL, string.Empty);
             m_draftablePlayerIds = new List<string>(draftablePlayerIds.Split(','));
-            m_draftState = DraftState.Prepare;
             m_draftPointsSpendable = 0;
             GenerateDraftablePlayerList();
+            SetDraftState(DraftState.Prepare);
+            RaiseOnMinicampNotifsChanged();
+            RaiseOnDraftManagerResync();
             LaunchPlayerDraftedPopup(draftPlayer);
         };
 

@@ -51,9 +51,10 @@ public class LeagueManager : MonoBehaviour
 		LeagueLevel = league.GetOrDefault("leagueLevel", LeagueLevel);
 		SkillMin = league.GetOrDefault("skillMin", SkillMin);
 		WeekLength = league.GetOrDefault("weekLength", WeekLength);
-		CurrentSeasonStartTimestamp = league.GetOrDefault("seasonStart", CurrentSeasonStartTimestamp);
-		NextSeasonStartTimestamp = league.GetOrDefault("nextSeasonStart", NextSeasonStartTimestamp);
-		PostSeasonStartTimestamp = league.GetOrDefault("postSeasonStart", PostSeasonStartTimestamp);
+		// The server's times, moved onto this device's clock, which the callers compare them with.
+		CurrentSeasonStartTimestamp = ClientTime(league, "seasonStart", CurrentSeasonStartTimestamp);
+		NextSeasonStartTimestamp = ClientTime(league, "nextSeasonStart", NextSeasonStartTimestamp);
+		PostSeasonStartTimestamp = ClientTime(league, "postSeasonStart", PostSeasonStartTimestamp);
 		UpdateStandings(league.GetDictionary("standings"));
 		List<Dictionary<string, object>> schedule = league.GetList<Dictionary<string, object>>("schedule");
 		if (schedule != null)
@@ -139,5 +140,10 @@ public class LeagueManager : MonoBehaviour
 			team.teamId = teamId;
 		}
 		return team;
+	}
+
+	private static long ClientTime(Dictionary<string, object> league, string key, long current)
+	{
+		return league.ContainsKey(key) ? SVTime.ConvertServerTimeToClientTime(league.GetOrDefault(key, 0L)) : current;
 	}
 }

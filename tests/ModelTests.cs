@@ -100,7 +100,7 @@ public class ModelTests
 		Assert.Equal("A B D", grades.GetGrade(0.95f) + " " + grades.GetGrade(0.85f) + " " + grades.GetGrade(0.1f));
 		var hooks = new List<ProtoDraftHook>(SVProtoDatabase.GetDataByType<ProtoDraftHook>(true).Values);
 		hooks.Sort(ProtoDraftHook.CompareOrder);
-		Assert.Equal(new List<string> { "draft_hook_scouting", "draft_hook_connect_fb" }, hooks.ConvertAll(h => h.id));
+		Assert.Equal(new List<string> { "draft_hook_coach", "draft_hook_scouting", "draft_hook_connect_fb", "draft_hook_league_standing", "draft_hook_invite", "draft_hook_consumables" }, hooks.ConvertAll(h => h.id));
 		var slides = new List<ProtoMiniCampWorkoutSlide>(SVProtoDatabase.GetDataByType<ProtoMiniCampWorkoutSlide>(true).Values);
 		slides.Sort(ProtoMiniCampWorkoutSlide.SortByOrder);
 		Assert.Equal(new List<string> { "physical", "playbook" }, slides.ConvertAll(s => s.id));
