@@ -55,7 +55,7 @@ public class NFLTeam
 		get { return protoTeam != null ? protoTeam.GetColor() : Color.white; }
 	}
 
-	/// <summary>The mean OVR of the roster, 0 without players.</summary>
+	/// <summary>The mean OVR of the roster on the 0-100 scale, 0 without players.</summary>
 	public float TeamOvr
 	{
 		get
@@ -65,7 +65,7 @@ public class NFLTeam
 			{
 				sum += player.Ovr;
 			}
-			return m_players.Count > 0 ? sum / m_players.Count : 0f;
+			return m_players.Count > 0 ? sum * 100f / m_players.Count : 0f;
 		}
 	}
 
@@ -92,5 +92,15 @@ public class NFLTeam
 	public string NameAsTitle
 	{
 		get { return System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(Name.ToLowerInvariant()); }
+	}
+
+	/// <summary>
+	/// True when the player heads the depth chart (the team's, unless another is given) at his position.
+	/// </summary>
+	public bool IsStarter(NFLPlayer player, DepthChart chart = null)
+	{
+		chart = chart ?? depthChart;
+		List<string> ids = chart != null && player != null ? chart.GetPlayerIds(player.Position) : null;
+		return ids != null && ids.Count > 0 && ids[0] == player.UserPlayerId;
 	}
 }

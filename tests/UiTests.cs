@@ -148,6 +148,21 @@ public class UiTests
 	}
 
 	[Fact]
+	public void TextureLoaderFillsItsTextureFromTheUrlOrCallsBackNull()
+	{
+		TestGame.Start();
+		TestGame.Reply("GET /portrait.png", "\"image\"");
+		TextureLoader loader = ScreenBuilder.Build<TextureLoader>();
+		List<Texture> loaded = new List<Texture>();
+		loader.Load(RequestManager.ServerAddress + "missing.png", loaded.Add);
+		Assert.True(Host.RunUntil(() => loaded.Count == 1));
+		loader.Load(RequestManager.ServerAddress + "portrait.png", loaded.Add);
+		Assert.True(Host.RunUntil(() => loaded.Count == 2));
+		Assert.Null(loaded[0]);
+		Assert.Same(loaded[1], loader.GetComponent<UITexture>().mainTexture);
+	}
+
+	[Fact]
 	public void CountdownShowsTheTwoLargestUnitsAndExpiresOnce()
 	{
 		CountdownDisplayComponent clock = WidgetJobs.Countdown();
@@ -197,10 +212,11 @@ public class UiTests
 		Assert.Equal(200, slider.Buttons[0].GetComponent<UIWidget>().width);
 		slider.HighLightButton(1);
 		Assert.Equal(1, slider.GetValue());
+		slider.GetComponent<UISlider>().value = 0f;
+		Assert.Equal(0, slider.GetValue());
 		slider.GetComponent<UISlider>().value = 1f;
-		slider.OnSliderChanged();
 		Assert.Equal(2, slider.GetValue());
-		Assert.Equal(new[] { 1, 2 }, changes);
+		Assert.Equal(new[] { 1, 0, 2 }, changes);
 	}
 
 	[Fact]
