@@ -51,6 +51,7 @@ public class LeagueManager : MonoBehaviour
 		LeagueLevel = league.GetOrDefault("leagueLevel", LeagueLevel);
 		SkillMin = league.GetOrDefault("skillMin", SkillMin);
 		WeekLength = league.GetOrDefault("weekLength", WeekLength);
+		// The server's times, moved onto this device's clock, which the callers compare them with.
 		CurrentSeasonStartTimestamp = ClientTime(league, "seasonStart", CurrentSeasonStartTimestamp);
 		NextSeasonStartTimestamp = ClientTime(league, "nextSeasonStart", NextSeasonStartTimestamp);
 		PostSeasonStartTimestamp = ClientTime(league, "postSeasonStart", PostSeasonStartTimestamp);
@@ -118,22 +119,13 @@ public class LeagueManager : MonoBehaviour
 		return team != null && team.teamId == teamId;
 	}
 
-	/// <summary>
-	/// A server time of the reply on this device's clock (as the game compares it with SVTime), or
-	/// the default when the reply has none.
-	/// </summary>
-	private static long ClientTime(Dictionary<string, object> data, string key, long defaultValue)
-	{
-		return data.ContainsKey(key) ? SVTime.ConvertServerTimeToClientTime(data.GetOrDefault(key, 0L)) : defaultValue;
-	}
-
 	private static ScheduleEntry ToScheduleEntry(Dictionary<string, object> data)
 	{
 		ScheduleEntry entry = new ScheduleEntry();
 		entry.weekNumber = data.GetOrDefault("week", 0);
 		entry.isByeWeek = data.GetOrDefault("bye", false);
 		entry.isTBDWeek = data.GetOrDefault("tbd", false);
-		entry.timestamp = ClientTime(data, "time", 0L);
+		entry.timestamp = data.GetOrDefault("time", 0L);
 		entry.homeTeam = FindTeam(data.GetOrDefault("home", string.Empty));
 		entry.awayTeam = FindTeam(data.GetOrDefault("away", string.Empty));
 		return entry;
@@ -148,5 +140,10 @@ public class LeagueManager : MonoBehaviour
 			team.teamId = teamId;
 		}
 		return team;
+	}
+
+	private static long ClientTime(Dictionary<string, object> league, string key, long current)
+	{
+		return league.ContainsKey(key) ? SVTime.ConvertServerTimeToClientTime(league.GetOrDefault(key, 0L)) : current;
 	}
 }
