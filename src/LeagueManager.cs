@@ -125,7 +125,7 @@ public class LeagueManager : MonoBehaviour
 		entry.weekNumber = data.GetOrDefault("week", 0);
 		entry.isByeWeek = data.GetOrDefault("bye", false);
 		entry.isTBDWeek = data.GetOrDefault("tbd", false);
-		entry.timestamp = data.GetOrDefault("time", 0L);
+		entry.timestamp = ClientTime(data, "time", 0L);
 		entry.homeTeam = FindTeam(data.GetOrDefault("home", string.Empty));
 		entry.awayTeam = FindTeam(data.GetOrDefault("away", string.Empty));
 		return entry;
@@ -142,8 +142,8 @@ public class LeagueManager : MonoBehaviour
 		return team;
 	}
 
-	private static long ClientTime(Dictionary<string, object> league, string key, long current)
+	private static long ClientTime(Dictionary<string, object> data, string key, long current)
 	{
-		return league.ContainsKey(key) ? SVTime.ConvertServerTimeToClientTime(league.GetOrDefault(key, 0L)) : current;
+		return data.ContainsKey(key) ? SVTime.ConvertServerTimeToClientTime(data.GetOrDefault(key, 0L)) : current;
 	}
 }
