@@ -70,6 +70,26 @@ public static class MinicampJobs
 		ScreenBuilder.Register<WhatsNextPopup>(SVUIManager.CustomDialogFolder + "WhatsNextPopup", p => p.gameObject.AddComponent<SVDialog>());
 	}
 
+	/// <summary>
+	/// Brings the campers in as the game does, through the draft blob (Draft.updateDraftInfo: the sample's
+	/// rookie r1, his first workout an hour away); ready, the reply has him one workout in, able to work out
+	/// now, with 3 skill points and mentored by p1.
+	/// </summary>
+	public static void FetchCampers(bool ready)
+	{
+		if (ready)
+		{
+			lock (Game.Server.Replies)
+			{
+				Game.Server.Replies["Draft.updateDraftInfo"] = Game.Server.Replies["Draft.updateDraftInfo"].Replace(
+					"\"upgradePoints\": 0, \"skills\": {\"throwing\": 58, \"speed\": 61}, \"workoutsComplete\": 0, \"maxWorkouts\": 3, \"nextWorkoutTs\": 1767229200, \"mentorId\": \"\"",
+					"\"upgradePoints\": 3, \"skills\": {\"throwing\": 58, \"speed\": 61}, \"workoutsComplete\": 1, \"maxWorkouts\": 3, \"nextWorkoutTs\": 1767225000, \"mentorId\": \"p1\"");
+			}
+		}
+		DraftManager.Instance.RequestFetchDraftBlob();
+		Host.RunUntil(() => DraftManager.Instance.MiniCampPlayers.Count > 0 && Rookie.CanWorkout == ready);
+	}
+
 	public static DraftPlayer Rookie
 	{
 		get { return DraftManager.Instance.MiniCampPlayers[0]; }
@@ -79,6 +99,7 @@ public static class MinicampJobs
 	public static MiniCampScreenScript OpenScreen()
 	{
 		RegisterPrefabs();
+		FetchCampers(true);
 		GUIFlowManager.Instance.ActivateStateTransition("MiniCampButton");
 		Host.RunFrames(2);
 		return GUIFlowManager.Instance.CurrentScreen.GetComponent<MiniCampScreenScript>();
@@ -101,15 +122,14 @@ public static class MinicampJobs
 	public static void TileJob()
 	{
 		RegisterPrefabs();
-		PrintRookie();
 		MinicampButtonScript tile = ScreenBuilder.Build<MinicampButtonScript>();
 		Host.RunFrame();
+		FetchCampers(false);
+		PrintRookie();
 		Console.Write(Printer.Print(tile.gameObject));
-		DraftManager.Instance.WorkoutRookie(Rookie);
-		Host.RunUntil(() => Rookie.WorkoutsComplete == 2, 5);
-		SVUIManager.Instance.CloseDialog(SVUIManager.Instance.TopDialog.gameObject);
-		Host.RunFrame();
-		Console.Write("After a workout: " + Printer.Print(tile.gameObject));
+		FetchCampers(true);
+		PrintRookie();
+		Console.Write(Printer.Print(tile.gameObject));
 		ScreenBuilder.Click(tile.svButton);
 		Host.RunFrames(2);
 		Console.WriteLine("Screen after the click: " + GUIFlowManager.Instance.CurrentState);

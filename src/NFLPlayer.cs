@@ -296,4 +296,9 @@ public class NFLPlayer : BasePlayer
 
 	// Minicamp: a mentor's seasons in the league
 	public int YearsPro { get; protected set; }
+	/// <summary>"F. Last", or the last name alone without a first name.</summary>
+	public string FullNameAbbrev
+	{
+		get { return string.IsNullOrEmpty(FirstName) ? LastName : FirstName.Substring(0, 1) + ". " + LastName; }
+	}
 }

@@ -108,7 +108,7 @@ public class MinicampTests
 	[Fact]
 	public void MentorPopupListsThePositionSortsAndAssignsTheMentor()
 	{
-		string backupQb = "{\"userPlayerId\": \"up6\", \"playerId\": \"p11\", \"ovr\": 0.9, \"skills\": {}},\n\t\t\t{\"userPlayerId\": \"up1\"";
+		string backupQb = "{\"userPlayerId\": \"up6\", \"playerId\": \"p13\", \"ovr\": 0.9, \"skills\": {}},\n\t\t\t{\"userPlayerId\": \"up1\"";
 		TestGame.Start(File.ReadAllText(Sample).Replace("{\"userPlayerId\": \"up1\"", backupQb));
 		MiniCampScreenScript screen = MinicampJobs.OpenScreen();
 		ScreenBuilder.Click(screen.changeMentorButton);
@@ -119,11 +119,11 @@ public class MinicampTests
 		ScreenBuilder.Click(popup.BtnSortOVR);
 		Assert.Equal("Al Young,Sam Baker*", rows());
 		ScreenBuilder.Click(popup.mentorGrid.GetComponentsInChildren<MentorRow>()[0].button);
-		Assert.Equal("p11", Sent("assignMentor")["mentorId"]);
-		Assert.Equal("p11", Rookie.MentorId);
+		Assert.Equal("p13", Sent("assignMentor")["mentorId"]);
+		Assert.Equal("p13", Rookie.MentorId);
 		Host.RunFrame();
 		Assert.True(popup == null);
-		Assert.Equal("p11", screen.mentorImage.PlayerId);
+		Assert.Equal("p13", screen.mentorImage.PlayerId);
 	}
 
 	[Fact]
