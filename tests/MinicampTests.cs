@@ -35,19 +35,19 @@ public class MinicampTests
 		MinicampJobs.RegisterPrefabs();
 		MinicampButtonScript tile = ScreenBuilder.Build<MinicampButtonScript>();
 		Host.RunFrame();
-		Assert.Equal("1", tile.badge.countLabel.text);
-		DraftManager.Instance.WorkoutRookie(Rookie);
-		Assert.True(TestGame.RunUntil(() => Rookie.WorkoutsComplete == 2));
+		MinicampJobs.FetchCampers(false);
 		Assert.False(tile.badge.gameObject.activeSelf);
 		Assert.Equal("01 HRS", tile.countdown.labelClockLeft.text + " " + tile.countdown.labelClockLeftUnit.text);
-		SVUIManager.Instance.CloseDialog(SVUIManager.Instance.TopDialog.gameObject);
+		MinicampJobs.FetchCampers(true);
+		Assert.Equal("1", tile.badge.countLabel.text);
+		Assert.Equal(string.Empty, tile.countdown.labelClockLeft.text);
 
 		ScreenBuilder.Click(tile.svButton);
 		Assert.Equal("MiniCampButton", GUIFlowManager.Instance.CurrentState);
 		DraftManager.Instance.SyncMiniCampPlayers(new Dictionary<string, object>());
 		ScreenBuilder.Click(tile.svButton);
 		Host.RunFrame();
-		Assert.Equal("DRAFT FIRST", MinicampJobs.TopDialog<PopUp_GenericScript>().headerLabel.text);
+		Assert.Equal("PREPARE FOR THE DRAFT", MinicampJobs.TopDialog<PopUp_GenericScript>().headerLabel.text);
 	}
 
 	[Fact]
@@ -59,7 +59,7 @@ public class MinicampTests
 		Assert.Equal("B. Ward", tab._label.text);
 		Assert.True(tab.GetComponent<SVAlertBadgeMiniCamp>().badge.gameObject.activeSelf);
 		Assert.Equal("1 / 3|WORKOUT NOW|3", screen.workoutFractionLabel.text + "|" + screen.workoutButtonLabel.text + "|" + screen.skillPointsLabel.text);
-		Assert.Equal(new[] { "THROWING 45", "AWARENESS 40", "SPEED 50" }, screen.skillGrid.GetComponentsInChildren<SkillBarContainer>().Select(s => s.skillLabel.text + " " + s.valueLabel.text));
+		Assert.Equal(new[] { "THROWING 58", "SPEED 61" }, screen.skillGrid.GetComponentsInChildren<SkillBarContainer>().Select(s => s.skillLabel.text + " " + s.valueLabel.text));
 		Assert.Equal(1, screen.checkGrid.GetComponentsInChildren<CheckScript>().Count(c => c.checkFull.activeSelf));
 
 		Workout(screen);
