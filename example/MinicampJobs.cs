@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -73,21 +74,21 @@ public static class MinicampJobs
 	/// <summary>
 	/// Brings the campers in as the game does, through the draft blob (Draft.updateDraftInfo: the sample's
 	/// rookie r1, his first workout an hour away); ready, the reply has him one workout in, able to work out
-	/// now, with 3 skill points and mentored by p1.
+	/// now (or with the given workouts done), with 3 skill points and mentored by p1.
 	/// </summary>
-	public static void FetchCampers(bool ready)
+	public static void FetchCampers(bool ready, int workoutsComplete = 1)
 	{
 		if (ready)
 		{
 			lock (Game.Server.Replies)
 			{
-				Game.Server.Replies["Draft.updateDraftInfo"] = Game.Server.Replies["Draft.updateDraftInfo"].Replace(
-					"\"upgradePoints\": 0, \"skills\": {\"throwing\": 58, \"speed\": 61}, \"workoutsComplete\": 0, \"maxWorkouts\": 3, \"nextWorkoutTs\": 1767229200, \"mentorId\": \"\"",
-					"\"upgradePoints\": 3, \"skills\": {\"throwing\": 58, \"speed\": 61}, \"workoutsComplete\": 1, \"maxWorkouts\": 3, \"nextWorkoutTs\": 1767225000, \"mentorId\": \"p1\"");
+				Game.Server.Replies["Draft.updateDraftInfo"] = Regex.Replace(Game.Server.Replies["Draft.updateDraftInfo"],
+					"\"upgradePoints\": \\d+(, \"skills\": {[^}]*}), \"workoutsComplete\": \\d+, \"maxWorkouts\": 3, \"nextWorkoutTs\": \\d+, \"mentorId\": \"\\w*\"",
+					"\"upgradePoints\": 3$1, \"workoutsComplete\": " + workoutsComplete + ", \"maxWorkouts\": 3, \"nextWorkoutTs\": 1767225000, \"mentorId\": \"p1\"");
 			}
 		}
 		DraftManager.Instance.RequestFetchDraftBlob();
-		Host.RunUntil(() => DraftManager.Instance.MiniCampPlayers.Count > 0 && Rookie.CanWorkout == ready);
+		Host.RunUntil(() => DraftManager.Instance.MiniCampPlayers.Count > 0 && Rookie.WorkoutsComplete == (ready ? workoutsComplete : 0));
 	}
 
 	public static DraftPlayer Rookie
@@ -150,6 +151,14 @@ public static class MinicampJobs
 		Host.RunUntil(() => Rookie.WorkoutsComplete == 2, 5);
 		Host.RunFrames(30);
 		Console.Write("After the workout:\n" + Printer.Print(screen.gameObject));
+		SVUIManager.Instance.CloseDialog(SVUIManager.Instance.TopDialog.gameObject);
+
+		FetchCampers(true, 3);
+		Host.RunFrame();
+		Console.WriteLine("Camp complete: workout button \"" + screen.workoutButtonLabel.text + "\", completed label shown " + screen.completedLabel.gameObject.activeSelf);
+		ScreenBuilder.Click(screen.workoutButton);
+		Host.RunFrame();
+		Console.Write(Printer.Print(SVUIManager.Instance.TopDialog.gameObject));
 	}
 
 	[Job("minicamp-workout", "Workout result dialog: the slides from the workoutRookie reply, the meter counting up, Next to the grade, then closed")]
@@ -164,11 +173,16 @@ public static class MinicampJobs
 		for (int i = 0; i < slides; i++)
 		{
 			Host.RunFrames(150);
+			DialMeter dial = dialog.uiGrid.transform.GetChild(i).GetComponentInChildren<DialMeter>();
+			if (dial != null)
+			{
+				Console.WriteLine("dial target " + dial.m_fillTarget + ", shows " + dial.fillMeter.fillAmount.ToString("0.000") + (dial.easeType == ZTween.Ease.EaseSingleBounce ? ", wobbling" : string.Empty));
+			}
 			Console.WriteLine("-- slide " + i + ": meter " + dialog.LabelSkillPointNumber.text + " (" + dialog.LabelSkillMeterText.text + "), next button shown " + (dialog.nextButton.collider.enabled));
 			Console.Write(Printer.Print(dialog.uiGrid.transform.GetChild(i).gameObject));
 			ScreenBuilder.Click(dialog.nextButton);
 		}
-		Host.RunFrames(2);
+		Host.RunFrames(30);
 		Console.WriteLine("Dialog closed: " + (dialog == null));
 		PrintRookie();
 	}

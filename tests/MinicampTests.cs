@@ -69,6 +69,18 @@ public class MinicampTests
 		Assert.False(screen.workoutButton.gameObject.activeSelf);
 		Assert.True(screen.nextWorkoutClock.gameObject.activeSelf);
 		Assert.Equal(2, screen.checkGrid.GetComponentsInChildren<CheckScript>().Count(c => c.checkFull.activeSelf));
+
+		SVUIManager.Instance.CloseDialog(SVUIManager.Instance.TopDialog.gameObject);
+		MinicampJobs.FetchCampers(true, 3);
+		Host.RunFrame();
+		Assert.Equal("WHAT'S NEXT?", screen.workoutButtonLabel.text);
+		ScreenBuilder.Click(screen.workoutButton);
+		Host.RunFrame();
+		WhatsNextPopup next = MinicampJobs.TopDialog<WhatsNextPopup>();
+		Assert.Equal("MINICAMP COMPLETE", next.titleLabel.text);
+		ScreenBuilder.Click(next.okButton);
+		Host.RunFrame();
+		Assert.Null(SVUIManager.Instance.TopDialog);
 	}
 
 	[Fact]
