@@ -89,7 +89,10 @@ public class DraftPlayer : NFLPlayer
 	public void ApplyWorkoutRewards(MiniCampWorkoutResult result)
 	{
 		WorkoutsComplete++;
-		m_skillsData.upgradePoints += result.TotalPoints;
+		// The yields are in hundredths of a point: each full hundred becomes an upgrade point.
+		SkillPoints += result.TotalPoints;
+		m_skillsData.upgradePoints += (int)(SkillPoints / 100f);
+		SkillPoints %= 100f;
 		SetNextWorkoutTime(result.NextWorkoutTime);
 		RaiseDataChanged();
 	}

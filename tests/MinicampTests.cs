@@ -65,7 +65,7 @@ public class MinicampTests
 		Workout(screen);
 		Assert.Equal("r1", Sent("workoutRookie")["rookieId"]);
 		Host.RunFrame();
-		Assert.Equal("2 / 3", screen.workoutFractionLabel.text);
+		Assert.Equal("2 / 3|5", screen.workoutFractionLabel.text + "|" + screen.skillPointsLabel.text);
 		Assert.False(screen.workoutButton.gameObject.activeSelf);
 		Assert.True(screen.nextWorkoutClock.gameObject.activeSelf);
 		Assert.Equal(2, screen.checkGrid.GetComponentsInChildren<CheckScript>().Count(c => c.checkFull.activeSelf));
