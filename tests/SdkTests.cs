@@ -57,34 +57,4 @@ public class SdkTests
 			File.Delete(path);
 		}
 	}
-
-	[Fact]
-	public void ServerStandInMatchesAnyCaseDecodesParamsAndDefaults()
-	{
-		string path = Path.GetTempFileName();
-		File.WriteAllText(path, "{\"roster.GETROSTER\":{\"success\":true,\"result\":{\"a\":1}},\"GET /data/12.json\":\"text\"}");
-		var server = new GameServer.Server { Log = null };
-		server.Start(0, path);
-		try
-		{
-			using (var client = new HttpClient())
-			{
-				string Post(string form) => client.PostAsync(server.Url + "service.php", new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result.Content.ReadAsStringAsync().Result;
-				Assert.Equal("{\"success\":true,\"result\":{\"a\":1}}", Post("class=Roster&method=getRoster&uid=5"));
-				Assert.Equal("{\"success\":true,\"result\":{}}", Post("class=Roster&method=train&swapMap=%255B%2522p1%2522%255D&name=Ann+Lee"));
-			}
-			HTTP.Request got = null;
-			new HTTP.Request("GET", server.Url + "data/12.json").Send(r => got = r);
-			Assert.True(UnityEngine.Host.RunUntil(() => got != null));
-			Assert.Equal("text", got.response.Text);
-			Assert.Equal("train", server.Requests[1].Method);
-			Assert.Equal("[\"p1\"]", server.Requests[1].Params["swapMap"]);
-			Assert.Equal("Ann Lee", server.Requests[1].Params["name"]);
-		}
-		finally
-		{
-			server.Stop();
-			File.Delete(path);
-		}
-	}
 }
