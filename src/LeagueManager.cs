@@ -100,10 +100,10 @@ public class LeagueManager : MonoBehaviour
 		return m_schedule.Find(entry => entry.UniqueKey == uniqueKey);
 	}
 
-	/// <summary>"W-L", or "W-L-T" when the team has ties.</summary>
+	/// <summary>"W-L", or "W-L-T" when the team has ties; "0-0" for a team without standings.</summary>
 	public string RecordToString(string teamId)
 	{
-		Dictionary<string, object> record = m_standings.GetDictionary(teamId);
+		Dictionary<string, object> record = m_standings.GetDictionary(teamId) ?? new Dictionary<string, object>();
 		int ties = record.GetOrDefault("ties", 0);
 		string text = record.GetOrDefault("wins", 0) + "-" + record.GetOrDefault("losses", 0);
 		return ties > 0 ? text + "-" + ties : text;
@@ -111,7 +111,7 @@ public class LeagueManager : MonoBehaviour
 
 	public float GetOVRByTeamId(string teamId)
 	{
-		return m_standings.GetDictionary(teamId).GetOrDefault("ovr", 0f);
+		return (m_standings.GetDictionary(teamId) ?? new Dictionary<string, object>()).GetOrDefault("ovr", 0f);
 	}
 
 	private static bool IsTeam(ProtoTeam team, string teamId)
