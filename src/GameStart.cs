@@ -67,7 +67,7 @@ public class GameStart : MonoBehaviour
 		}
 		if (LoginResult == null)
 		{
-			Debug.LogError("Log-in failed: no reply from the game server at " + RequestManager.ServerAddress);
+			Debug.LogError("Log-in failed: refused or no reply from the game server at " + RequestManager.ServerAddress);
 		}
 		else
 		{
