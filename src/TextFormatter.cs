@@ -9,11 +9,12 @@ public static class TextFormatter
 	public const string dialogsStringPackage = "Dialogs";
 
 	/// <summary>
-	/// An overall rating on the 0-100 scale, whole points shown: 71.6 gives "71".
+	/// An overall rating on the 0-100 scale, whole points shown: 71.6 gives "71" (58.999996, float
+	/// round-off of 0.59 x 100, gives "59").
 	/// </summary>
 	public static string Ovr(float ovr)
 	{
-		return Mathf.FloorToInt(ovr).ToString();
+		return Mathf.FloorToInt(ovr + 0.001f).ToString();
 	}
 
 	/// <summary>

@@ -72,7 +72,7 @@ public class TrainerPopup : MonoBehaviour
 		m_min = LeagueManager.Instance.SkillMin;
 		// The lowest target is one above the current rating (Ovr 0..1 as 0..100) floored. Example:
 		// Ovr 0.716 gives 72, but never less than SkillMin.
-		m_playerMin = Mathf.Max(m_min, Mathf.FloorToInt(m_player.Ovr * 100f)+1); // round down and add one
+		m_playerMin = Mathf.Max(m_min, Mathf.FloorToInt(m_player.Ovr * 100f + 0.001f)+1); // round down and add one
 		
 		m_playerMinSlider = CalculateSliderPositionFromOvr(m_playerMin);
 	}

@@ -68,7 +68,7 @@ public class TrainingManager : MonoBehaviour
 	{
 		float points = Mathf.Max(0f, targetOvr - currentOvr);
 		float cost = points * SVProtoDatabase.GetSetting("personalTrainerCostPerPoint");
-		return Mathf.CeilToInt(position == "QB" ? cost * 2f : cost);
+		return Mathf.CeilToInt((position == "QB" ? cost * 2f : cost) - 0.001f);
 	}
 
 	/// <summary>
@@ -77,7 +77,7 @@ public class TrainingManager : MonoBehaviour
 	/// </summary>
 	public bool ApplyPersonalTrainerPurchase(NFLPlayer player, int targetOvr, int cost)
 	{
-		if (player == null || targetOvr <= player.Ovr * 100f)
+		if (player == null || targetOvr <= player.Ovr * 100f + 0.001f)
 		{
 			return false;
 		}

@@ -90,12 +90,15 @@ public class PracticeTests
 	[Fact]
 	public void TrainerStartsAboveTheRatingPricesTheTargetAndConfirmSendsItAndCloses()
 	{
-		TestGame.Start(Sample);
-		TrainerPopup popup = PracticeJobs.Trainer(TeamManager.Instance.GetNFLTeam().GetPlayer("up4"));
+		TestGame.Start(File.ReadAllText(Sample).Replace("\"ovr\": 0.58", "\"ovr\": 0.59")); // 0.59f * 100f is 58.999996
+		NFLPlayer player = TeamManager.Instance.GetNFLTeam().GetPlayer("up4");
+		Assert.Equal("59", player.OvrDisplay);
+		Assert.False(TrainingManager.Instance.ApplyPersonalTrainerPurchase(player, 59, 0));
+		TrainerPopup popup = PracticeJobs.Trainer(player);
 		popup._upgradeSlider.value = 0f;
-		Assert.Equal("59 25", popup._upgradeLabel.text + " " + popup._costLabel.text);
+		Assert.Equal("60 25", popup._upgradeLabel.text + " " + popup._costLabel.text);
 		popup._upgradeSlider.value = 0.95f;
-		Assert.Equal("67 225", popup._upgradeLabel.text + " " + popup._costLabel.text);
+		Assert.Equal("67 200", popup._upgradeLabel.text + " " + popup._costLabel.text);
 		ScreenBuilder.Click(popup.ConfirmButton);
 		Assert.True(TestGame.RunUntil(() => TestGame.Request("PersonalTrainer", "trainPlayer") != null && popup == null));
 		Assert.Equal("up4 67", TestGame.Request("PersonalTrainer", "trainPlayer").Params["playerId"] + " " + TestGame.Request("PersonalTrainer", "trainPlayer").Params["targetOvr"]);
