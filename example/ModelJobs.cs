@@ -9,7 +9,7 @@ public static class ModelJobs
 	{
 		UserData user = UserManager.Instance.GetUserData();
 		NFLTeam team = TeamManager.Instance.GetNFLTeam();
-		Console.WriteLine("User: " + user.UserName + " (" + user.UserFirstName + " " + user.UserLastName + "), legacy level " + LegacyLevelManager.Instance.GetLegacyLevel(LegacyLevelManager.Instance.XP));
+		Console.WriteLine("User: " + user.UserName + " (" + user.UserFirstName + " " + user.UserLastName + "), legacy level " + user.UserLegacyLevel);
 		if (team == null)
 		{
 			Console.WriteLine("No team in the log-in reply");

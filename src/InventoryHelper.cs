@@ -28,11 +28,11 @@ public static class InventoryHelper
 		s_items[item] = GetItemCount(item) + count;
 	}
 
-	/// <summary>Takes the server's flags and items in place of the ones held.</summary>
+	/// <summary>Takes the server's flags and items in place of the ones held; a part not given stays.</summary>
 	public static void Restore(Dictionary<string, object> flags, Dictionary<string, object> items)
 	{
-		s_flags = ToCounts(flags);
-		s_items = ToCounts(items);
+		s_flags = flags != null ? ToCounts(flags) : s_flags;
+		s_items = items != null ? ToCounts(items) : s_items;
 	}
 
 	private static Dictionary<string, int> ToCounts(Dictionary<string, object> values)

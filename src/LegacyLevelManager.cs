@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The coach's legacy XP and the level it gives: one level per "legacyXPPerLevel" XP (a proto
-/// setting), from level 1.
+/// The coach's legacy XP and the level it gives (the user's UserData.UserLegacyLevel): one level
+/// per "legacyXPPerLevel" XP (a proto setting), from level 1.
 /// </summary>
 public class LegacyLevelManager : MonoBehaviour
 {
@@ -18,11 +18,12 @@ public class LegacyLevelManager : MonoBehaviour
 	public void SetXP(int xp)
 	{
 		XP = xp;
+		UserManager.Instance.GetUserData().UserLegacyLevel = 1 + xp / Mathf.Max(1, (int)SVProtoDatabase.GetSetting("legacyXPPerLevel"));
 	}
 
-	public int GetLegacyLevel(int xp)
+	/// <summary>The level a legacy badge shows for a legacy level.</summary>
+	public int GetLegacyLevel(int level)
 	{
-		int perLevel = Mathf.Max(1, (int)SVProtoDatabase.GetSetting("legacyXPPerLevel"));
-		return 1 + xp / perLevel;
+		return level;
 	}
 }

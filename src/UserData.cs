@@ -8,7 +8,7 @@ public class UserData
 	public string UserLastName = string.Empty;
 	public string UserImageURL = string.Empty;
 	public string CoachName = string.Empty;
-	/// <summary>The legacy XP the user's legacy level is reckoned from.</summary>
+	/// <summary>The user's legacy level, from his legacy XP (LegacyLevelManager).</summary>
 	public int UserLegacyLevel;
 	public int CareerWins;
 	public NFLTeam nflTeam;

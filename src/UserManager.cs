@@ -75,8 +75,7 @@ public class UserManager : MonoBehaviour
 		m_userData.UserImageURL = user.GetOrDefault("picUrl", m_userData.UserImageURL);
 		m_userData.CoachName = user.GetOrDefault("coachName", m_userData.CoachName);
 		m_userData.CareerWins = user.GetOrDefault("careerWins", m_userData.CareerWins);
-		m_userData.UserLegacyLevel = user.GetOrDefault("legacyXP", m_userData.UserLegacyLevel);
-		LegacyLevelManager.Instance.SetXP(m_userData.UserLegacyLevel);
+		LegacyLevelManager.Instance.SetXP(user.GetOrDefault("legacyXP", LegacyLevelManager.Instance.XP));
 		NFLFTUEManager.Instance.SetComplete(user.GetOrDefault("ftueComplete", NFLFTUEManager.Instance.IsFTUEComplete()));
 		InventoryHelper.Restore(user.GetDictionary("flags"), user.GetDictionary("inventory"));
 	}

@@ -42,7 +42,7 @@ public class ModelTests
 	}
 
 	[Fact]
-	public void ServerEventsReachTheManagersAndAGiftWithoutParamsIsSkipped()
+	public void ServerEventsReachTheManagersAGiftWithoutParamsIsSkippedAndAPartialUserKeepsTheRest()
 	{
 		TestGame.Start(Sample);
 		var raised = new List<string>();
@@ -74,6 +74,9 @@ public class ModelTests
 		Assert.Equal(19, GiftingManager.Inst.RemainingTotal);
 		Assert.Equal("Bob", GiftingManager.Inst.ReceivedGifts[0].sender);
 		Assert.Equal(5, InventoryHelper.GetItemCount("energy_drink"));
+		UserManager.UpdateFromResult(new Dictionary<string, object> { { "user", new Dictionary<string, object> { { "coachName", "X" } } } });
+		UserData user = UserManager.Instance.GetUserData();
+		Assert.Equal("X 420 5 5 2", user.UserName + " " + LegacyLevelManager.Instance.XP + " " + user.UserLegacyLevel + " " + InventoryHelper.GetItemCount("energy_drink") + " " + InventoryHelper.GetFlag("league_standing_previous"));
 	}
 
 	[Fact]
