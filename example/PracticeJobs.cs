@@ -56,7 +56,7 @@ public static class PracticeJobs
 		return row._playerInformation.labelName.text.PadRight(10) + " skill " + row._skillPointsPercentage.text.PadRight(4) + " " + health.PadRight(16) + " " + intensity;
 	}
 
-	[Job("practice-grid", "Practice roster: rows filled; sort by name twice; intensity clicks (fit, injured); skills click opens the player info list")]
+	[Job("practice-grid", "Practice roster: rows filled; sort by name twice; intensity clicks (fit, injured); a reply (0 skill points, 1 upgrade point, 2 injury days) refreshes a row; skills click opens the player info list")]
 	public static void PracticeGrid()
 	{
 		List<NFLPlayer> players = TeamManager.Instance.GetNFLTeam().GetPlayerList();
@@ -83,6 +83,9 @@ public static class PracticeJobs
 		Host.RunFrames(10);
 		SVGameNotifications.PlayerManagementAction -= count;
 		Console.WriteLine("EarnedSkillPoint raised " + earned + " time(s) in the 10 frames after");
+		TeamsJobs.Reply("{\"players\": [{\"userPlayerId\": \"" + players[0].UserPlayerId + "\", \"skillPoints\": 0, \"upgradePoints\": 1, \"injuryDaysRemaining\": 2}]}");
+		Host.RunFrame();
+		Console.WriteLine("After a reply giving " + players[0].UserPlayerId + " 0 skill points, 1 upgrade point, 2 injury days: " + Describe(Rows(grid).First(r => r._playerInformation.labelName.text == players[0].FullName)));
 		TrainingRow third = Rows(grid)[2];
 		ScreenBuilder.Click(third._playerSkillsButton);
 		Console.WriteLine("Skills click on " + third._playerInformation.labelName.text + ": " + GUIFlowManager.Instance.CurrentState + " (" + PlayerInfoScreenStandIn.LastSubstate + ") "

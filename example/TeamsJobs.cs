@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Wellezo.Zdk.ZMiniJSON;
 using Object = UnityEngine.Object;
 
 public static class TeamsJobs
@@ -31,6 +32,12 @@ public static class TeamsJobs
 		});
 		Host.RunFrame();
 		return dialog;
+	}
+
+	/// <summary>A reply's result (JSON text) handed to UserManager.UpdateFromResult, as the service calls hand theirs.</summary>
+	public static void Reply(string result)
+	{
+		UserManager.UpdateFromResult((Dictionary<string, object>)Json.Deserialize(result));
 	}
 
 	// A prefab field the builder filled with an empty child: the child goes, the field takes value.
@@ -72,14 +79,19 @@ public static class TeamsJobs
 		return QueueDialog<TeamSelectOverlay>(null);
 	}
 
-	[Job("favourite-team", "Favourite team picker: clicking the Steelers button sets the user's team to PIT and closes")]
+	[Job("favourite-team", "Favourite team picker: after a reply raised the first player's OVR to .99, clicking the Steelers button sets the user's team to PIT (players and OVR kept) and closes")]
 	public static void FavouriteTeamJob()
 	{
+		NFLPlayer player = TeamManager.Instance.GetNFLTeam().GetPlayerList()[0];
+		Console.WriteLine("user's team " + TeamManager.Instance.UserTeamId + ", OVR " + TextFormatter.Ovr(TeamManager.Instance.GetNFLTeam().TeamOvr) + ", " + player.FullName + " " + player.OvrDisplay);
+		Reply("{\"players\": [{\"userPlayerId\": \"" + player.UserPlayerId + "\", \"ovr\": 0.99}]}");
 		TeamSelectOverlay picker = FavouritePicker();
-		Console.WriteLine("user's team " + TeamManager.Instance.UserTeamId);
+		Console.WriteLine("after a reply: user's team " + TeamManager.Instance.UserTeamId + ", OVR " + TextFormatter.Ovr(TeamManager.Instance.GetNFLTeam().TeamOvr) + ", " + player.FullName + " " + player.OvrDisplay);
 		ScreenBuilder.Click(picker.SteelersButton);
 		Host.RunFrame();
-		Console.WriteLine("user's team " + TeamManager.Instance.UserTeamId + " (" + UserManager.Instance.GetUserData().nflTeam.Name + "), picker open: " + (picker != null));
+		NFLTeam team = UserManager.Instance.GetUserData().nflTeam;
+		Console.WriteLine("user's team " + TeamManager.Instance.UserTeamId + " (" + team.Name + "), OVR " + TextFormatter.Ovr(team.TeamOvr) + ", " + team.GetPlayerList()[0].FullName + " " + team.GetPlayerList()[0].OvrDisplay
+			+ " (the same player object: " + (team.GetPlayerList()[0] == player) + "), picker open: " + (picker != null));
 	}
 
 	public static TeamSelectorDialog TeamSelector(Action<ProtoTeam> chosen)
@@ -121,13 +133,18 @@ public static class TeamsJobs
 		});
 	}
 
-	[Job("user-team", "User/team panel: Init with the user's team and data shows name, level, wins, record, team and OVR; a null user hides it")]
+	[Job("user-team", "User/team panel: Init with the user's team and data shows name, level, wins, record, team and OVR; again after the season updates' reply (its events, e.g. addXP); a null user hides it")]
 	public static void UserTeamJob()
 	{
 		UserTeamUI panel = UserTeamPanel();
 		panel.Init(TeamManager.Instance.UserTeamId, UserManager.Instance.GetUserData());
 		Console.Write(Printer.Print(panel.gameObject));
 		Console.WriteLine("colour " + panel.teamColorBGs[0].color);
+		bool replied = false;
+		SeasonClientReadService.GetSeasonUpdates(SVGameManager.PlayerID, r => replied = true);
+		Host.RunUntil(() => replied, 5);
+		panel.Init(TeamManager.Instance.UserTeamId, UserManager.Instance.GetUserData());
+		Console.WriteLine("after the season updates' reply, XP " + LegacyLevelManager.Instance.XP + ": level " + panel.userLevel.text + ", badge " + panel.legacyBadge.levelLabel.text);
 		panel.InitUser(null);
 		Console.WriteLine("with no user: shown " + panel.gameObject.activeSelf + ", name \"" + panel.userName.text + "\", wins \"" + panel.winsCount.text + "\"");
 	}
@@ -137,18 +154,24 @@ public static class TeamsJobs
 		return ScreenBuilder.Build<UIPlayerBanner>();
 	}
 
-	[Job("player-banner", "Player banner: SetData shows name, OVR, salary, age, position and logo; a contract run out refreshes it to no contract on the next frame")]
+	[Job("player-banner", "Player banner: SetData shows name, OVR, salary, age, position and logo; a reply running out the contract and raising the OVR refreshes it on the next frame; the depth chart's KR shows as returner")]
 	public static void PlayerBannerJob()
 	{
 		UIPlayerBanner banner = Banner();
-		NFLPlayer player = TeamManager.Instance.GetNFLTeam().GetPlayerList()[0];
+		NFLTeam team = TeamManager.Instance.GetNFLTeam();
+		NFLPlayer player = team.GetPlayerList()[0];
 		banner.SetData(player);
 		Console.Write(Printer.Print(banner.gameObject));
-		player.UpdateData(new Dictionary<string, object> { { "seasonsRemaining", 0L }, { "ovr", 0.86 } });
-		SVGameNotifications.RaiseNFLPlayerModified(player, new List<string> { "contract", "ovr" });
+		Reply("{\"players\": [{\"userPlayerId\": \"" + player.UserPlayerId + "\", \"seasonsRemaining\": 0, \"ovr\": 0.86}]}");
 		Host.RunFrame();
-		Console.WriteLine("after the contract ran out and a rating rise:");
+		Console.WriteLine("after a reply ran out the contract and raised the rating:");
 		Console.Write(Printer.Print(banner.gameObject));
+		foreach (string id in team.depthChart.GetPlayerIds("KR"))
+		{
+			banner.SetData(team.GetPlayer(id), "KR");
+			Console.WriteLine("kick returner " + id + " (OVR " + team.GetPlayer(id).OvrDisplay + "):");
+			Console.Write(Printer.Print(banner.gameObject));
+		}
 	}
 
 	public static TeamHealthWidget TeamHealth()

@@ -34,7 +34,10 @@ public class NFLPlayer : BasePlayer
 		get { return Team != null ? Team.TeamId : m_teamId; }
 	}
 
-	/// <summary>Takes the fields a server reply gives for this player; missing ones stay.</summary>
+	/// <summary>
+	/// Takes the fields a server reply gives for this player (missing ones stay) and tells the
+	/// player's listeners which (the injury type as "injuryType").
+	/// </summary>
 	public void UpdateData(Dictionary<string, object> properties)
 	{
 		UpdateBannerData(properties);
@@ -50,6 +53,7 @@ public class NFLPlayer : BasePlayer
 		{
 			m_skillsData = new SkillsData(properties);
 		}
+		SVGameNotifications.RaiseNFLPlayerModified(this, new List<string>(properties.Keys).ConvertAll(key => key == TrainingService.kResponseInjuryType ? "injuryType" : key));
 	}
 
 	public void SetEnergy(float energy)

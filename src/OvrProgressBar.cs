@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// How far a player's OVR has come through its rank: a bar in the rank's colour.
+/// How far a player's OVR (a kick or punt returner's return rating) has come through its rank: a
+/// bar in the rank's colour.
 /// </summary>
 public class OvrProgressBar : MonoBehaviour
 {
@@ -9,7 +10,8 @@ public class OvrProgressBar : MonoBehaviour
 
 	public void SetData(NFLPlayer player, string specialPosition)
 	{
-		bar.color = NFLPlayer.GetOvrColor(player.Ovr, 1f);
-		bar.fillAmount = NFLPlayer.GetOvrPercentThroughColorLevel(player.Ovr);
+		float ovr = PlayerManager.IsKickOrPuntReturner(specialPosition) ? player.OvrReturn : player.Ovr;
+		bar.color = NFLPlayer.GetOvrColor(ovr, 1f);
+		bar.fillAmount = NFLPlayer.GetOvrPercentThroughColorLevel(ovr);
 	}
 }

@@ -77,7 +77,7 @@ public class TeamManager : MonoBehaviour
 			{
 				m_userTeam.roster.Add(new ProtoUserPlayer(player));
 			}
-			SetUserTeam(m_userTeam.teamId);
+			m_team = new NFLTeam(GetProtoTeamById(m_userTeam.teamId), m_userTeam, null, null);
 		}
 		else if (players != null && m_team != null)
 		{
@@ -92,6 +92,7 @@ public class TeamManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>Makes the league team teamId the user's; the players stay the ones held.</summary>
 	public void SetUserTeam(string teamId)
 	{
 		if (m_userTeam == null)
@@ -99,6 +100,7 @@ public class TeamManager : MonoBehaviour
 			m_userTeam = new ProtoUserTeam();
 		}
 		m_userTeam.teamId = teamId;
-		m_team = new NFLTeam(GetProtoTeamById(teamId), m_userTeam, null, null);
+		m_team = m_team ?? new NFLTeam(null, m_userTeam, null, null);
+		m_team.protoTeam = GetProtoTeamById(teamId);
 	}
 }

@@ -36,6 +36,9 @@ public class PracticeTests
 		Assert.Equal("Tom Reed", PracticeJobs.Rows(grid)[0]._playerInformation.labelName.text);
 		grid.Sort(NFLPlayer.SortByName);
 		Assert.Equal(new[] { "Sam Baker", "Ray Cole", "Max Hale", "Joe Mills", "Tom Reed" }, PracticeJobs.Rows(grid).Select(r => r._playerInformation.labelName.text));
+		TeamsJobs.Reply(@"{""players"": [{""userPlayerId"": ""up1"", ""skillPoints"": 0, ""upgradePoints"": 1, ""injuryDaysRemaining"": 2}]}");
+		Host.RunFrame();
+		Assert.Equal("Sam Baker  skill 0%   injured 2 DAYS   rest label", PracticeJobs.Describe(RowOf(grid, "Sam Baker")));
 	}
 
 	[Fact]

@@ -27,13 +27,17 @@ public class TeamsTests
 	}
 
 	[Fact]
-	public void FavouritePickerSetsTheUsersTeamAndCloses()
+	public void FavouritePickerSetsTheUsersTeamKeepingThePlayersAndCloses()
 	{
+		NFLPlayer player = TeamManager.Instance.GetNFLTeam().GetPlayer("up1");
+		TeamsJobs.Reply(@"{""players"": [{""userPlayerId"": ""up1"", ""ovr"": 0.99}]}");
 		TeamSelectOverlay picker = TeamsJobs.FavouritePicker();
 		ScreenBuilder.Click(picker.SteelersButton);
 		Host.RunFrame();
 		Assert.Equal("PIT", TeamManager.Instance.UserTeamId);
-		Assert.Equal("Steelmen", UserManager.Instance.GetUserData().nflTeam.Name);
+		NFLTeam team = UserManager.Instance.GetUserData().nflTeam;
+		Assert.Equal("Steelmen 77", team.Name + " " + TextFormatter.Ovr(team.TeamOvr));
+		Assert.Same(player, team.GetPlayer("up1"));
 		Assert.True(picker == null);
 	}
 
@@ -63,27 +67,30 @@ public class TeamsTests
 		panel.Init("CIN", UserManager.Instance.GetUserData());
 		Assert.Equal("Coach Lee 3 2-1 Stripes 73 2", panel.userName.text + " " + panel.winsCount.text + " " + panel.winLossRecord.text + " "
 			+ panel.teamNameLabel.text + " " + panel.ovrValue.text + " " + panel.seasonCount.text);
-		Assert.Equal("3", panel.legacyBadge.levelLabel.text);
+		Assert.Equal("3 3", panel.userLevel.text + " " + panel.legacyBadge.levelLabel.text);
 		Assert.Equal("cin", panel.teamLogos[0].spriteName);
 		panel.Init("PIT", UserManager.Instance.GetUserData());
 		Assert.Equal("70", panel.ovrValue.text);
+		panel.Init("WAS", UserManager.Instance.GetUserData()); // no standings
+		Assert.Equal("0-0 0", panel.winLossRecord.text + " " + panel.ovrValue.text);
 		panel.InitUser(null);
 		Assert.Equal("-", panel.winsCount.text);
 		Assert.False(panel.gameObject.activeSelf);
 	}
 
 	[Fact]
-	public void PlayerBannerShowsThePlayerAndRefreshesTheFrameAfterANotice()
+	public void PlayerBannerShowsThePlayerRefreshesTheFrameAfterAReplyAndShowsAReturnersRating()
 	{
 		UIPlayerBanner banner = TeamsJobs.Banner();
-		NFLPlayer player = TeamManager.Instance.GetNFLTeam().GetPlayer("up1");
-		banner.SetData(player);
+		banner.SetData(TeamManager.Instance.GetNFLTeam().GetPlayer("up1"));
 		Assert.Equal("82 250,000 27 QB1 cin", banner._ovr.ovrLabel.text + " " + banner._salary.text + " " + banner._age.text + " " + banner._position.text + " " + banner._teamLogo.spriteName);
-		player.UpdateData(new Dictionary<string, object> { { "seasonsRemaining", 0L } });
-		SVGameNotifications.RaiseNFLPlayerModified(player, new List<string> { "contract" });
+		TeamsJobs.Reply(@"{""players"": [{""userPlayerId"": ""up1"", ""seasonsRemaining"": 0}, {""userPlayerId"": ""up3"", ""ovr"": 0.55, ""ovrReturn"": 0.88}]}");
 		Assert.Equal("250,000", banner._salary.text);
 		Host.RunFrame();
 		Assert.Equal("No contract", banner._salary.text);
+		banner.SetData(TeamManager.Instance.GetNFLTeam().GetPlayer("up3"), "KR");
+		Assert.Equal("88 KR", banner._ovr.ovrLabel.text + " " + banner._position.text);
+		Assert.Equal((0.88f - 0.75f) / 0.15f, banner._ovrProgressBar.bar.fillAmount, 3); // through gold, as the badge
 	}
 
 	[Fact]
