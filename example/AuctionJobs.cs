@@ -55,10 +55,7 @@ public static class AuctionJobs
 		Console.WriteLine("The watched list times out (504), every timeout tracked:");
 		AuctionManager manager = LoadedManager();
 		manager.TimeoutSampleRate = 1f;
-		lock (Game.Server.Replies)
-		{
-			Game.Server.Replies["GET /auctions/watched"] = "{\"//status\": 504, \"status_code\": 1}";
-		}
+		Game.MoveTo("timeout");
 		Console.Error.Flush();
 		Console.WriteLine("watched -> " + Json.Serialize(Call(AuctionService.FetchWatchedAuctions)));
 

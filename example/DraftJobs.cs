@@ -68,12 +68,15 @@ public static class DraftJobs
 		return ScreenBuilder.Build<DraftButtonScript>(b => b.gameObject.AddComponent<ColorTileButton>().tileSprite = ScreenBuilder.Child<UISprite>(b, "tile"));
 	}
 
-	/// <summary>Has the server stand-in answer the next draft fetch with this round state, and fetches.</summary>
-	public static void FetchState(DraftManager.DraftState state)
+	/// <summary>
+	/// Moves the server stand-in to the state, if one is given (its data file's Draft.updateDraftInfo@state, e.g.
+	/// @FirstDraftNotStarted; the sample's plain reply is the Prepare round), and fetches the draft blob.
+	/// </summary>
+	public static void FetchState(string state)
 	{
-		lock (Game.Server.Replies)
+		if (state != null)
 		{
-			Game.Server.Replies["Draft.updateDraftInfo"] = Game.Server.Replies["Draft.updateDraftInfo"].Replace("\"roundState\": 0", "\"roundState\": " + (int)state).Replace("\"roundState\": 1", "\"roundState\": " + (int)state).Replace("\"roundState\": 2", "\"roundState\": " + (int)state);
+			Game.MoveTo(state);
 		}
 		int round = DraftStateRounds;
 		DraftManager.OnDraftStateChanged += CountRound;
@@ -131,7 +134,7 @@ public static class DraftJobs
 		{
 			if (state != DraftManager.Instance.GetDraftState())
 			{
-				FetchState(state);
+				FetchState(state.ToString());
 			}
 			Console.WriteLine(state + ": badge " + (button.badge.gameObject.activeSelf && button.badge.NumAlerts > 0 ? "on" : "off"));
 			ScreenBuilder.Click(button.svButton);

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -73,22 +72,13 @@ public static class MinicampJobs
 
 	/// <summary>
 	/// Brings the campers in as the game does, through the draft blob (Draft.updateDraftInfo: the sample's
-	/// rookie r1, his first workout an hour away); ready, the reply has him one workout in, able to work out
-	/// now (or with the given workouts done), with 3 skill points and mentored by p1.
+	/// rookie r1, his first workout an hour away), the server first moved to the state if one is given: the
+	/// sample's Draft.updateDraftInfo@ready has him one workout in, able to work out now, with 3 skill points
+	/// and mentored by p1; @complete has his workouts done.
 	/// </summary>
-	public static void FetchCampers(bool ready, int workoutsComplete = 1)
+	public static void FetchCampers(string state = null)
 	{
-		if (ready)
-		{
-			lock (Game.Server.Replies)
-			{
-				Game.Server.Replies["Draft.updateDraftInfo"] = Regex.Replace(Game.Server.Replies["Draft.updateDraftInfo"],
-					"\"upgradePoints\": \\d+(, \"skills\": {[^}]*}), \"workoutsComplete\": \\d+, \"maxWorkouts\": 3, \"nextWorkoutTs\": \\d+, \"mentorId\": \"\\w*\"",
-					"\"upgradePoints\": 3$1, \"workoutsComplete\": " + workoutsComplete + ", \"maxWorkouts\": 3, \"nextWorkoutTs\": 1767225000, \"mentorId\": \"p1\"");
-			}
-		}
-		DraftManager.Instance.RequestFetchDraftBlob();
-		Host.RunUntil(() => DraftManager.Instance.MiniCampPlayers.Count > 0 && Rookie.WorkoutsComplete == (ready ? workoutsComplete : 0));
+		DraftJobs.FetchState(state);
 	}
 
 	public static DraftPlayer Rookie
@@ -100,7 +90,7 @@ public static class MinicampJobs
 	public static MiniCampScreenScript OpenScreen()
 	{
 		RegisterPrefabs();
-		FetchCampers(true);
+		FetchCampers("ready");
 		GUIFlowManager.Instance.ActivateStateTransition("MiniCampButton");
 		Host.RunFrames(2);
 		return GUIFlowManager.Instance.CurrentScreen.GetComponent<MiniCampScreenScript>();
@@ -125,10 +115,10 @@ public static class MinicampJobs
 		RegisterPrefabs();
 		MinicampButtonScript tile = ScreenBuilder.Build<MinicampButtonScript>();
 		Host.RunFrame();
-		FetchCampers(false);
+		FetchCampers();
 		PrintRookie();
 		Console.Write(Printer.Print(tile.gameObject));
-		FetchCampers(true);
+		FetchCampers("ready");
 		PrintRookie();
 		Console.Write(Printer.Print(tile.gameObject));
 		ScreenBuilder.Click(tile.svButton);
@@ -153,7 +143,7 @@ public static class MinicampJobs
 		Console.Write("After the workout:\n" + Printer.Print(screen.gameObject));
 		SVUIManager.Instance.CloseDialog(SVUIManager.Instance.TopDialog.gameObject);
 
-		FetchCampers(true, 3);
+		FetchCampers("complete");
 		Host.RunFrame();
 		Console.WriteLine("Camp complete: workout button \"" + screen.workoutButtonLabel.text + "\", completed label shown " + screen.completedLabel.gameObject.activeSelf);
 		ScreenBuilder.Click(screen.workoutButton);

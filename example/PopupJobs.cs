@@ -168,7 +168,7 @@ public static class PopupJobs
 		}
 		Host.RunUntil(() => loaded, 5);
 		UserManager.UserManagerUpdated -= OnLoaded;
-		Console.WriteLine("conflict popup " + (popup == null ? "closed" : "open") + "; playing as " + SVGameManager.PlayerID);
+		Console.WriteLine("conflict popup " + (popup == null ? "closed" : "open") + "; playing as " + SVGameManager.PlayerID + ": " + UserManager.Instance.GetUserData().CoachName + ", " + TeamManager.Instance.GetNFLTeam().Name);
 		while (SVUIManager.Instance.TopDialog != null)
 		{
 			Console.Write("still open: " + Printer.Print(SVUIManager.Instance.TopDialog.gameObject));
@@ -182,9 +182,10 @@ public static class PopupJobs
 	{
 		RegisterPrefabs();
 		Choose("use device, Yes", false, p => p.m_blobOnDevice.UseButton);
+		// The server answers as the cloud's user 2002, then, for a log-in with no id, as the new user 3003 it makes.
+		Game.MoveTo("2002");
 		Choose("use cloud, Yes", false, p => p.m_blobInCloud.UseButton);
-		// The server makes a new user for a log-in with no id.
-		Game.Server.Replies["User.login"] = Game.Server.Replies["User.login"].Replace("\"uid\": \"1001\"", "\"uid\": \"3003\"");
+		Game.MoveTo("3003");
 		Choose("reset mode: start new game, Yes", true, p => p.m_buttonStartNewGame);
 	}
 

@@ -57,6 +57,20 @@ public static class Game
 		return Scene.LoginResult;
 	}
 
+	/// <summary>
+	/// Moves the server stand-in to a state its data file gives: each entry "X@state" takes the place of the reply X.
+	/// </summary>
+	public static void MoveTo(string state)
+	{
+		lock (Server.Replies)
+		{
+			foreach (string key in Server.Replies.Keys.Where(k => k.EndsWith("@" + state, StringComparison.OrdinalIgnoreCase)).ToList())
+			{
+				Server.Replies[key.Substring(0, key.Length - state.Length - 1)] = Server.Replies[key];
+			}
+		}
+	}
+
 	public static void Stop()
 	{
 		if (Server != null)

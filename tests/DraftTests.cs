@@ -55,7 +55,7 @@ public class DraftTests
 		ScreenBuilder.Click(button.svButton);
 		Assert.Equal("DraftButton", GUIFlowManager.Instance.CurrentState);
 
-		DraftJobs.FetchState(DraftManager.DraftState.Prepare);
+		DraftJobs.FetchState("Prepare");
 		Assert.False(button.badge.gameObject.activeSelf);
 		DraftPlayer rookie = DraftManager.Instance.MiniCampPlayers.Single();
 		Assert.Equal("r1", rookie.RookieId);
@@ -63,7 +63,7 @@ public class DraftTests
 		ScreenBuilder.Click(button.svButton);
 		Assert.Equal("DraftPrepButton", GUIFlowManager.Instance.CurrentState);
 
-		DraftJobs.FetchState(DraftManager.DraftState.FirstDraftNotStarted);
+		DraftJobs.FetchState("FirstDraftNotStarted");
 		ScreenBuilder.Click(button.svButton);
 		Assert.StartsWith("FirstDraftUnavailablePopup", SVUIManager.Instance.TopDialog.name);
 	}

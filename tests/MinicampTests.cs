@@ -35,10 +35,10 @@ public class MinicampTests
 		MinicampJobs.RegisterPrefabs();
 		MinicampButtonScript tile = ScreenBuilder.Build<MinicampButtonScript>();
 		Host.RunFrame();
-		MinicampJobs.FetchCampers(false);
+		MinicampJobs.FetchCampers();
 		Assert.False(tile.badge.gameObject.activeSelf);
 		Assert.Equal("01 HRS", tile.countdown.labelClockLeft.text + " " + tile.countdown.labelClockLeftUnit.text);
-		MinicampJobs.FetchCampers(true);
+		MinicampJobs.FetchCampers("ready");
 		Assert.Equal("1", tile.badge.countLabel.text);
 		Assert.Equal(string.Empty, tile.countdown.labelClockLeft.text);
 
@@ -71,7 +71,7 @@ public class MinicampTests
 		Assert.Equal(2, screen.checkGrid.GetComponentsInChildren<CheckScript>().Count(c => c.checkFull.activeSelf));
 
 		SVUIManager.Instance.CloseDialog(SVUIManager.Instance.TopDialog.gameObject);
-		MinicampJobs.FetchCampers(true, 3);
+		MinicampJobs.FetchCampers("complete");
 		Host.RunFrame();
 		Assert.Equal("WHAT'S NEXT?", screen.workoutButtonLabel.text);
 		ScreenBuilder.Click(screen.workoutButton);

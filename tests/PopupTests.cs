@@ -68,7 +68,7 @@ public class PopupTests
 		Assert.Equal("1001", Choose(false, p => p.m_blobOnDevice.UseButton));
 		Assert.Equal("2002", Choose(false, p => p.m_blobInCloud.UseButton));
 		Assert.Equal("2002", SVGameManager.PlayerID);
-		TestGame.Reply("User.login", TestGame.Server.Replies["User.login"].Replace("\"uid\": \"1001\"", "\"uid\": \"3003\""));
+		Game.MoveTo("3003");
 		Assert.Equal("", Choose(true, p => p.m_buttonStartNewGame));
 		Assert.Equal("3003", SVGameManager.PlayerID);
 	}
