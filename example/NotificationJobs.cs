@@ -41,8 +41,6 @@ public static class NotificationJobs
 			replies["ZrtCfg.get"] = Json.Serialize(new Dictionary<string, object> { { "success", true }, { "result", new Dictionary<string, object> { { "zrtCfg", new Dictionary<string, object> { { "CZRT_FeatureDraftEnabled", true }, { "experiments", variants } } } } } });
 		}
 		Game.StartScene();
-		// The auctions the user bids on and watches, as the auction screens fetch them.
-		Host.RunUntil(() => AuctionManager.Instance.GetMyWatchedAuctions().Count > 0, 5);
 	}
 
 	[Job("notifications", "Local reminders: the game paused with a game this week, practice under way, a rookie on cooldown and an auction ending")]

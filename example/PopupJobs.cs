@@ -144,6 +144,21 @@ public static class PopupJobs
 		return new AssociatedBlobData { PlayerID = id, CoachName = coach, TeamName = team, LegacyLevel = level };
 	}
 
+	/// <summary>
+	/// The user now playing: id, coach and team, draft points and campers, practice, scouting
+	/// reminders, and the reminders a pause schedules.
+	/// </summary>
+	private static string Playing()
+	{
+		Host.Pause(true);
+		string reminders = string.Join(", ", NotificationManager.Instance.Scheduled.ConvertAll(n => n.id));
+		Host.Pause(false);
+		return SVGameManager.PlayerID + ": " + UserManager.Instance.GetUserData().CoachName + ", " + TeamManager.Instance.GetNFLTeam().Name
+			+ "; draft points " + DraftManager.Instance.GetDraftPoints() + ", campers " + DraftManager.Instance.MiniCampPlayers.Count
+			+ ", practice " + (TrainingManager.Instance.IsTraining ? TrainingManager.Instance.CurrentTrainingActivity : "none")
+			+ ", scouting reminders " + ScoutingManager.Instance.GetMatchReminders().Count + "; a pause schedules " + reminders;
+	}
+
 	private static bool loaded;
 
 	private static void OnLoaded()
@@ -151,7 +166,7 @@ public static class PopupJobs
 		loaded = true;
 	}
 
-	private static void Choose(string title, bool reset, Func<BlobConflictPopup, SVButtonCallDelegate> button)
+	private static void Choose(string title, bool reset, Func<BlobConflictPopup, SVButtonCallDelegate> button, bool refused = false)
 	{
 		Console.WriteLine("-- " + title);
 		loaded = false;
@@ -166,9 +181,10 @@ public static class PopupJobs
 			Console.Write(Printer.Print(top.gameObject));
 			ScreenBuilder.Click(top.GetComponent<SVGenericMultifunctionDialog>().button0);
 		}
-		Host.RunUntil(() => loaded, 5);
+		// A switch loads the chosen user as the start does; a refused log-in only closes the dialogs.
+		Host.RunUntil(() => refused ? SVUIManager.Instance.TopDialog == null : loaded && Game.Scene.Done, 5);
 		UserManager.UserManagerUpdated -= OnLoaded;
-		Console.WriteLine("conflict popup " + (popup == null ? "closed" : "open") + "; playing as " + SVGameManager.PlayerID + ": " + UserManager.Instance.GetUserData().CoachName + ", " + TeamManager.Instance.GetNFLTeam().Name);
+		Console.WriteLine("conflict popup " + (popup == null ? "closed" : "open") + "; playing as " + Playing());
 		while (SVUIManager.Instance.TopDialog != null)
 		{
 			Console.Write("still open: " + Printer.Print(SVUIManager.Instance.TopDialog.gameObject));
@@ -177,12 +193,16 @@ public static class PopupJobs
 		}
 	}
 
-	[Job("blobconflict", "Save conflict: keep the device's game, take the cloud's, and in reset mode start a new game, each confirmed")]
+	[Job("blobconflict", "Save conflict: keep the device's game; take the cloud's, the server refusing the log-in, then taking it; in reset mode start a new game; each confirmed")]
 	public static void BlobConflictJob()
 	{
 		RegisterPrefabs();
+		Console.WriteLine("playing as " + Playing());
 		Choose("use device, Yes", false, p => p.m_blobOnDevice.UseButton);
-		// The server answers as the cloud's user 2002, then, for a log-in with no id, as the new user 3003 it makes.
+		// The server refuses the log-in, then answers as the cloud's user 2002, then, for a log-in
+		// with no id, as the new user 3003 it makes.
+		Game.MoveTo("refused");
+		Choose("use cloud, Yes, log-in refused", false, p => p.m_blobInCloud.UseButton, true);
 		Game.MoveTo("2002");
 		Choose("use cloud, Yes", false, p => p.m_blobInCloud.UseButton);
 		Game.MoveTo("3003");

@@ -1,11 +1,12 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Holds the user's auctions (bid on, watched, posted), loaded from the auction backend when it
-/// starts, and makes the auction calls for the listings and screens. The tunables are the round
-/// timing the listings follow.
+/// One of the start's managers: holds the user's auctions (bid on, watched, posted), loaded from
+/// the auction backend once logged in, and makes the auction calls for the listings and screens.
+/// The tunables are the round timing the listings follow.
 /// </summary>
 public class AuctionManager : MonoBehaviour
 {
@@ -21,29 +22,31 @@ public class AuctionManager : MonoBehaviour
 	/// <summary>The fraction of timed-out fetches tracked.</summary>
 	public float TimeoutSampleRate = 0.1f;
 
-	private static AuctionManager s_instance;
-
 	private readonly Dictionary<string, AuctionBidItem> m_myBids = new Dictionary<string, AuctionBidItem>();
 	private readonly Dictionary<string, AuctionBidItem> m_myWatched = new Dictionary<string, AuctionBidItem>();
 	private readonly Dictionary<string, AuctionSellItem> m_myAuctioned = new Dictionary<string, AuctionSellItem>();
 
-	public static AuctionManager Instance
+	public static AuctionManager Instance { get; private set; }
+
+	private void Awake()
 	{
-		get
-		{
-			if (s_instance == null)
-			{
-				s_instance = new GameObject("AuctionManager").AddComponent<AuctionManager>();
-			}
-			return s_instance;
-		}
+		Instance = this;
 	}
 
-	private void Start()
+	/// <summary>
+	/// Fetches the user's bid-on, watched and posted auctions and waits for the backend's replies.
+	/// The start runs it once logged in: a listing's end time is moved onto this device's clock as
+	/// it comes in, by the server time the log-in gave.
+	/// </summary>
+	public IEnumerator LoadAuctions()
 	{
 		AuctionService.FetchBidOnAuctions(result => AddListings(result, m_myBids));
 		AuctionService.FetchWatchedAuctions(result => AddListings(result, m_myWatched));
 		AuctionService.FetchPostedAuctions(result => AddListings(result, m_myAuctioned));
+		while (SVAuctionServiceManager.Pending > 0)
+		{
+			yield return null;
+		}
 	}
 
 	public Dictionary<string, AuctionBidItem> GetMyBids()

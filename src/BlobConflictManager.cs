@@ -5,7 +5,8 @@ using Wellezo.Zdk;
 /// <summary>
 /// Settles a conflict between the save on the device and the one in the cloud: the user keeps one,
 /// or starts over, and the game logs in again through the user service as the chosen user and
-/// loads that user's data. In reset mode (the device is leaving the account) the device keeps its
+/// loads that user's data as the start does (GameStart.Reload); a refused log-in leaves the
+/// previous user playing. In reset mode (the device is leaving the account) the device keeps its
 /// own id as well.
 /// </summary>
 public class BlobConflictManager : MonoBehaviour
@@ -46,26 +47,25 @@ public class BlobConflictManager : MonoBehaviour
 
 	private void LogIn(string userId)
 	{
-		SVGameManager.PlayerID = userId;
 		UserService.Login(userId, delegate (Dictionary<string, object> result)
 		{
+			// The dialogs still up (a confirmation, the progress popup) go either way.
+			for (SVDialog top = SVUIManager.Instance.TopDialog; top != null; top = SVUIManager.Instance.TopDialog)
+			{
+				top.CloseDialog(true);
+			}
 			if (result == null)
 			{
 				Debug.LogError("BlobConflictManager: log-in as '" + userId + "' failed");
 				return;
 			}
+			SVGameManager.PlayerID = userId;
 			if (string.IsNullOrEmpty(userId))
 			{
 				SVGameManager.PlayerID = result.GetDictionary(UserService.kResponseUser).GetOrDefault("uid", userId);
 			}
-			// The chosen game loads as from the start: the dialogs still up (a confirmation, the
-			// progress popup) go, as the start scene's reload would take them.
-			for (SVDialog top = SVUIManager.Instance.TopDialog; top != null; top = SVUIManager.Instance.TopDialog)
-			{
-				top.CloseDialog(true);
-			}
-			SVGameManager.Instance.RestoreUserBlob(result);
-			UserManager.UpdateFromResult(result);
+			// The chosen game loads as from the start.
+			FindObjectOfType<GameStart>().Reload(result);
 		});
 	}
 }

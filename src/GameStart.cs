@@ -6,7 +6,8 @@ using Wellezo.Zdk;
 
 /// <summary>
 /// The first scene's object: creates the managers, runs the startup initializers, logs the
-/// signed-in user in and hands out the user blob.
+/// signed-in user in and hands out the user blob. A user switch loads the chosen user the same way
+/// (Reload).
 /// </summary>
 public class GameStart : MonoBehaviour
 {
@@ -15,16 +16,35 @@ public class GameStart : MonoBehaviour
 	/// </summary>
 	public static List<Type> Managers = new List<Type> { typeof(RequestManager), typeof(SVGameManager), typeof(SVZRuntime), typeof(ExperimentManager),
 		typeof(SVProtoDatabase), typeof(TeamManager), typeof(LeagueManager), typeof(UserManager), typeof(LegacyLevelManager), typeof(GiftingManager), typeof(NFLFTUEManager),
-		typeof(DraftManager), typeof(TrainingManager), typeof(ScoutingManager), typeof(PremiumFreeAgentManager), typeof(NotificationManager) };
+		typeof(DraftManager), typeof(TrainingManager), typeof(ScoutingManager), typeof(PremiumFreeAgentManager), typeof(NotificationManager), typeof(AuctionManager) };
 
 	/// <summary>
-	/// Set when log-in has ended: LoginResult holds the result, or stays null if it failed.
+	/// Set when log-in has ended and the user has loaded (cleared while a reload runs): LoginResult
+	/// holds the result, or stays null if it failed.
 	/// </summary>
 	public bool Done;
 	public Dictionary<string, object> LoginResult;
 
 	private void Start()
 	{
+		SVGameManager.PlayerID = DapiClientV2.Singleton.Zid.ToString();
+		StartCoroutine(Run());
+	}
+
+	/// <summary>
+	/// Loads the user a switch has just logged in as (SVGameManager.PlayerID) as the start does: the
+	/// managers made anew, their initializers run (runtime config, practice summary, ...) and the
+	/// log-in result handed out, so each IUserBlobCallbacks2 the blob has no part for keeps its empty
+	/// state.
+	/// </summary>
+	public void Reload(Dictionary<string, object> loginResult)
+	{
+		foreach (Type manager in Managers)
+		{
+			Destroy(GetComponent(manager));
+		}
+		Done = false;
+		LoginResult = loginResult;
 		StartCoroutine(Run());
 	}
 
@@ -53,14 +73,17 @@ public class GameStart : MonoBehaviour
 		{
 			gameObject.AddComponent(manager);
 		}
-		SVGameManager.PlayerID = DapiClientV2.Singleton.Zid.ToString();
 		yield return StartCoroutine(SVStartupManager.RunInitializers(this));
-		bool replied = false;
-		UserService.Login(SVGameManager.PlayerID, delegate (Dictionary<string, object> result)
+		// A reload is given the log-in result.
+		bool replied = LoginResult != null;
+		if (!replied)
 		{
-			LoginResult = result;
-			replied = true;
-		});
+			UserService.Login(SVGameManager.PlayerID, delegate (Dictionary<string, object> result)
+			{
+				LoginResult = result;
+				replied = true;
+			});
+		}
 		while (!replied)
 		{
 			yield return null;
@@ -74,6 +97,7 @@ public class GameStart : MonoBehaviour
 			SVGameManager.Instance.RestoreUserBlob(LoginResult);
 			UserManager.UpdateFromResult(LoginResult);
 			SVEngineNotifications.RaiseGameDidLoad();
+			yield return StartCoroutine(AuctionManager.Instance.LoadAuctions());
 		}
 		Done = true;
 	}

@@ -66,6 +66,11 @@ public class SVAuctionServiceManager
 		Get("auction/" + WWW.EscapeURL(auctionId) + "/bids?round=" + round + "&count=" + count, callback);
 	}
 
+	/// <summary>
+	/// The GETs sent and not yet answered.
+	/// </summary>
+	public static int Pending { get; private set; }
+
 	private static string Uid
 	{
 		get { return WWW.EscapeURL(SVGameManager.PlayerID.ToString()); }
@@ -74,6 +79,14 @@ public class SVAuctionServiceManager
 	private static void Get(string path, Action<HTTP.Request> callback)
 	{
 		string root = ServerAddress ?? RequestManager.ServerAddress;
-		new HTTP.Request("GET", root.TrimEnd('/') + "/" + path).Send(callback);
+		Pending++;
+		new HTTP.Request("GET", root.TrimEnd('/') + "/" + path).Send(delegate (HTTP.Request request)
+		{
+			Pending--;
+			if (callback != null)
+			{
+				callback(request);
+			}
+		});
 	}
 }

@@ -44,8 +44,8 @@ public class PopupTests
 	}
 
 	// Opens the conflict between this device's user and 2002, clicks the button, answers Yes and
-	// waits for the new log-in; returns the user id it sent.
-	private static string Choose(bool reset, Func<BlobConflictPopup, SVButtonCallDelegate> button)
+	// waits for the log-in's reply and a switch's load; returns the user id it sent.
+	private static string Choose(bool reset, Func<BlobConflictPopup, SVButtonCallDelegate> button, bool refused = false)
 	{
 		BlobConflictPopup.OpenDialog(PopupJobs.Blob(SVGameManager.PlayerID, "Coach Lee", "Stripes", 4), PopupJobs.Blob("2002", "Coach Ray", "Steelmen", 9), reset);
 		BlobConflictPopup popup = SVUIManager.Instance.TopDialog.GetComponent<BlobConflictPopup>();
@@ -56,18 +56,38 @@ public class PopupTests
 		UserManager.UserManagerUpdated += onLoaded;
 		ScreenBuilder.Click(button(popup));
 		ScreenBuilder.Click(SVUIManager.Instance.TopDialog.GetComponent<SVGenericMultifunctionDialog>().button0);
-		Assert.True(TestGame.RunUntil(() => loaded));
+		Assert.True(TestGame.RunUntil(() => refused ? SVUIManager.Instance.TopDialog == null : loaded && Game.Scene.Done));
 		UserManager.UserManagerUpdated -= onLoaded;
 		Assert.True(SVUIManager.Instance.TopDialog == null);
 		return TestGame.Request("User", "login").Params["uid"];
 	}
 
 	[Fact]
-	public void BlobConflictLogsInAsTheChosenUser()
+	public void BlobConflictLoadsOnlyTheChosenUserAndARefusedLogInKeepsThePreviousOne()
 	{
+		// The device's user 1001: a practice under way, a rookie in camp, scouting and free agent reminders.
+		NotificationJobs.StartWithReminders();
+		PopupJobs.RegisterPrefabs();
 		Assert.Equal("1001", Choose(false, p => p.m_blobOnDevice.UseButton));
+		Game.MoveTo("refused");
+		Assert.Equal("2002", Choose(false, p => p.m_blobInCloud.UseButton, true));
+		Assert.Equal("1001", SVGameManager.PlayerID);
+		Assert.True(TrainingManager.Instance.IsTraining && DraftManager.Instance.MiniCampPlayers.Count == 1 && ScoutingManager.Instance.GetMatchReminders().Count == 1);
+
+		// The cloud's user 2002 has no draft blob and no practice.
+		Game.MoveTo("2002");
 		Assert.Equal("2002", Choose(false, p => p.m_blobInCloud.UseButton));
-		Assert.Equal("2002", SVGameManager.PlayerID);
+		Assert.Equal("2002 Coach Ray", SVGameManager.PlayerID + " " + UserManager.Instance.GetUserData().CoachName);
+		Assert.Empty(DraftManager.Instance.MiniCampPlayers);
+		Assert.Empty(DraftManager.Instance.GetDraftablePlayers());
+		Assert.False(TrainingManager.Instance.IsTraining);
+		Assert.Empty(ScoutingManager.Instance.GetMatchReminders());
+		Assert.Empty(PremiumFreeAgentManager.Instance.GetScoutList());
+		Host.Pause(true);
+		Assert.DoesNotContain(NotificationManager.Instance.Scheduled, n => n.subtype == NotificationSubtype.Practice || n.subtype == NotificationSubtype.MiniCamp
+			|| n.subtype == NotificationSubtype.Scouting || n.subtype == NotificationSubtype.PremiumFreeAgent);
+		Host.Pause(false);
+
 		Game.MoveTo("3003");
 		Assert.Equal("", Choose(true, p => p.m_buttonStartNewGame));
 		Assert.Equal("3003", SVGameManager.PlayerID);
