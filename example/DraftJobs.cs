@@ -192,19 +192,38 @@ public static class DraftJobs
 		return GUIFlowManager.Instance.CurrentScreen.GetComponent<DraftScreenScript>();
 	}
 
-	/// <summary>Reveals the cards, clicks the first, then Draft on the big card, and runs until the acquired popup shows.</summary>
-	public static void Pick(DraftScreenScript screen)
+	/// <summary>Reveals the cards and clicks the first, which zooms it.</summary>
+	public static void Zoom(DraftScreenScript screen)
 	{
 		ScreenBuilder.Click(screen.buttonReveal);
 		Host.RunFrames(40);
 		ScreenBuilder.Click(screen.draftPlayerGrid.GetComponentInChildren<DraftPlayerCell>().draftButton);
 		Host.RunFrames(10);
+	}
+
+	/// <summary>Clicks page right, then page left, each until its snap has ended; the page label after each.</summary>
+	public static string PageRightAndBack(DraftScreenScript screen)
+	{
+		List<string> pages = new List<string>();
+		foreach (SVButtonCallDelegate arrow in new[] { screen.buttonPageRight, screen.buttonPageLeft })
+		{
+			ScreenBuilder.Click(arrow);
+			Host.RunFrames(30);
+			pages.Add(screen.labelPageNumber.text);
+		}
+		return string.Join(" -> ", pages);
+	}
+
+	/// <summary>Zooms the first card, then Draft on the big card, and runs until the acquired popup shows.</summary>
+	public static void Pick(DraftScreenScript screen)
+	{
+		Zoom(screen);
 		ScreenBuilder.Click(screen.draftPlayerZoomList.GetComponentInChildren<DraftPlayerCellBig>().draftButton);
 		Host.RunUntil(() => SVUIManager.Instance.TopDialog != null);
 		Host.RunFrame();
 	}
 
-	[Job("draft-screen", "Draft screen: reveal flips the cards, a card zooms (1 of 3), Draft sends Draft.draftPlayer; the rookie joins the minicamp; the HUD badge after the pick")]
+	[Job("draft-screen", "Draft screen: reveal flips the cards, a card zooms (1 of 3), the page arrows step right and back, Draft sends Draft.draftPlayer; the rookie joins the minicamp; the HUD badge after the pick")]
 	public static void ScreenJob()
 	{
 		DraftButtonScript hud = HudButton();
@@ -219,6 +238,7 @@ public static class DraftJobs
 		Console.WriteLine("--- zoomed");
 		Console.Write(Printer.Print(screen.zoomedGroup));
 		Console.WriteLine(screen.labelPageNumber.text + ", arrows left " + screen.buttonPageLeft.gameObject.activeSelf + " right " + screen.buttonPageRight.gameObject.activeSelf);
+		Console.WriteLine("page right, then left: " + PageRightAndBack(screen));
 		Console.WriteLine("HUD badge before the pick: " + (hud.badge.NumAlerts > 0 ? "on" : "off"));
 		ScreenBuilder.Click(screen.draftPlayerZoomList.GetComponentInChildren<DraftPlayerCellBig>().draftButton);
 		Host.RunUntil(() => SVUIManager.Instance.TopDialog != null);

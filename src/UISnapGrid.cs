@@ -17,7 +17,7 @@ public class UISnapGrid : MonoBehaviour
 		get { return m_focusIndex; }
 	}
 
-	public void CenterOn(Transform target)
+	public void CenterOn(Transform target, bool instant = true)
 	{
 		if (target == null || target.parent != transform)
 		{
@@ -31,7 +31,15 @@ public class UISnapGrid : MonoBehaviour
 			}
 		}
 		Vector3 position = transform.localPosition;
-		transform.localPosition = new Vector3(-target.localPosition.x, position.y, position.z);
+		Vector3 centred = new Vector3(-target.localPosition.x, position.y, position.z);
+		if (!instant)
+		{
+			// The focus message goes when the spring has ended.
+			int focusIndex = m_focusIndex;
+			SpringPanel.Begin(gameObject, centred, 8f).onFinished = () => Messenger<int>.Broadcast(pairingTag + PANEL_FOCUS_CHANGED, focusIndex);
+			return;
+		}
+		transform.localPosition = centred;
 		Messenger<int>.Broadcast(pairingTag + PANEL_FOCUS_CHANGED, m_focusIndex);
 	}
 
@@ -42,12 +50,12 @@ public class UISnapGrid : MonoBehaviour
 	{
 		if (transform.childCount > 0)
 		{
-			CenterOn(transform.GetChild(Mathf.Clamp(m_focusIndex + delta, 0, transform.childCount - 1)));
+			CenterOn(transform.GetChild(Mathf.Clamp(m_focusIndex + delta, 0, transform.childCount - 1)), instant);
 		}
 	}
 
 	/// <summary>
-	/// A long jump: without a spring to animate it, the same as SnapToNext.
+	/// A long jump: the same as SnapToNext.
 	/// </summary>
 	public void SnapToFarthest(int delta, bool instant)
 	{

@@ -101,9 +101,13 @@ public class DraftTests
 		DraftPlayerCell[] cells = screen.draftPlayerGrid.GetComponentsInChildren<DraftPlayerCell>();
 		Assert.Equal(3, cells.Length);
 		Assert.False(cells[0].revealedGroup.activeSelf);
-		DraftJobs.Pick(screen);
-		Assert.True(cells[2].revealedGroup.activeSelf);
+		DraftJobs.Zoom(screen);
 		Assert.Equal("1 of 3", screen.labelPageNumber.text);
+		// Each arrow steps one page; the snap grid's focus message at the snap's end agrees.
+		Assert.Equal("2 of 3 -> 1 of 3", DraftJobs.PageRightAndBack(screen));
+		ScreenBuilder.Click(screen.draftPlayerZoomList.GetComponentInChildren<DraftPlayerCellBig>().draftButton);
+		Host.RunUntil(() => SVUIManager.Instance.TopDialog != null);
+		Assert.True(cells[2].revealedGroup.activeSelf);
 		Assert.Equal("r1", TestGame.Request("Draft", "draftPlayer").Params["rookieId"]);
 		Assert.True(cells[0].highlightSprite.gameObject.activeSelf);
 		Assert.Equal(new[] { "r1" }, DraftManager.Instance.MiniCampPlayers.Select(p => p.RookieId));

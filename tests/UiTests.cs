@@ -142,7 +142,10 @@ public class UiTests
 		pool.SnapToIndex(4);
 		Assert.Equal(new[] { "e", "d" }, RowNames(pool));
 		Assert.Equal(1, focus);
+		// A non-instant snap tells its focus when its spring has ended.
 		pool.GetComponent<UISnapGrid>().SnapToNext(-1, false);
+		Assert.Equal(1, focus);
+		Host.RunFrames(30);
 		Messenger<int>.RemoveListener("draft" + UISnapGrid.PANEL_FOCUS_CHANGED, onFocus);
 		Assert.Equal(0, focus);
 	}
