@@ -127,10 +127,12 @@ public static class AuctionJobs
 	}
 
 	/// <summary>
-	/// Opens the sell screen as the player's screen does: a transition with the player as metadata.
+	/// Opens the sell screen as the player's screen does: over that screen, a transition with the player as metadata.
 	/// </summary>
 	public static AuctionSellScreenScript OpenSellScreen(NFLPlayer player)
 	{
+		ScreenBuilder.Register<PlayerInfoScreenStandIn>(GUIFlowManager.Transitions["PLAYER_INFO"]);
+		GUIFlowManager.Instance.ActivateStateTransition("PLAYER_INFO", GUIFlowManager.TransitionMetadataType.NFLPlayer, player);
 		ScreenBuilder.Register<AuctionSellScreenScript>(SellScreenPath);
 		GUIFlowManager.Transitions["AuctionSellScreen"] = SellScreenPath;
 		GUIFlowManager.Instance.ActivateStateTransition("AuctionSellScreen", GUIFlowManager.TransitionMetadataType.NFLPlayer, player, true);
@@ -138,7 +140,7 @@ public static class AuctionJobs
 		return GUIFlowManager.Instance.CurrentScreen.GetComponent<AuctionSellScreenScript>();
 	}
 
-	[Job("auction-sell", "Auction sell screen: price 600,000-850,000 for a 1,000,000 player, +/- one step, Cancel, then Confirm lists him")]
+	[Job("auction-sell", "Auction sell screen: price 600,000-850,000 for a 1,000,000 player, +/- one step, Cancel, then Confirm lists him; each closes back to the player's screen")]
 	public static void SellJob()
 	{
 		NFLPlayer player = TeamManager.Instance.GetNFLTeam().GetPlayer("up1");
@@ -160,7 +162,7 @@ public static class AuctionJobs
 		Console.WriteLine("- - -> " + screen.priceLabel.text);
 		ScreenBuilder.Click(screen.CancelButton);
 		Host.RunFrame();
-		Console.WriteLine("Cancel: screen " + (screen == null ? "closed" : "open"));
+		Console.WriteLine("Cancel: screen " + (screen == null ? "closed" : "open") + ", " + Flow());
 
 		screen = OpenSellScreen(player);
 		screen.timeSlider.slider.value = 0.4f;
@@ -169,7 +171,14 @@ public static class AuctionJobs
 		Console.Write(Printer.Print(SVUIManager.Instance.TopDialog.gameObject));
 		Host.RunUntil(() => screen == null);
 		Console.WriteLine("Confirm: screen " + (screen == null ? "closed" : "open") + ", dialogs open " + SVUIManager.Instance.GetDialogQueueCopy().Count
-			+ ", my auctions " + string.Join(",", AuctionManager.Instance.GetMyAuctionedPlayers().Keys));
+			+ ", my auctions " + string.Join(",", AuctionManager.Instance.GetMyAuctionedPlayers().Keys) + ", " + Flow());
+	}
+
+	/// <summary>The flow's state, its current screen and whether that screen shows.</summary>
+	public static string Flow()
+	{
+		GameObject current = GUIFlowManager.Instance.CurrentScreen;
+		return "flow state " + GUIFlowManager.Instance.CurrentState + ", current screen " + (current == null ? "null" : current.name + (current.activeSelf ? " shown" : " hidden"));
 	}
 
 	[Job("auction-sold", "Auction sold popup: the sold player's card, portrait and OVR")]

@@ -86,6 +86,10 @@ public class SVUIManager : MonoBehaviour
 		{
 			svDialog.CloseDialog(instant);
 		}
+		else if (dialog == GUIFlowManager.Instance.CurrentScreen)
+		{
+			GUIFlowManager.Instance.ActivateStateTransition(GUIFlowManager.BackTransition);
+		}
 		else
 		{
 			Destroy(dialog);

@@ -196,6 +196,7 @@ public class AuctionTests
 		ScreenBuilder.Click(screen.CancelButton);
 		Host.RunFrame();
 		Assert.True(screen == null);
+		Assert.Equal("flow state PLAYER_INFO, current screen PlayerInfoScreen(Clone) shown", AuctionJobs.Flow());
 		Assert.Null(TestGame.Request("auction", "create"));
 
 		screen = AuctionJobs.OpenSellScreen(player);
@@ -209,6 +210,7 @@ public class AuctionTests
 		Dictionary<string, string> sent = TestGame.Request("auction", "create").Params;
 		Assert.Equal("1001 up1 600000 3", sent["uid"] + " " + sent["playerId"] + " " + sent["startPrice"] + " " + sent["auctionDuration"]);
 		Assert.Null(SVUIManager.Instance.TopDialog);
+		Assert.Equal("flow state PLAYER_INFO, current screen PlayerInfoScreen(Clone) shown", AuctionJobs.Flow());
 		Assert.Same(player, AuctionManager.Instance.GetMyAuctionedPlayers()["s1"].GetNFLPlayer());
 	}
 
