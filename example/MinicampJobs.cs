@@ -119,7 +119,7 @@ public static class MinicampJobs
 			+ ", mentor '" + rookie.MentorId + "', can work out " + rookie.CanWorkout + ", next workout in " + rookie.TimeUntilNextWorkout + " s");
 	}
 
-	[Job("minicamp-tile", "Minicamp hub tile: badge and countdown from the campers; a click opens the minicamp screen, with no campers the draft popup")]
+	[Job("minicamp-tile", "Minicamp hub tile: badge and countdown from the campers (cleared, frames on, once one is ready); a click opens the minicamp screen, with no campers the draft popup")]
 	public static void TileJob()
 	{
 		RegisterPrefabs();
@@ -129,6 +129,7 @@ public static class MinicampJobs
 		PrintRookie();
 		Console.Write(Printer.Print(tile.gameObject));
 		FetchCampers(true);
+		Host.RunFrames(5);
 		PrintRookie();
 		Console.Write(Printer.Print(tile.gameObject));
 		ScreenBuilder.Click(tile.svButton);

@@ -100,6 +100,7 @@ public class CountdownDisplayComponent : MonoBehaviour
 
 	public void Clear()
 	{
+		m_isRunning = false;
 		labelClockLeftUnit.text = string.Empty;
 		labelClockLeft.text = string.Empty;
 		labelClockRightUnit.text = string.Empty;

@@ -37,8 +37,10 @@ public class MinicampTests
 		Host.RunFrame();
 		MinicampJobs.FetchCampers(false);
 		Assert.False(tile.badge.gameObject.activeSelf);
-		Assert.Equal("01 HRS", tile.countdown.labelClockLeft.text + " " + tile.countdown.labelClockLeftUnit.text);
+		// An hour away, on the wall clock: a second may have ticked since log-in.
+		Assert.Contains(tile.countdown.labelClockLeft.text + " " + tile.countdown.labelClockLeftUnit.text, new[] { "01 HRS", "59 MIN" });
 		MinicampJobs.FetchCampers(true);
+		Host.RunFrames(5);
 		Assert.Equal("1", tile.badge.countLabel.text);
 		Assert.Equal(string.Empty, tile.countdown.labelClockLeft.text);
 
