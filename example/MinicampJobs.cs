@@ -32,6 +32,9 @@ public static class MinicampJobs
 			UIWidget foreground = ScreenBuilder.Child<UIWidget>(s.subNavSlider, "foreground");
 			foreground.SetDimensions(640, 60);
 			s.subNavSlider.GetComponent<UISlider>().foregroundWidget = foreground;
+			// The prefab's slider starts on the first tab and calls back on each move (an editor hook in the prefab).
+			s.subNavSlider.GetComponent<UISlider>().value = 0f;
+			s.subNavSlider.GetComponent<UISlider>().onChange += s.subNavSlider.OnSliderChanged;
 		});
 
 		ScreenBuilder.Register<MiniCampWorkoutScreenScript>("UIPrefabFolder/Screens/MiniCampWorkoutScreen", s =>
@@ -106,6 +109,15 @@ public static class MinicampJobs
 		return GUIFlowManager.Instance.CurrentScreen.GetComponent<MiniCampScreenScript>();
 	}
 
+	/// <summary>Moves the sub-nav slider onto the tab, as a drag would; the rookie shown, his workouts and check marks (checked of shown).</summary>
+	public static string SwitchTab(MiniCampScreenScript screen, int tab)
+	{
+		screen.subNavSlider.GetComponent<UISlider>().value = tab / (float)(screen.subNavSlider.Buttons.Length - 1);
+		Host.RunFrames(30);
+		CheckScript[] checks = screen.checkGrid.GetComponentsInChildren<CheckScript>();
+		return screen.playerInformation.labelName.text + " " + screen.workoutFractionLabel.text + ", checks " + checks.Count(c => c.checkFull.activeSelf) + " of " + checks.Length;
+	}
+
 	public static T TopDialog<T>() where T : Component
 	{
 		SVDialog top = SVUIManager.Instance.TopDialog;
@@ -142,7 +154,7 @@ public static class MinicampJobs
 		Console.Write("With no campers: " + Printer.Print(SVUIManager.Instance.TopDialog.gameObject));
 	}
 
-	[Job("minicamp-screen", "Minicamp screen: a tab per rookie, workouts done with checks, skill bars and points, the Workout button; a click sends Draft.workoutRookie")]
+	[Job("minicamp-screen", "Minicamp screen: a tab per rookie, workouts done with checks, skill bars and points, the Workout button; a click sends Draft.workoutRookie; tabs to the 4-workout rookie, back and again")]
 	public static void ScreenJob()
 	{
 		MiniCampScreenScript screen = OpenScreen();
@@ -160,6 +172,10 @@ public static class MinicampJobs
 		ScreenBuilder.Click(screen.workoutButton);
 		Host.RunFrame();
 		Console.Write(Printer.Print(SVUIManager.Instance.TopDialog.gameObject));
+		foreach (int tab in new[] { 1, 0, 1 })
+		{
+			Console.WriteLine("Tab " + tab + ": " + SwitchTab(screen, tab));
+		}
 	}
 
 	[Job("minicamp-workout", "Workout result dialog: the slides from the workoutRookie reply, the meter counting up, Next to the grade, then closed")]

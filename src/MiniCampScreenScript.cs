@@ -159,7 +159,7 @@ public class MiniCampScreenScript : UIScreenScript, LayerScript.IContentCallback
         // is shown animate.
         m_checkMarks = m_draftPlayer.WorkoutsComplete;
 
-        checkGrid._numChecks = m_draftPlayer.MaxWorkouts;
+        checkGrid.SetSize(m_draftPlayer.MaxWorkouts);
         checkGrid.SetData(m_draftPlayer.WorkoutsComplete);
         
         m_isDirty = true;

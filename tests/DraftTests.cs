@@ -57,7 +57,7 @@ public class DraftTests
 
 		DraftJobs.FetchState(DraftManager.DraftState.Prepare);
 		Assert.False(button.badge.gameObject.activeSelf);
-		DraftPlayer rookie = DraftManager.Instance.MiniCampPlayers.Single();
+		DraftPlayer rookie = DraftManager.Instance.MiniCampPlayers[0];
 		Assert.Equal("r1", rookie.RookieId);
 		Assert.False(rookie.CanWorkout);
 		ScreenBuilder.Click(button.svButton);

@@ -57,8 +57,8 @@ public class MinicampTests
 	{
 		TestGame.Start(Sample);
 		MiniCampScreenScript screen = MinicampJobs.OpenScreen();
-		SwitchButton tab = screen.subNavSlider.Buttons.Single();
-		Assert.Equal("B. Ward", tab._label.text);
+		SwitchButton tab = screen.subNavSlider.Buttons[0];
+		Assert.Equal("B. Ward|I. Shaw", string.Join("|", screen.subNavSlider.Buttons.Select(b => b._label.text)));
 		Assert.True(tab.GetComponent<SVAlertBadgeMiniCamp>().badge.gameObject.activeSelf);
 		Assert.Equal("1 / 3|WORKOUT NOW|3", screen.workoutFractionLabel.text + "|" + screen.workoutButtonLabel.text + "|" + screen.skillPointsLabel.text);
 		Assert.Equal(new[] { "THROWING 58", "SPEED 61" }, screen.skillGrid.GetComponentsInChildren<SkillBarContainer>().Select(s => s.skillLabel.text + " " + s.valueLabel.text));
@@ -83,6 +83,8 @@ public class MinicampTests
 		ScreenBuilder.Click(next.okButton);
 		Host.RunFrame();
 		Assert.Null(SVUIManager.Instance.TopDialog);
+		// The 4-workout rookie keeps his four marks after a tab to the 3-workout one and back.
+		Assert.Equal(new[] { "Ian Shaw 2 / 4, checks 2 of 4", "Ben Ward 3 / 3, checks 3 of 3", "Ian Shaw 2 / 4, checks 2 of 4" }, new[] { 1, 0, 1 }.Select(t => MinicampJobs.SwitchTab(screen, t)));
 	}
 
 	[Fact]

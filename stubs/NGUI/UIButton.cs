@@ -123,7 +123,7 @@ public class UISlider : MonoBehaviour
 	/// <summary>With 2 or more, the value snaps to that many evenly spaced steps.</summary>
 	public int numberOfSteps;
 	public Action onChange;
-	private float m_value = 1f;
+	[SerializeField] private float m_value = 1f;
 
 	public float value
 	{
