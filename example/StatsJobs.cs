@@ -84,10 +84,11 @@ public static class StatsJobs
 		{
 			Console.WriteLine(button.name + ": " + button.GetComponentInChildren<UILabel>().text + " sprite=" + button.GetComponent<UISprite>().spriteName);
 		}
+		Console.WriteLine("headers " + screen.headers[0].GetComponent<UISprite>().color + ", away " + screen.awayColor + ", home " + screen.homeColor);
 		Console.WriteLine(string.Join("\n", Lines(screen)));
 	}
 
-	[Job("player-stats", "Post-match player stats: a recap from the server played into a match; the away team's rows, then a click on home")]
+	[Job("player-stats", "Post-match player stats: a recap from the server played into a match; the away team's rows, then a click on home; the headers in the side's colour, also on a screen opened on the home side")]
 	public static void PlayerStatsJob()
 	{
 		GameSimMatch match = FetchMatch("match_1");
@@ -96,6 +97,11 @@ public static class StatsJobs
 		Print(screen);
 		Console.WriteLine("-- click " + screen.homeButton.name);
 		ScreenBuilder.Click(screen.homeButton);
+		Print(screen);
+		Console.WriteLine("-- a screen opened on the home side");
+		screen = StatsScreen(match);
+		screen.displayAway = false;
+		Host.RunUntil(() => Filled(screen));
 		Print(screen);
 	}
 }

@@ -106,10 +106,10 @@ public class PlayerStatsUI : MonoBehaviour {
 		UILabel[] homeLabels = homeButton.GetComponentsInChildren<UILabel>();
 		homeLabels[0].text = homeName;	
 		
-		// Headers start in the away colour. The team buttons recolour them when switching teams.
+		// Headers start in the colour of the side shown. The team buttons recolour them when switching teams.
 		foreach(PlayerStatsRow p in headers)
 		{
-			((UIWidget) p.GetComponent<UISprite>()).color = awayColor;
+			((UIWidget) p.GetComponent<UISprite>()).color = displayAway ? awayColor : homeColor;
 		}
 
 		if (displayAway)

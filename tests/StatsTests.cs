@@ -66,7 +66,8 @@ public class StatsTests
 	public void PlayerStatsScreenShowsEachTeamsRows()
 	{
 		TestGame.Start(Path.Combine(AppContext.BaseDirectory, "sample.json"));
-		PlayerStatsUI screen = StatsJobs.StatsScreen(StatsJobs.FetchMatch("match_1"));
+		GameSimMatch match = StatsJobs.FetchMatch("match_1");
+		PlayerStatsUI screen = StatsJobs.StatsScreen(match);
 		Assert.True(TestGame.RunUntil(() => StatsJobs.Filled(screen)));
 		Assert.Equal("match_1", TestGame.Request("match", "getMatchRecap").Params["matchId"]);
 
@@ -99,5 +100,12 @@ public class StatsTests
 		Host.RunFrames(30);
 		ScreenBuilder.Click(screen.homeButton);
 		Assert.Equal(home, StatsJobs.Lines(screen));
+
+		// Opened on the home side: the home rows under headers in the home colour.
+		screen = StatsJobs.StatsScreen(match);
+		screen.displayAway = false;
+		Assert.True(TestGame.RunUntil(() => StatsJobs.Filled(screen)));
+		Assert.Equal(home, StatsJobs.Lines(screen));
+		Assert.Equal(screen.homeColor, screen.headers[0].GetComponent<UISprite>().color);
 	}
 }
