@@ -33,7 +33,7 @@ public static class NotificationJobs
 				'PremiumFreeAgentManager': {'scouts': [{'state': 'Available', 'endTime': now+172800, 'availableTime': 172800, 'player': {'playerId': 'p7', 'ovr': 0.9}}]}}", now);
 			replies["User.login"] = Json.Serialize(login);
 			replies["Roster.getTrainingSummary"] = Json.Serialize(Data("{'success': true, 'result': {'isTraining': true, 'trainingType': 'Scrimmage', 'trainingEndTime': now+2700}}", now));
-			Dictionary<string, object> variants = (Dictionary<string, object>)Data("{'nfl_draft': 2, 'nfl_notif_draft': 2, 'nfl_notif_minicamp': 2, 'nfl_notif_1day': 2, 'nfl_notif_7day': 2}", now);
+			Dictionary<string, object> variants = (Dictionary<string, object>)Data("{'nfl_draft': 2, 'nfl_notif_draft': 2, 'nfl_notif_minicamp': 2, 'nfl_notif_1day': 2, 'nfl_notif_7day': 2, 'nfl_notif_contract': 2}", now);
 			foreach (KeyValuePair<string, object> setting in (Dictionary<string, object>)Json.Deserialize(experiments))
 			{
 				variants[setting.Key] = setting.Value;
@@ -45,7 +45,7 @@ public static class NotificationJobs
 		Host.RunUntil(() => AuctionManager.Instance.GetMyWatchedAuctions().Count > 0, 5);
 	}
 
-	[Job("notifications", "Local reminders: the game paused with a game this week, practice under way, a rookie on cooldown and an auction ending")]
+	[Job("notifications", "Local reminders: the game paused with a game this week, practice under way, a rookie on cooldown, an auction ending and the contract reminders on")]
 	public static void NotificationsJob()
 	{
 		StartWithReminders();

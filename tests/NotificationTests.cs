@@ -36,6 +36,7 @@ public class NotificationTests
 		AuctionBidItem auction = AuctionManager.Instance.GetMyWatchedAuctions()["a2"];
 		Assert.InRange(n[NotificationSubtype.AuctionBid].fireTime - now - auction.UpdateAndGetTimeLeft() + 300, -1, 0);
 		Assert.Equal("The auction for Ben Ward ends in 300 seconds.", n[NotificationSubtype.AuctionBid].message);
+		Assert.Equal("Contracts renew on their own soon: check your players' contracts now.", n[NotificationSubtype.Contract].message);
 		Host.Pause(false);
 		Assert.Empty(NotificationManager.Instance.Scheduled);
 	}
