@@ -10,13 +10,11 @@ public static class AuctionJobs
 	public const string SoldPopupPath = "UIPrefabFolder/Screens/AuctionSoldPopup";
 
 	/// <summary>
-	/// Runs frames until the auction manager has loaded the user's bids from the backend; returns it.
+	/// The auction manager, which the start has loaded with the user's auctions from the backend.
 	/// </summary>
 	public static AuctionManager LoadedManager()
 	{
-		AuctionManager manager = AuctionManager.Instance;
-		Host.RunUntil(() => manager.GetMyBids().Count > 0 && manager.GetMyWatchedAuctions().Count > 0);
-		return manager;
+		return AuctionManager.Instance;
 	}
 
 	/// <summary>

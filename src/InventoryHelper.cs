@@ -38,12 +38,9 @@ public static class InventoryHelper
 	private static Dictionary<string, int> ToCounts(Dictionary<string, object> values)
 	{
 		Dictionary<string, int> counts = new Dictionary<string, int>();
-		if (values != null)
+		foreach (string key in values.Keys)
 		{
-			foreach (string key in values.Keys)
-			{
-				counts[key] = values.GetOrDefault(key, 0);
-			}
+			counts[key] = values.GetOrDefault(key, 0);
 		}
 		return counts;
 	}
