@@ -47,6 +47,7 @@ public class DraftPlayerCell : UIDataRow
     {
         onDataChanged -= OnDataChangedHandler;
         draftButton.Clicked -= OnDraftPlayerClicked;
+        UnregisterEvents();
     }
 
     private void OnDraftPlayerClicked(SVButtonCallDelegate caller)

@@ -156,9 +156,9 @@ public class DraftPrepScreenScript : UIScreenScript
 				IDraftHookRowInterface rowDisplay = prefabDisplay.GetInterface<IDraftHookRowInterface>();
 				if (rowDisplay == null)
 				{
-					// Returning here skips every later hook and also the grid reposition and
-					// scroll reset below.
-					return;
+					// Only this row is skipped; the later hooks, the grid reposition and the scroll
+					// reset below still run.
+					continue;
 				}
 
 				// setup row

@@ -77,7 +77,7 @@ public class DraftScreenScript : UIScreenScript
 
     private ScreenState                 m_screenState = ScreenState.Init;
     private List<DraftPlayerCellController> controllers;
-    private List<DraftPlayer>           draftPlayers;
+    private List<DraftPlayer>           draftPlayers = new List<DraftPlayer>();
 
     private readonly Vector3            positionOff = new Vector3(0.0f, -700f, 0.0f);
     private readonly Vector3            positionOn = new Vector3( 0.0f, 0.0f, 0.0f);
@@ -120,10 +120,12 @@ public class DraftScreenScript : UIScreenScript
 
         ChangeScreenState(ScreenState.ClickToReveal);
 
-        // This dereferences DraftManager.Instance outside the null check above, and draftPlayers
-        // stays null if the instance is missing.
-        countdownComponent.CountdownForSeconds(DraftManager.Instance.GetSecondsUntilDraft());
-        countdownComponent.OnTimerExpired += HandleOnTimerExpired;
+        // Without the instance there is no draft to count down to, and draftPlayers stays empty.
+        if (DraftManager.Instance != null)
+        {
+            countdownComponent.CountdownForSeconds(DraftManager.Instance.GetSecondsUntilDraft());
+            countdownComponent.OnTimerExpired += HandleOnTimerExpired;
+        }
 
 		labelImproveDraftScore.gameObject.SetActive(false);
         labelClockInstructions.text = ZLoc.T2 (WellezoConstants.NFLScreen, "Draft_OnTheClock");
@@ -222,7 +224,7 @@ public class DraftScreenScript : UIScreenScript
         ChangeScreenState(ScreenState.DraftNow);
 
         //animate the diaft cells.. start off the bottom, when the 15th guy pops in, the first guy will be fully visibile
-        if(controllers.Count > 0)
+        if(controllers != null && controllers.Count > 0)
         {
             // Starts negative when there are more than 15 cells, so the bottom cell appears first
             // and the top one lands just as the on-screen set fills. With 15 cells it starts at 0,

@@ -118,6 +118,27 @@ public class DraftTests
 	}
 
 	[Fact]
+	public void DraftScreenWithoutItsManagerAndADestroyedCell()
+	{
+		Start();
+		DraftScreenScript screen = DraftJobs.OpenDraft();
+		// A destroyed cell no longer follows its card.
+		DraftPlayerCell cell = screen.draftPlayerGrid.GetComponentInChildren<DraftPlayerCell>();
+		UnityEngine.Object.Destroy(cell.gameObject);
+		Host.RunFrame();
+		ScreenBuilder.Click(screen.buttonReveal);
+		Host.RunFrames(40);
+		Assert.True(cell.hiddenGroup.activeSelf);
+
+		// Started while the draft manager is not there, the screen still sets itself up, with no rookies.
+		UnityEngine.Object.Destroy(Start());
+		Host.RunFrame();
+		screen = DraftJobs.OpenDraft();
+		Assert.Equal("Pick one of these 0 rookies", screen.labelDraftInstructions.text);
+		Assert.Equal("0", screen.labelDraftScore.text);
+	}
+
+	[Fact]
 	public void AcquiredPopupShowsThePickSharesAndClosesToPrep()
 	{
 		Start();
