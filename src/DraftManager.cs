@@ -117,6 +117,7 @@ public class DraftManager : MonoBehaviour, IUserBlobCallbacks2
     {
         // These were attached only when the feature was enabled at startup. Detaching handlers
         // that were never added does nothing.
+        SVEngineNotifications.GameDidLoad -= this.HandleGameDidLoad;
         LeagueManager.UpdateWeekEvent -= this.FetchDraftBlob;
         OnMinicampNotifsChanged -= this.HandleOnMiniCampNotifsChanged;
         SVGameNotifications.OnUserRefreshOnAppAwakeDone -= this.FetchOnSoftSync;
@@ -591,19 +592,28 @@ public class DraftManager : MonoBehaviour, IUserBlobCallbacks2
 
     public void DraftNewPlayer(string rookieId, Action<bool> callback = null)
     {
+        // The callback learns the outcome on every path, so a missing one becomes one that does nothing.
+        callback = callback ?? delegate { };
         BaseService.ServiceResultHandler handler = delegate(Dictionary<string, object> resultPack)
         {
             if (resultPack == null)
             {
+                callback(false);
                 return;
             }
             var player = resultPack.GetDictionary(rookieId);
             if (player == null)
             {
+                callback(false);
                 return;
             }
-            // Unlike the sync path, a null result from CreateDraftPlayer is not checked here.
+            // As in the sync path, rookie data that CreateDraftPlayer rejects is not taken.
             var draftPlayer = DraftPlayer.CreateDraftPlayer(player);
+            if (draftPlayer == null)
+            {
+                callback(false);
+                return;
+            }
             draftPlayer.SetSkillsData(player);
             draftPlayer.SetMiniCampData(player);
             m_draftedPlayersThisSeason.Add(draftPlayer);
@@ -620,6 +630,7 @@ public class DraftManager : MonoBehaviour, IUserBlobCallbacks2
             RaiseOnMinicampNotifsChanged();
             RaiseOnDraftManagerResync();
             LaunchPlayerDraftedPopup(draftPlayer);
+            callback(true);
         };
 
         DraftClientService.DraftPlayer(rookieId, handler);
@@ -709,7 +720,8 @@ public class DraftManager : MonoBehaviour, IUserBlobCallbacks2
 
         m_draftBlobData = membersAndValues;
 
-        m_draftHookProgressData = m_draftBlobData.GetDictionary(KEY_DRAFT_HOOK_PROGRESS);
+        // A user with no hook progress yet (a new user) has none in the blob.
+        m_draftHookProgressData = m_draftBlobData.GetDictionary(KEY_DRAFT_HOOK_PROGRESS) ?? new Dictionary<string, object>();
         m_draftHookProgress = new Dictionary<string, int>();
         foreach (KeyValuePair<string, object> pair in m_draftHookProgressData)
         {
@@ -718,7 +730,7 @@ public class DraftManager : MonoBehaviour, IUserBlobCallbacks2
             m_draftHookProgress.Add(pair.Key, (int)(long)pair.Value);
         }
 
-        m_draftedPlayersAllTime = m_draftBlobData.GetList<string>(KEY_ROOKIES_DRAFTED_ALL_TIME);
+        m_draftedPlayersAllTime = m_draftBlobData.GetList<string>(KEY_ROOKIES_DRAFTED_ALL_TIME) ?? new List<string>();
 
         SetDraftState((DraftState)m_draftBlobData.GetOrDefault(KEY_ROUND_STATE, 0));
         m_draftPoints = m_draftBlobData.GetOrDefault(KEY_DRAFT_POINTS, 0);
@@ -762,7 +774,7 @@ public class DraftManager : MonoBehaviour, IUserBlobCallbacks2
             }
             Log("Hook=" + pair.Key + " progress=" + pair.Value.ToString());
             // Same long-to-int unboxing as the blob restore. This merges into m_draftHookProgress,
-            // which is null until a blob has been restored.
+            // which is empty until a blob has been restored.
             Int32 progress = (Int32)(Int64)pair.Value;
             m_draftHookProgress[pair.Key] = progress;
         }
@@ -840,7 +852,7 @@ public class DraftManager : MonoBehaviour, IUserBlobCallbacks2
     #region Member Vars
     private bool m_pendingFetchBlob = false;
     private Dictionary<string, ProtoDraftHook> m_hooks; // Loaded from proto files.
-    private Dictionary<string, int> m_draftHookProgress; // User's Progress data retrieved from blob.
+    private Dictionary<string, int> m_draftHookProgress = new Dictionary<string, int>(); // User's Progress data retrieved from blob.
     private Dictionary<string, object> m_draftBlobData;
     private List<string> m_draftablePlayerIds = null;
     private List<DraftPlayer> m_draftablePlayers = null; // From m_draftablePlayerIds we get the protoplayer data for each one

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Wellezo.Zdk;
+using Wellezo.Zdk.ZMiniJSON;
 using Xunit;
 
 public class DraftTests
@@ -40,6 +42,30 @@ public class DraftTests
 			""User.login"": {""success"": true, ""result"": {""currentTime"": 1767225600}}}");
 		Assert.False(DraftManager.IsNFLDraftEnabled());
 		Assert.Null(DraftManager.Instance.GetDraftHooks());
+	}
+
+	[Fact]
+	public void ANewUsersDraftTakesHisProgressAndEachPickReportsItsOutcome()
+	{
+		Start();
+		DraftJobs.RegisterPrefabs();
+		// A user switch to a user with no draft data yet: his hook progress comes with the replies' events.
+		Game.Scene.Reload((Dictionary<string, object>)Json.Deserialize(@"{""currentTime"": 1767225600, ""roster"": {""teamId"": ""CIN""}}"));
+		Assert.True(TestGame.RunUntil(() => Game.Scene.Done));
+		DraftJobs.SendHookEvents();
+		DraftManager draft = DraftManager.Instance;
+		Assert.Equal(9, draft.GetDraftHookProgress("draft_hook_scouting"));
+		// His first draft: no hook progress and no rookie drafted before.
+		TestGame.Reply("Draft.updateDraftInfo", @"{""success"": true, ""result"": {""updateInfo"": {""roundState"": 1, ""draftPoints"": 2, ""draftPointsSpendable"": 2, ""draftablePlayers"": ""r1,r2,r3""}}}");
+		DraftJobs.FetchState(null);
+		Assert.Equal(new[] { "r1", "r2" }, draft.GetDraftablePlayersPerDraftPoints().Select(p => p.RookieId));
+		bool? picked = null;
+		draft.DraftNewPlayer("r1", ok => picked = ok);
+		Assert.True(TestGame.RunUntil(() => picked != null) && picked.Value);
+		Assert.Equal(new[] { "r1" }, draft.MiniCampPlayers.Select(p => p.RookieId));
+		TestGame.Reply("Draft.draftPlayer", @"{""success"": false}");
+		draft.DraftNewPlayer("r2", ok => picked = ok);
+		Assert.True(TestGame.RunUntil(() => picked == false));
 	}
 
 	[Fact]
