@@ -85,12 +85,16 @@ public class CheckGrid : UIScreenScript
 				}
 			
 				// If it's active, set it
-				if(_animationTime > 0 && data[i])
+				if(data[i])
 				{
 					m_checkMarks[i].checkFull.SetActive(true);
 					// Delay grows with position, so marks turn on one after another across
-					// _animationTime; with 5 marks and 1 second, mark 2 waits 0.4 seconds.
-					m_checkMarks[i].AnimateCheck((float)i/(float)m_checkMarks.Count * _animationTime);
+					// _animationTime; with 5 marks and 1 second, mark 2 waits 0.4 seconds. With no
+					// animation time the marks just show.
+					if(_animationTime > 0)
+					{
+						m_checkMarks[i].AnimateCheck((float)i/(float)m_checkMarks.Count * _animationTime);
+					}
 				}
 			}
 			else // Hide checks past _numChecks

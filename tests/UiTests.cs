@@ -190,6 +190,11 @@ public class UiTests
 		Assert.Equal(new[] { true, true, true, false, false }, marks.Select(m => m.checkFull.activeSelf).ToArray());
 		Assert.Equal(1f, marks[2].checkFull.GetComponent<UIWidget>().alpha);
 		Assert.Equal(Vector3.one, marks[2].checkFull.transform.localScale);
+		// With no animation time the marks show at once.
+		CheckGrid still = WidgetJobs.CheckRow(5);
+		still._animationTime = 0f;
+		still.SetData(2);
+		Assert.Equal(new[] { true, true, false, false, false }, still.GetComponentsInChildren<CheckScript>().Select(m => m.checkFull.activeSelf).ToArray());
 	}
 
 	[Fact]
