@@ -167,9 +167,10 @@ public class MiniCampScreenScript : UIScreenScript, LayerScript.IContentCallback
     
     private void Refresh()
     {
-        // With no campers left the screen backs out instead of drawing an empty player.
+        // With no campers left the screen backs out, once, instead of drawing an empty player.
         if(DraftedPlayers == null || DraftedPlayers.Count == 0)
         {
+            m_isDirty = false;
             GUIFlowManager.Instance.ActivateStateTransition("BackButton", GUIFlowManager.TransitionMetadataType.NoMetadata, null, true);
             return;
         }

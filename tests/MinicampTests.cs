@@ -87,6 +87,21 @@ public class MinicampTests
 	}
 
 	[Fact]
+	public void ScreenBacksOutOnceWhenNoCampersAreLeft()
+	{
+		TestGame.Start(Sample);
+		MinicampJobs.OpenScreen();
+		int changes = 0;
+		Action<string, string> count = (from, to) => changes++;
+		GUIFlowManager.StateChanged += count;
+		TestGame.Reply("Draft.updateDraftInfo", "{\"success\": true, \"result\": {\"updateInfo\": {\"roundState\": 0, \"draftHookProgress\": {}, \"rookiesDraftedThisSeason\": {}}}}");
+		MinicampJobs.FetchCampers();
+		Host.RunFrames(5);
+		GUIFlowManager.StateChanged -= count;
+		Assert.Equal(1, changes);
+	}
+
+	[Fact]
 	public void WorkoutDialogStepsThroughItsSlidesToTheGradeThenCloses()
 	{
 		TestGame.Start(Sample);
