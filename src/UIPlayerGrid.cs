@@ -177,12 +177,12 @@ public class UIPlayerGrid : MonoBehaviour
             return;
 
         // Matches by id, not reference, so a different object with the same id is still found; if
-        // none matches the index is -1 and the first loop would read out of range.
+        // none matches the index is -1, the list stays empty and no info screen opens.
         int index = _players.FindIndex(delegate(NFLPlayer player) {return player.UserPlayerId == selectedPlayer.UserPlayerId;});
 
         List <NFLPlayer> newList = new List<NFLPlayer>();
 
-        for (int i = index; i < _players.Count; i++)
+        for (int i = index; i >= 0 && i < _players.Count; i++)
         {
             if (selectedPlayer.UserPlayerId != string.Empty)
                 newList.Add(_players[i]);
@@ -260,9 +260,9 @@ public class UIPlayerGrid : MonoBehaviour
             _filteredList = _players.Where(func).ToList();
         }
 
-        // Pushes data straight into rows by position; this assumes the filtered count never
-        // exceeds the pool size, since UIList[i] would be out of range.
-        for(int i = 0; i < _filteredList.Count; i++)
+        // Pushes data straight into rows by position; past the pool's last row a player gets no
+        // row here.
+        for(int i = 0; i < _filteredList.Count && i < UIList.Count; i++)
         {
             UIList[i].SetActive(true);
 

@@ -59,6 +59,23 @@ public class PracticeTests
 	}
 
 	[Fact]
+	public void FilterOverMoreMatchesThanRowsFillsThePoolAndAClickOnAPlayerAReloadDroppedOpensNothing()
+	{
+		TestGame.Start(Sample);
+		List<NFLPlayer> roster = Enumerable.Range(1, 30).Select(i => new NFLPlayer(new Dictionary<string, object> { { "userPlayerId", "x" + i }, { "playerId", "p" + (i % 5 + 1) } })).ToList();
+		UIPlayerGrid grid = PracticeJobs.Grid(roster);
+		grid.Filter(null);
+		Assert.Equal(8, PracticeJobs.Rows(grid).Count);
+		grid.ReloadPlayers(roster.Skip(1).ToList());
+		List<string> states = new List<string>();
+		Action<string, string> note = (from, to) => states.Add(to);
+		GUIFlowManager.StateChanged += note;
+		ScreenBuilder.Click(PracticeJobs.Rows(grid)[0]._playerSkillsButton);
+		GUIFlowManager.StateChanged -= note;
+		Assert.Equal(new[] { "substateskills" }, states);
+	}
+
+	[Fact]
 	public void WhileThePracticeRunsTheSummaryIsReadAndIntensityClicksDoNothing()
 	{
 		string data = File.ReadAllText(Sample).Replace("\"isTraining\": false, \"trainingType\": \"\", \"trainingEndTime\": 0", "\"isTraining\": true, \"trainingType\": \"Scrimmage\", \"trainingEndTime\": 1767229325");
