@@ -10,7 +10,7 @@ public class SubNavSlider : MonoBehaviour {
 	private int buttonCount;
 
 	public Color textColor = new Color(0,0,0);
-	public Color textColorPressed = new Color(204,204,204);
+	public Color textColorPressed = new Color(0.8f,0.8f,0.8f);
 	public int margin = 10;
 	public int maxButtonWidth = 300;
 
