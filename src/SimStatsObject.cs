@@ -344,9 +344,8 @@ public class SimStatsObject
 
         foreach(TouchdownStatsEntry tdEntry in tdList)
         {
-            // The touchdown counts when the player was either the passer or the scorer, so a pass
-            // touchdown is credited to both quarterback and receiver here.
-            if(tdEntry.QBPlayerId == playerId || tdEntry.PlayerId == playerId)
+            // The touchdown counts for the passer; the receiver's is a reception touchdown.
+            if(tdEntry.QBPlayerId == playerId)
             {
                 if(tdEntry.EventType == ProtoMatchEvent.PlayTypes.pass)
                 {
@@ -522,9 +521,8 @@ public class SimStatsObject
 
         foreach(InterceptionStatsEntry iEntry in interceptionList)
         {
-            // The interception counts when the player is listed as either the passer or the
-            // offensive player.
-            if(iEntry.PassingPlayer == playerId || iEntry.OffensePlayer == playerId)
+            // The interception counts for the passer, not for the intended receiver.
+            if(iEntry.PassingPlayer == playerId)
             {
                 interceptions++;
             }

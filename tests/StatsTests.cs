@@ -38,6 +38,7 @@ public class StatsTests
 		Assert.Equal(2, s.GetTotalCompletePassesByPlayerId("CIN", "qb"));
 		Assert.Equal(1, s.GetTotalPassingTouchdownsByPlayerId("CIN", "qb"));
 		Assert.Equal(1, s.GetTotalReceptionTouchdownsByPlayerId("CIN", "te"));
+		Assert.Equal(0, s.GetTotalPassingTouchdownsByPlayerId("CIN", "te")); // the passer's alone
 		Assert.Equal(5, s.GetTotalRushingYardsByPlayerId("CIN", "rb"));
 		Assert.Equal(10, s.GetTotalPossessionTimeByTeam("CIN"));
 
@@ -57,6 +58,7 @@ public class StatsTests
 		Assert.Equal(1, s.GetEventCountByTypeAndOtherId<SackStatsEntry>("PIT", "de"));
 		Assert.Equal(1, s.GetEventCountByTypeAndOtherId<InterceptionStatsEntry>("CIN", "lb"));
 		Assert.Equal(1, s.GetTotalInterceptedPassesByPlayerId("PIT", "aqb"));
+		Assert.Equal(0, s.GetTotalInterceptedPassesByPlayerId("PIT", "awr"));
 		Assert.Equal(1, s.GetTotalDefenseTouchdownsByPlayerId("CIN", "lb"));
 		Assert.Equal(1, s.GetTotalTacklesByPlayerId("PIT", "cb"));
 		Assert.Equal(1, s.GetTotalTacklesByPlayerId("CIN", "gunner"));
