@@ -135,6 +135,16 @@ public class TeamHealthWidget : MonoBehaviour
             injuryIcon.gameObject.SetActive(false);
         }
 
+        if (noInjuryLabel != null)
+        {
+            noInjuryLabel.gameObject.SetActive(false);
+        }
+
+        if (headInjuryIcon != null)
+        {
+            headInjuryIcon.SetActive(false);
+        }
+
         // energyMeter, title, the button icons and the button label are used without null checks
         // here, so they must be assigned.
         energyMeter.gameObject.SetActive(true);
@@ -167,6 +177,16 @@ public class TeamHealthWidget : MonoBehaviour
         if (injuryIcon != null)
         {
             injuryIcon.gameObject.SetActive(false);
+        }
+
+        if (noInjuryLabel != null)
+        {
+            noInjuryLabel.gameObject.SetActive(false);
+        }
+
+        if (headInjuryIcon != null)
+        {
+            headInjuryIcon.SetActive(false);
         }
 
         confidenceMeter.gameObject.SetActive(true);
@@ -227,6 +247,9 @@ public class TeamHealthWidget : MonoBehaviour
         else if (injuries == headInjuries)
         {
             description.text = ZLoc.T(_screenStringPackage, "TeamHealthHeadInjuries");
+            description.gameObject.SetActive(true);
+            noInjuryLabel.gameObject.SetActive(false);
+            HideCheckMark();
             maximizeButtonObject.SetActive(false);
             injuryIcon.gameObject.SetActive(false);
             headInjuryIcon.SetActive(true);

@@ -112,6 +112,22 @@ public class TeamsTests
 	}
 
 	[Fact]
+	public void TeamHealthShowsEachViewWithoutThePreviousViewsIndicators()
+	{
+		TeamHealthWidget widget = TeamsJobs.TeamHealth();
+		widget.SetInjuries(0, 0);
+		Assert.True(widget.noInjuryLabel.gameObject.activeSelf && widget.checkMark.activeSelf);
+		widget.SetInjuries(2, 2, 5);
+		Assert.True(widget.description.gameObject.activeSelf && widget.headInjuryIcon.activeSelf);
+		Assert.False(widget.noInjuryLabel.gameObject.activeSelf || widget.checkMark.activeSelf);
+		widget.SetEnergy(50, 10);
+		Assert.False(widget.headInjuryIcon.activeSelf);
+		widget.SetInjuries(0, 0);
+		widget.SetConfidence(50, 10);
+		Assert.False(widget.noInjuryLabel.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void OvrBarFillsThroughTheLeagueLevelAndSpinsBelowATenth()
 	{
 		UIBarValuePair bar = TeamsJobs.OvrBar();
