@@ -46,12 +46,12 @@ public class TwoSidedBar : MonoBehaviour
         if(leftMeter != null)
         {
             // The scale is a fraction of the smaller value; if either value is zero the division
-            // gives infinity or NaN.
+            // gives infinity (all arrows on the leading side) or NaN (none).
             float max = Mathf.Min(leftValue, rightValue) * maxFactor;
             float delta = (leftValue - rightValue) / max;
             // Example: left 100, right 110, factor .25 gives max 25, delta -0.4, so no left
             // arrows; on the right delta 0.4 gives (int)2.8 = 2 arrows.
-            int amount = (int)Mathf.Max(delta * maxArrowSprites, 0);
+            int amount = (int)Mathf.Clamp(delta * maxArrowSprites, 0, maxArrowSprites);
 
             for (int i = 0; i < maxArrowSprites; i++)
             {
@@ -65,7 +65,7 @@ public class TwoSidedBar : MonoBehaviour
         {
             float max = Mathf.Min(leftValue, rightValue) * maxFactor;
             float delta = (rightValue - leftValue) / max;
-            int amount = (int)Mathf.Max(delta * maxArrowSprites, 0);
+            int amount = (int)Mathf.Clamp(delta * maxArrowSprites, 0, maxArrowSprites);
 
             for (int i = 0; i < maxArrowSprites; i++)
                 SetArrow(rightArrows[i], i < amount, rightColor);

@@ -25,11 +25,9 @@ public class UserTeamUI : UIScreenScript {
 
 	void Awake()
 	{
+		m_gameObject = gameObject;
 		//default the blank values
 		InitUser(null);
-		// InitUser(null) runs before m_gameObject is set, so it returns early and the blank
-		// defaults are not applied here.
-		m_gameObject = gameObject;
 	}
 
     /// <summary>
@@ -43,7 +41,7 @@ public class UserTeamUI : UIScreenScript {
 
 	public void InitUser(UserData userData)
 	{
-		// Until Awake finishes, InitUser does nothing.
+		// Until Awake sets m_gameObject, InitUser does nothing.
 		if(m_gameObject == null)
 			return;
 
