@@ -155,9 +155,13 @@ public class AuctionItem
 			}
 
 			auctionDeadline = properties.GetOrDefault(kEndTime, auctionDeadline);
-			// The server end time is moved to client time and then brought forward by the end-time
-			// buffer, so the local countdown reaches zero before the server closes the round.
-			auctionDeadline = SVTime.ConvertServerTimeToClientTime(auctionDeadline) - AuctionManager.Instance.kEndTimeBuffer;
+			// A new server end time is moved to client time and then brought forward by the end-time
+			// buffer, so the local countdown reaches zero before the server closes the round; an
+			// update without one keeps the deadline already converted.
+			if (properties.ContainsKey(kEndTime))
+			{
+				auctionDeadline = SVTime.ConvertServerTimeToClientTime(auctionDeadline) - AuctionManager.Instance.kEndTimeBuffer;
+			}
 
 			if (_nflPlayer == null)
 			{
@@ -543,7 +547,7 @@ public class AuctionItem
 					roundNum = round;
 				}
 
-				List<Dictionary<string, object>> bidsList = roundInfo.GetList<Dictionary<string, object>>(kBids);
+				List<Dictionary<string, object>> bidsList = roundInfo.GetList<Dictionary<string, object>>(kBids) ?? new List<Dictionary<string, object>>();
 				List<BidderData> newBidList = new List<BidderData>();
 				
 				foreach (Dictionary<string, object> bidderInfo in bidsList)

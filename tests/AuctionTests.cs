@@ -130,6 +130,13 @@ public class AuctionTests
 		Assert.False(item.IsOver());
 		Assert.True(TestGame.RunUntil(item.IsOver));
 		Assert.True(item.isWinner);
+
+		// A round with no bids yet comes without its list.
+		TestGame.Reply("GET /auction/a1/bids", "{\"status_code\": 0, \"data\": [{\"round\": 2}, {\"round\": 1, \"bids\": [{\"uid\": \"2004\", \"price\": 560000}]}]}");
+		fetched = false;
+		item.FetchBidList(() => fetched = true);
+		Assert.True(TestGame.RunUntil(() => fetched));
+		Assert.Equal("2 0 0 1", item.roundNum + " " + item.numBids + " " + item.allRoundsInfo[2].Count + " " + item.allRoundsInfo[1].Count);
 	}
 
 	[Fact]
@@ -145,10 +152,13 @@ public class AuctionTests
 		Assert.Equal("Ian Shaw PIT 100 " + TrainingIntensity.high, player.FullName + " " + player.TeamId + " " + player.Energy + " " + (TrainingIntensity)player.trainingIntensity);
 		Assert.Equal(3, player.SeasonsRemaining);
 		Assert.False(item.IsInvalid());
+		long deadline = item.auctionDeadline;
 		item.SetFields(new Dictionary<string, object> { { "state", 4L } });
 		Assert.True(item.IsOver());
 		item.SetFields(new Dictionary<string, object> { { "state", 2L } });
 		Assert.False(item.IsOver());
+		// Updates without an end time keep the deadline.
+		Assert.Equal(deadline, item.auctionDeadline);
 	}
 
 	[Fact]
