@@ -122,6 +122,7 @@ public class BlobConflictPopup : MonoBehaviour, IHardwareBackButtonHandler
 					PopUp_GenericScript.OpenDialog(ZLoc.T("Dialogs", "Blob_Resetting_Header"), ZLoc.T("Dialogs", "Blob_Resetting_Body"), false, null);
 					BlobConflictManager.Instance.SwitchUserIDs(m_otherUserId, m_isResetMode);
 					CloseMe();
+					confirmDialog.Close();
 				},
 			null);
 			

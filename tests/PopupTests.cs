@@ -56,6 +56,8 @@ public class PopupTests
 		UserManager.UserManagerUpdated += onLoaded;
 		ScreenBuilder.Click(button(popup));
 		ScreenBuilder.Click(SVUIManager.Instance.TopDialog.GetComponent<SVGenericMultifunctionDialog>().button0);
+		// Yes closes the confirmation at once, before the log-in's reply.
+		Assert.DoesNotContain(SVUIManager.Instance.GetDialogQueueCopy(), d => d.GetComponent<SVGenericMultifunctionDialog>() != null);
 		Assert.True(TestGame.RunUntil(() => refused ? SVUIManager.Instance.TopDialog == null : loaded && Game.Scene.Done));
 		UserManager.UserManagerUpdated -= onLoaded;
 		Assert.True(SVUIManager.Instance.TopDialog == null);
