@@ -81,6 +81,7 @@ static internal class LocalNotifications
         AuctionsSoon(currentTime);
         AuctionsEnded(currentTime);
         NewSeasons(currentTime);
+        Playoffs(currentTime);
         ScoutingReminders(currentTime);
         ContractAutoRenew(currentTime, CONTRACT_AUTO_RENEW_D1);
         ContractAutoRenew(currentTime, CONTRACT_AUTO_RENEW_D21);
@@ -366,7 +367,7 @@ static internal class LocalNotifications
     private static void SetScoutingReminder(long currentTime, string uniqueKey, string locKey, int notificationIndex) {
         ProtoNotificationData notificationProto = NotificationManager.GetNotificationData(SCOUT_REMINDER);
         ScheduleEntry match = LeagueManager.Instance.GetMatchByUniqueKey(uniqueKey);
-        if (match == null) {
+        if (notificationProto == null || match == null) {
             return;
         }
 
@@ -418,6 +419,9 @@ static internal class LocalNotifications
         // warningSeconds before the scout becomes available.
         long availableTime = scout.GetTimeRemaining() + SVTime.CurrentUnix();
         ProtoNotificationData notificationProto = NotificationManager.GetNotificationData(PFA_AVAILABLE);
+        if(notificationProto == null) {
+            return;
+        }
          
         availableTime -= notificationProto.warningSeconds;
         if(availableTime < SVTime.CurrentUnix()) {
@@ -450,6 +454,9 @@ static internal class LocalNotifications
             timeLeft += scout.AvailableTime;
         }
         ProtoNotificationData notificationProto = NotificationManager.GetNotificationData(PFA_EXPIRING);
+        if(notificationProto == null) {
+            return;
+        }
          
         timeLeft -= notificationProto.warningSeconds;
         // A warning time that has already passed is skipped rather than fired late.
@@ -763,7 +770,7 @@ static internal class LocalNotifications
             subType = (NotificationSubtype)Enum.Parse(typeof(NotificationSubtype), notifSubType);
         }
 
-        // This value is a count of weeks, and it is added directly to seconds below.
+        // This value is a count of weeks; times weekLength it spaces the repeats one season apart.
         long weeksPerSeason = (	LeagueManager.Instance.SeasonLength + LeagueManager.Instance.PostSeasonLength);
         long weekLength = LeagueManager.Instance.WeekLength;
         long seasonStart = LeagueManager.Instance.CurrentSeasonStartTimestamp;
@@ -782,7 +789,7 @@ static internal class LocalNotifications
         }
 
         for (int i = 0; i < notifProto.timesToQueue; i++) {
-            long time = notificationTime + (weeksPerSeason * i);
+            long time = notificationTime + (weeksPerSeason * weekLength * i);
             // Queued times that beyondTimestamp reports on are skipped, while later repeats in the
             // loop are still tried.
             if (SVTime.beyondTimestamp(time)) {
@@ -832,8 +839,8 @@ static internal class LocalNotifications
 
     public static double DateTimeToUnixTimestamp(this DateTime dateTime)
     {
-        // The epoch is taken as local midnight 1970-01-01, so local DateTimes subtract straight to
-        // seconds, with the result measured from the local offset that applies to that date.
-        return (dateTime - new DateTime(1970, 1, 1).ToLocalTime()).TotalSeconds;
+        // A local DateTime is taken to UTC with the offset of its own date, then measured from the
+        // UTC epoch.
+        return (dateTime.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
     }
 }

@@ -49,4 +49,49 @@ public class NotificationTests
 		Assert.False(n.ContainsKey(NotificationSubtype.Practice) || n.ContainsKey(NotificationSubtype.MiniCamp) || n.ContainsKey(NotificationSubtype.GameNow));
 		Assert.True(n.ContainsKey(NotificationSubtype.GameSoon) && n.ContainsKey(NotificationSubtype.AuctionBid));
 	}
+
+	[Fact]
+	public void AMissingRecordSkipsOnlyItsRemindersAndContractRepeatsComeASeasonApart()
+	{
+		NotificationJobs.StartWithReminders();
+		Dictionary<string, ProtoNotificationData> records = SVProtoDatabase.GetDataByType<ProtoNotificationData>(true);
+		try
+		{
+			records.Remove("scoutReminder");
+			records.Remove("pfaAvailable");
+			records.Remove("pfaExpiring");
+			records["contractD21"].timesToQueue = 2;
+			Dictionary<NotificationSubtype, NotificationManager.LocalNotification> n = Paused();
+			Assert.False(n.ContainsKey(NotificationSubtype.Scouting) || n.ContainsKey(NotificationSubtype.PremiumFreeAgent));
+			Assert.True(n.ContainsKey(NotificationSubtype.ReactivationDay7));
+			List<long> contract = NotificationManager.Instance.Scheduled.FindAll(c => c.id.StartsWith("contractD21")).ConvertAll(c => c.fireTime);
+			Assert.Equal((LeagueManager.Instance.SeasonLength + LeagueManager.Instance.PostSeasonLength) * LeagueManager.Instance.WeekLength, contract[1] - contract[0]);
+			Host.Pause(false);
+		}
+		finally
+		{
+			SVProtoDatabase.DataFile = SVProtoDatabase.DataFile;
+		}
+	}
+
+	[Fact]
+	public void AReminderAtAnHourOfDayKeepsItsHourInSummerTime()
+	{
+		// A zone in summer time tomorrow: New York's, or in its winter Sydney's.
+		string zone = TimeZoneInfo.FindSystemTimeZoneById("America/New_York").IsDaylightSavingTime(DateTime.UtcNow.AddDays(1)) ? "America/New_York" : "Australia/Sydney";
+		string before = Environment.GetEnvironmentVariable("TZ");
+		Environment.SetEnvironmentVariable("TZ", zone);
+		TimeZoneInfo.ClearCachedData();
+		try
+		{
+			NotificationJobs.StartWithReminders();
+			Assert.Equal(18, SVTime.ToLocalDateTime(Paused()[NotificationSubtype.ReactivationDay1].fireTime).Hour);
+			Host.Pause(false);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", before);
+			TimeZoneInfo.ClearCachedData();
+		}
+	}
 }
