@@ -235,7 +235,7 @@ internal static class ServerEventHandlers
 			}
 
 			// Limit to how many popup will show - the server may send multiple events
-			if (showUpgradePopup && (m_rankUpEventCount + 1) < PlayerUpgradePopup.kMaxNumPlayerUpgradePopups)
+			if (showUpgradePopup && m_rankUpEventCount < PlayerUpgradePopup.kMaxNumPlayerUpgradePopups)
 			{
 				PopupInstance.Callback OnClose = delegate (PopupInstance popupInstance)
 				{
