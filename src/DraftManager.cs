@@ -453,11 +453,6 @@ public class DraftManager : MonoBehaviour, IUserBlobCallbacks2
 
     public int GetDraftHookProgress(string hookId)
     {
-        if (m_draftHookProgress == null)
-        {
-            LogError("m_draftHookProgress was null");
-            return 0;
-        }
         return m_draftHookProgress.GetOrDefault(hookId, 0);
     }
 

@@ -70,6 +70,7 @@ public class NotificationTests
 		}
 		finally
 		{
+			// Setting the data file drops the records held, so the next use reads them anew, without the changes above.
 			SVProtoDatabase.DataFile = SVProtoDatabase.DataFile;
 		}
 	}
